@@ -1,0 +1,21 @@
+/// <summary>
+/// Values run from 1001 to 1015, so casting 0 to this type gives no named member.
+/// </summary>
+public enum AnimationType
+{
+	SHOW_BONUS = 1001,
+	SHOW_SCORE = 1002,
+	SHOW_INFECT = 1003,
+	SHOW_BOMB_EXP = 1004,
+	SHOW_GREETING_1 = 1005,
+	SHOW_GREETING_2 = 1006,
+	SHOW_GREETING_3 = 1007,
+	SHOW_GREETING_4 = 1008,
+	SHOW_GREETING_5 = 1009,
+	SHOW_FIREWORKS_1 = 1010,
+	SHOW_FIREWORKS_2 = 1011,
+	SHOW_FIREWORKS_3 = 1012,
+	SHOW_FIREWORKS_4 = 1013,
+	SHOW_FIREWORKS_5 = 1014,
+	SHOW_UNIC_BOOSTER = 1015
+}

@@ -1,0 +1,120 @@
+using FBHelperLib;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class AskFriendsNotConnect : Dialog
+{
+    private static AskFriendsNotConnect _instance;
+    public Image popupBG;
+    public Text tf_title;
+    public Text tf_hint;
+    public Button buttonConnect;
+    public Text tf_buttonConnect;
+    public Text tf_buttonClose;
+
+    private TypeHelp whatAsk;
+    private bool needShowAsk;
+
+    public static AskFriendsNotConnect Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                SetInstance(out _instance);
+            }
+            return _instance;
+        }
+    }
+
+    public override void Awake()
+    {
+        _instance = this;
+
+        buttonClose = transform.FindChild("buttonClose").GetComponent<Button>();
+
+        buttonConnect.onClick.AddListener(Connect);
+        base.Awake();
+
+        GameEvents.OnLocanizationChanged += UpdateLocalization;
+        UpdateLocalization();
+
+        buttonClose.onClick.AddListener(Check);
+    }
+
+    private void Connect()
+    {
+        buttonConnect.interactable = false;
+        buttonClose.interactable = false;
+        FacebookController.onConnectSuccess += onConnectSuccess;
+        FacebookController.onConnectCanceled += FailConnect;
+        needShowAsk = true;
+        FacebookInterface.Instance.Login();
+        SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
+    }
+
+    public void UpdateLocalization()
+    {
+        tf_title.text = Localization.t("title_facebook_connect");
+        tf_hint.text = Localization.t("hint_ask_friends_not_connect");
+        tf_buttonConnect.text = Localization.t("button_connect");
+        tf_buttonClose.text = Localization.t("");
+    }
+
+    public void onConnectSuccess()
+    {
+        buttonConnect.interactable = true;
+        buttonClose.interactable = true;
+        FacebookController.onConnectSuccess -= onConnectSuccess;
+        FacebookController.onConnectCanceled -= FailConnect;
+        if (needShowAsk && whatAsk != TypeHelp.NoHelp)
+        {
+            DialogManager.HideDialog(this);
+            AskForHelp.Instance.InitInfo(whatAsk);
+        }
+        else
+        {
+            DialogManager.HideDialog(this);
+            Check();
+        }
+    }
+
+    public void FailConnect()
+    {
+        buttonConnect.interactable = true;
+        buttonClose.interactable = true;
+        FacebookController.onConnectSuccess -= onConnectSuccess;
+        FacebookController.onConnectCanceled -= FailConnect;
+    }
+
+    private void Update()
+    {
+    }
+
+    private void Check()
+    {
+        if (whatAsk == TypeHelp.NoHelp)
+        {
+            LevelCompleted.Instance.InitInfo();
+        }
+    }
+
+    public void InitInfo(TypeHelp WhatAsk)
+    {
+        buttonConnect.interactable = true;
+        buttonClose.interactable = true;
+        whatAsk = WhatAsk;
+        if (whatAsk == TypeHelp.NoHelp)
+        {
+            EventAnalysis.flurryController.Events(EventAnalysis._FBConnect_Show, "level", Main.user.levelsHistory.Count.ToString(), "place", Globals.gameType.ToString());
+        }
+        DialogManager.ShowDialog(this);
+    }
+
+    public override void DestroyDialog()
+    {
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        _instance = null;
+        base.DestroyDialog();
+    }
+}

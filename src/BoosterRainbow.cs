@@ -1,0 +1,54 @@
+using System;
+
+public class BoosterRainbow : Booster
+{
+    private static BoosterRainbow _instance = new BoosterRainbow();
+
+    public static BoosterRainbow instance
+    {
+        get { return _instance; }
+    }
+
+    public BoosterRainbow()
+    {
+        if (_instance != null) {
+			throw new Exception ("cant create another instance");
+		}
+		icon = GameConfig.BOOSTER_ICON_RAINBOW;
+		type = Booster.Type.RAINBOWBALL;
+		id = ITEM_RAINBOW;
+		levelNeed = ShopGoods.GetItemById(id).relation_lvl;
+		chooseOnLevelStart = true;
+		isBubble = true;
+		title = Localization.t(string.Concat("booster_title_", id));
+		hintText = Localization.t(string.Concat("hint_boost_", id));
+		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
+		UpdateLocalization();
+        // Star value set only for this booster.
+        star = 130;
+	}
+
+	public void UpdateLocalization()
+	{
+		hintText = Localization.t(string.Concat("hint_boost_", id));
+	}
+
+    public override void activate()
+    {
+        SoundCollection.PlaySound(SoundEffects.SPECIAL_ACTIV);
+        if (count <= 0)
+		{
+			return;
+		}
+		base.activate();
+		count--;
+		UpdateCount();
+		// Puts special shot 11 at the front of the shot queue.
+		LevelManager.Instance.shotManager.AddFirstBubble(11);
+        // Hides the button once the last charge is used, which needs item to be set.
+        if (count == 0)
+        {
+            item.gameObject.SetActive(false);
+        }
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Valid is 0, so an uninitialised status reads as Valid.
+/// </summary>
+public enum DevToDevTimeVerificationStatus
+{
+	Valid,
+	Forward,
+	Rewind
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// IDLE is 0, so it is the default state.
+/// </summary>
+public enum GameState
+{
+	IDLE,
+	BUSY,
+	SWAPPING,
+	FALLING,
+	CHECKING_COMBINATIONS,
+	SHUFFELING
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Map is 0, so it is the default type.
+/// </summary>
+public enum GameType
+{
+	Map,
+	InGame,
+	PreGame
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// The values are explicit, so AdColony (2) sorts before Applovin (3) even though it is declared
+/// after.
+/// </summary>
+public enum TypeAds
+{
+	Test,
+	Chartboost,
+	Applovin = 3,
+	AdColony = 2,
+	MediaBrix = 4
+}
