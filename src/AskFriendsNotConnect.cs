@@ -1,4 +1,3 @@
-using FBHelperLib;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Popup that sells the current booster for coins or ruby, or grants its free amount after a

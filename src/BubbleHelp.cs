@@ -1,7 +1,6 @@
 using System;
 using UnityEngine.UI;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Popup that sells one extra bubble of a given color for 6 ruby.

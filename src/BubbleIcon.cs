@@ -1,5 +1,4 @@
 using UnityEngine;
-using Framework;
 using UnityEngine.UI;
 
 public class BubbleIcon : MonoBehaviour {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
 
 public class ChallangeButton : MonoBehaviour {
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Framework;
 
 public class EpisodeUnlockItem : MonoBehaviour {
 

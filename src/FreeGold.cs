@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Localizations;
 
 public class FreeGold : Dialog {
     public const int GOLD_GIFT_COUNT = 30;

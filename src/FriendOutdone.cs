@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Localizations;
 
 public class FriendOutdone : Dialog
 {

@@ -273,7 +273,7 @@ public class GameAreaPlay : MonoBehaviour
 		
 		foreach (KeyValuePair<int, BubbleController> item in bubblesArray) {
 			if (item.Key <= locksIndex) {
-				item.Value.bubbleData.bubbleState = (item.Value.bubbleData.bubbleSpecial == BubbleSpec.LOCK) ? BubbleState.lock_1 : BubbleState.lock_2;
+				item.Value.bubbleData.bubbleState = (item.Value.bubbleData.bubbleSpecial == BubbleSpec.LOCK) ? BubbleState.locks : BubbleState.link;
 				
 				if (item.Value.bubbleData.bubbleSpecial != BubbleSpec.LOCK) {
 					item.Value.baseBubble.DisableBubble();

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Localizations;
 using UnityEngine.EventSystems;
 
 public class Help : Dialog

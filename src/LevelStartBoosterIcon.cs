@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
 
 public class LevelStartBoosterIcon : BoosterIcon {
 
@@ -33,7 +32,7 @@ public class LevelStartBoosterIcon : BoosterIcon {
         if (booster.count == 0)
         {
             GoodsEntity entity = ShopGoods.GetItemById(booster.id);
-            if (entity.typeGoods == TypeGoods.COINS)
+            if (entity.typeGoods == TypeGoods.coins)
                 cost_ico.sprite = GameConfig.TYPE_GOODS[0];
             else
                 cost_ico.sprite = GameConfig.TYPE_GOODS[1];

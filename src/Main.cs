@@ -1,5 +1,4 @@
 using System;
-using UnityEngine.SceneManagement;
 using UnityEngine;
 using Fabric.Crashlytics;
 using UnityEngine.EventSystems;

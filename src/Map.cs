@@ -244,7 +244,7 @@ public class Map : MonoBehaviour
 
     void EndGameDialogClosedHandler()
     {
-        if (Level.Instance.current == null || Globals.gameType != GameType.Level)
+        if (Level.Instance.current == null || Globals.gameType != GameType.InGame)
             return;
         // The final level is excluded because no next level exists; it is handled by the else
         // branch.

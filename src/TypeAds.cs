@@ -4,6 +4,7 @@
 /// </summary>
 public enum TypeAds
 {
+	NONE = -1,
 	Test,
 	Chartboost,
 	Applovin = 3,
