@@ -170,7 +170,7 @@ public class VideoAdsManager : MonoBehaviour {
 			return true;
 		}
 		
-		if (MainScene.Instance.OnLoaded ()) {
+		if (MediabrixManager.MM.OnReadyAds ()) {
 			return true;
 		}
 		
@@ -246,8 +246,8 @@ public class VideoAdsManager : MonoBehaviour {
 	}
 	
 	private bool ShowMediaBrix(System.Action callback = null) {
-		if (MainScene.Instance.OnLoaded ()) {
-			MainScene.Instance.ShowVideo ();
+		if (MediabrixManager.MM.OnReadyAds ()) {
+			MediabrixManager.MM.ShowVideo ();
 			EventAnalysis.MB_Callback += callback;			
 			return true;
 		}

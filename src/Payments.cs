@@ -1,0 +1,58 @@
+using UnityEngine;
+using Soomla.Store;
+
+/// <summary>
+/// Real-money purchases of the ruby packs through the store. Creating the instance sets the store
+/// up: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase event is
+/// followed. A completed purchase of a bank pack (type 0) reaches Bank.BuyItemFinish, one of an
+/// offer (any other type) OfferPopup.BuyOffer.
+/// </summary>
+public class Payments
+{
+	private static Payments instance;
+
+	public static Payments Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				instance = new Payments();
+			}
+			return instance;
+		}
+	}
+
+	private Payments()
+	{
+		BankGoods.Initialize(new JSONObject(Resources.Load("Data/bank_rubys").ToString()));
+		SoomlaStore.OnMarketPurchase += OnMarketPurchase;
+	}
+
+	/// <summary>
+	/// Starts the purchase; refer (where the bank or offer was opened) goes to the store as payload.
+	/// </summary>
+	public void BuyCoins(string storeId, string refer)
+	{
+		SoomlaStore.BuyMarketItem(storeId, refer);
+	}
+
+	private void OnMarketPurchase(string productId)
+	{
+		BankEntity entity = BankGoods.GetItem(productId);
+		if (entity == null)
+		{
+			Debug.LogError("Payments: unknown product " + productId);
+			return;
+		}
+		EventAnalysis.RealPayment(productId, entity.cost, productId, "USD");
+		if (entity.type == 0)
+		{
+			Bank.Instance.BuyItemFinish(entity);
+		}
+		else
+		{
+			OfferPopup.Instance.BuyOffer(entity);
+		}
+	}
+}
