@@ -2,29 +2,18 @@ using UnityEngine;
 using Soomla.Store;
 
 /// <summary>
-/// Real-money purchases of the ruby packs through the store. Creating the instance sets the store
-/// up: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase event is
-/// followed. A completed purchase of a bank pack (type 0) reaches Bank.BuyItemFinish, one of an
+/// Real-money purchases of the ruby packs through the store. The scene's store object sets the store
+/// up as it wakes: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase
+/// event is followed. A completed purchase of a bank pack (type 0) reaches Bank.BuyItemFinish, one of an
 /// offer (any other type) OfferPopup.BuyOffer.
 /// </summary>
-public class Payments
+public class Payments : MonoBehaviour
 {
-	private static Payments instance;
+	public static Payments Instance { get; private set; }
 
-	public static Payments Instance
+	private void Awake()
 	{
-		get
-		{
-			if (instance == null)
-			{
-				instance = new Payments();
-			}
-			return instance;
-		}
-	}
-
-	private Payments()
-	{
+		Instance = this;
 		BankGoods.Initialize(new JSONObject(Resources.Load("Data/bank_rubys").ToString()));
 		SoomlaStore.OnMarketPurchase += OnMarketPurchase;
 	}
