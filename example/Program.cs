@@ -15,61 +15,103 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 
-public static class Program
+public static partial class Program
 {
 	public static int Main(string[] args)
 	{
-		string prefs = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save.json");
-		Debug.Writer = TextWriter.Null;
-		Scenes.Start(prefs);
-		Engine.Run(3f);
+		Begin(args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save.json"));
 		string line;
 		while (!Engine.IsQuit && (line = Console.ReadLine()) != null)
-		{
-			string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
-			if (words.Length == 0 || words[0].StartsWith("#"))
-				continue;
-			string arg = words.Length > 1 ? words[1] : "";
-			switch (words[0])
-			{
-				case "wait":
-					Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
-					break;
-				case "click":
-					Click(arg);
-					break;
-				case "aim":
-					string[] xy = arg.Split(' ');
-					Input.SetMousePosition(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
-					Input.SetMouseButton(0, true);
-					Engine.Run(0.1f);
-					break;
-				case "release":
-					Input.SetMouseButton(0, false);
-					Engine.Run(0.1f);
-					break;
-				case "key":
-					Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
-					Engine.Run(0.1f);
-					break;
-				case "print":
-					Console.Write(Screen());
-					break;
-				case "quit":
-					Application.Quit();
-					break;
-				default:
-					Console.WriteLine("unknown command: " + words[0]);
-					break;
-			}
-			foreach (Exception e in Engine.Exceptions)
-				Console.WriteLine("exception: " + e);
-			Engine.Exceptions.Clear();
-		}
+			Console.Write(Execute(line));
+		End();
+		return 0;
+	}
+
+	/// <summary>The commands each part of the game adds (a verb and what it does with its argument).</summary>
+	static readonly Dictionary<string, Func<string, string>> Commands = new Dictionary<string, Func<string, string>>();
+
+	static partial void PlayCommands(Dictionary<string, Func<string, string>> commands);
+	static partial void MapCommands(Dictionary<string, Func<string, string>> commands);
+	static partial void ShopCommands(Dictionary<string, Func<string, string>> commands);
+	static partial void FriendsCommands(Dictionary<string, Func<string, string>> commands);
+	static partial void SettingsCommands(Dictionary<string, Func<string, string>> commands);
+	static partial void PrintPlay(StringBuilder sb);
+	static partial void PrintMap(StringBuilder sb);
+	static partial void PrintShop(StringBuilder sb);
+	static partial void PrintFriends(StringBuilder sb);
+	static partial void PrintSettings(StringBuilder sb);
+
+	/// <summary>Launches the game with its save file and runs its first seconds.</summary>
+	public static void Begin(string prefsPath)
+	{
+		Debug.Writer = TextWriter.Null;
+		Commands.Clear();
+		PlayCommands(Commands);
+		MapCommands(Commands);
+		ShopCommands(Commands);
+		FriendsCommands(Commands);
+		SettingsCommands(Commands);
+		Scenes.Start(prefsPath);
+		Engine.Run(3f);
+	}
+
+	/// <summary>Quits the game if it still runs (it saves) and stops the server stand-in.</summary>
+	public static void End()
+	{
 		if (!Engine.IsQuit)
 			Application.Quit();
 		GameServer.Stop();
-		return 0;
+	}
+
+	/// <summary>Runs one typed command and returns what it printed.</summary>
+	public static string Execute(string line)
+	{
+		StringBuilder output = new StringBuilder();
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || words[0].StartsWith("#"))
+			return "";
+		string arg = words.Length > 1 ? words[1] : "";
+		switch (words[0])
+		{
+			case "wait":
+				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+				break;
+			case "click":
+				if (!Click(arg))
+					output.AppendLine("no object at " + arg);
+				break;
+			case "aim":
+				string[] xy = arg.Split(' ');
+				Input.SetMousePosition(new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f));
+				Input.SetMouseButton(0, true);
+				Engine.Run(0.1f);
+				break;
+			case "release":
+				Input.SetMouseButton(0, false);
+				Engine.Run(0.1f);
+				break;
+			case "key":
+				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true));
+				Engine.Run(0.1f);
+				break;
+			case "print":
+				output.Append(Screen());
+				break;
+			case "quit":
+				Application.Quit();
+				break;
+			default:
+				Func<string, string> command;
+				if (Commands.TryGetValue(words[0], out command))
+					output.Append(command(arg));
+				else
+					output.AppendLine("unknown command: " + words[0]);
+				break;
+		}
+		foreach (Exception e in Engine.Exceptions)
+			output.AppendLine("exception: " + e);
+		Engine.Exceptions.Clear();
+		return output.ToString();
 	}
 
 	/// <summary>The live object at a path of names from a root, or null; nothing is made.</summary>
@@ -102,14 +144,11 @@ public static class Program
 		return null;
 	}
 
-	static void Click(string path)
+	static bool Click(string path)
 	{
 		GameObject go = Find(path);
 		if (go == null)
-		{
-			Console.WriteLine("no object at " + path);
-			return;
-		}
+			return false;
 		Button button = go.GetComponent<Button>();
 		Toggle toggle = go.GetComponent<Toggle>();
 		if (button != null)
@@ -128,6 +167,7 @@ public static class Program
 			go.SendMessage("OnMouseUp");
 		}
 		Engine.Run(0.5f);
+		return true;
 	}
 
 	/// <summary>What the player sees: the open dialogs, the texts on screen, and their state.</summary>
@@ -157,6 +197,11 @@ public static class Program
 			sb.AppendLine(string.Format("shots: {0}", LevelManager.Instance.shotManager.CurrentCountBubbles));
 			sb.AppendLine(string.Format("bubbles: {0}", GameAreaPlay.Instance.bubblesArray.Count));
 		}
+		PrintPlay(sb);
+		PrintMap(sb);
+		PrintShop(sb);
+		PrintFriends(sb);
+		PrintSettings(sb);
 		return sb.ToString();
 	}
 

@@ -5,7 +5,7 @@ using System;
 using System.IO;
 using UnityEngine;
 
-public static class Scenes
+public static partial class Scenes
 {
 	public const int LevelChips = 130;
 	public const int Episodes = 5;
@@ -115,12 +115,25 @@ public static class Scenes
 		manager.Instance = manager;
 		manager.list = new Dialog[] { canvas.transform.Find("ExitGamePopup").GetComponent<ExitGamePopup>() };
 
+		// What each part of the game needs of the scene and its prefabs.
+		SetUpPlay(canvas, board);
+		SetUpMap(canvas, board);
+		SetUpShop(canvas, board);
+		SetUpFriends(canvas, board);
+		SetUpSettings(canvas, board);
+
 		foreach (GameObject go in new[] { cameraGO, config, framework, board, canvas, dialogs, mainGO })
 			go.SetActive(true);
 		// The booster tooltip wakes with the scene (LevelStart reaches it through its Instance) and
 		// stays closed until a locked booster is tapped.
 		canvas.transform.Find("BoosterBlocked").gameObject.SetActive(false);
 	}
+
+	static partial void SetUpPlay(GameObject canvas, GameObject level);
+	static partial void SetUpMap(GameObject canvas, GameObject level);
+	static partial void SetUpShop(GameObject canvas, GameObject level);
+	static partial void SetUpFriends(GameObject canvas, GameObject level);
+	static partial void SetUpSettings(GameObject canvas, GameObject level);
 
 	static GameObject BuildBoard()
 	{
