@@ -1,7 +1,7 @@
 // The start: a console program doing the Unity player's part. It loads the first scene, runs the
 // frames, and reads typed commands from standard input (one a line):
 //   wait N            run the game for N seconds
-//   click PATH        click the object at PATH (a button, a toggle, or OnMouseDown/Up on a collider)
+//   click PATH        click the object at PATH (a button, a toggle, or a touch on an object: OnMouseEnter/Down/Up)
 //   aim X Y           hold the pointer down at screen point X Y;  release   lets it go
 //   key escape        press a key
 //   print             print what is on screen and the player's state
@@ -149,25 +149,37 @@ public static partial class Program
 		GameObject go = Find(path);
 		if (go == null)
 			return false;
-		Button button = go.GetComponent<Button>();
-		Toggle toggle = go.GetComponent<Toggle>();
+		Button button = Held<Button>(go);
+		Toggle toggle = Held<Toggle>(go);
 		if (button != null)
 			button.OnPointerClick(null);
 		else if (toggle != null)
 			toggle.OnPointerClick(null);
 		else
 		{
-			// The pointer is over the map when the object is on it (the scene's pointer-enter event).
+			// The pointer enters the object (and the map, when the object is on it), presses and
+			// lets go.
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
-				if (t.GetComponent<CheckMap>() != null)
-					t.GetComponent<CheckMap>().Enter(null);
+				if (Held<CheckMap>(t.gameObject) != null)
+					Held<CheckMap>(t.gameObject).Enter(null);
 			}
-			go.SendMessage("OnMouseDown");
-			go.SendMessage("OnMouseUp");
+			foreach (string message in new[] { "OnMouseEnter", "OnMouseDown", "OnMouseUp" })
+				go.SendMessage(message);
 		}
 		Engine.Run(0.5f);
 		return true;
+	}
+
+	/// <summary>The component the object holds, or null (GetComponent would add one to a blank object).</summary>
+	public static T Held<T>(GameObject go) where T : Component
+	{
+		foreach (T c in go.GetComponentsInChildren<T>(true))
+		{
+			if (c.gameObject == go)
+				return c;
+		}
+		return null;
 	}
 
 	/// <summary>What the player sees: the open dialogs, the texts on screen, and their state.</summary>
@@ -180,7 +192,7 @@ public static partial class Program
 		sb.AppendLine("dialogs: " + string.Join(", ", open));
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
 		{
-			if (text.gameObject.activeInHierarchy && text.text.Length > 0)
+			if (text.isActiveAndEnabled && text.text.Length > 0)
 				sb.AppendLine("text " + PathOf(text.transform) + ": " + text.text.Replace("\n", " "));
 		}
 		AppUser user = global::Main.user;

@@ -42,6 +42,16 @@ public static partial class Scenes
 		return go;
 	}
 
+	/// <summary>A plain scene object: GetComponent answers null for what it does not hold.</summary>
+	static GameObject Plain(string name, Transform parent, Vector3 localPosition, int layer)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.transform.localPosition = localPosition;
+		go.layer = layer;
+		return go;
+	}
+
 	static Sprite[] Sprites(string name, int count)
 	{
 		Sprite[] sprites = new Sprite[count];
@@ -158,17 +168,17 @@ public static partial class Scenes
 		controller.pointerLowerCoord = 0.1f;
 		controller.bubbleSpeed = 40f;
 		levelManager.shotController = controller;
-		// The board above the field, where the aiming path ends.
-		GameObject top = Make("BorderTop", level.transform);
+		// The board above the field, where the aiming path ends. It and the walls are what a shot or
+		// a falling bubble hits; the code asks them for a BubbleManager or a Rigidbody2D to tell a
+		// bubble from a border, so they are plain objects holding only their own components.
+		GameObject top = Plain("BorderTop", level.transform, Vector3.zero, 0);
 		Make("AnimationWin", top.transform).AddComponent<Animator>();
 		levelManager.TopBoard = top;
 
-		// Walls at the field's sides, the floor the aim ray lands on, the border above the field.
+		// Walls at the field's sides, and the floor the aim ray lands on.
 		foreach (float x in new[] { -1f, 1f })
 		{
-			GameObject wall = Make(x < 0 ? "WallLeftRoot" : "WallRightRoot", level.transform);
-			wall.layer = 8;
-			wall.transform.localPosition = new Vector3(x * 10.5f, 10f, 0f);
+			GameObject wall = Plain(x < 0 ? "WallLeftRoot" : "WallRightRoot", level.transform, new Vector3(x * 10.5f, 10f, 0f), 8);
 			wall.AddComponent<BoxCollider2D>().size = new Vector2(2f, 40f);
 			wall.AddComponent<WallsManager>();
 		}

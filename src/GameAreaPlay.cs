@@ -472,7 +472,7 @@ public class GameAreaPlay : MonoBehaviour
 					}
 				}
 				lineNumber += 2;
-			} while (cornerIndex == -1);
+			} while (cornerIndex == -1 && lineNumber * (GBB.gameAreaWidth * 2 - 1) < bubblesData.Count);
 			
 			//Собираем пузыри верхней линии и все остальные
 			foreach (KeyValuePair<int, BubbleInfo> item in bubblesData) {

@@ -21,6 +21,7 @@ public class Main : MonoBehaviour
         FacebookInterface.Instance.Initialize();
         Booster.Initialize();
         GameEvents.Initialize();
+        FieldEvents.Initialize();
         LevelsData.initialize();
         Scores.Initialize();
         // Storage is loaded after the systems initialized above, so the user data below reflects

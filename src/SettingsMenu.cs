@@ -64,7 +64,8 @@ public class SettingsMenu : MonoBehaviour
 
 	public void HardClose()
 	{
-		this.mainAnimator.enabled = false;
+		// The level HUD's menu may be closed before it has woken (Awake), so the animator is looked up here.
+		this.buttonMenu.GetComponent<Animator>().enabled = false;
 		open = false;
 		var RectTransformButton = all_Button.GetComponent<RectTransform>();
 		// Skips the animation and places the panel at its closed position right away.

@@ -146,7 +146,7 @@ namespace UnityEngine
 			pendingLoads.Add(new KeyValuePair<string, AsyncOperation>(name, op));
 		}
 
-		// One frame of 1/60 s: scene loads, Start, BeforeUpdate, Update, Invoke, coroutines,
+		// One frame of 1/60 s: scene loads, Start, the physics step and mouse events, BeforeUpdate, Update, Invoke, coroutines,
 		// LateUpdate, end-of-frame coroutines, then the destroys.
 		public static void Frame()
 		{
@@ -155,6 +155,7 @@ namespace UnityEngine
 			Input.BeginFrame();
 			RunLoads();
 			RunStarts();
+			PhysicsWorld.Step();
 			if (BeforeUpdate != null)
 			{
 				try

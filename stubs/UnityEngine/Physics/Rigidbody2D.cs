@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Rigidbody2D: the body's state and the forces put on it (the frame step that moves bodies comes later).
+// Stand-in for the Unity engine's Rigidbody2D: the body's state and the forces put on it; PhysicsWorld moves it each frame.
 namespace UnityEngine
 {
 	public class Rigidbody2D : Component
@@ -20,9 +20,12 @@ namespace UnityEngine
 			mass = 1f;
 		}
 
-		// An impulse changes the velocity at once; a force is kept for the next step.
+		// An impulse changes the velocity at once; a force is kept for the next step. A kinematic
+		// body takes no force.
 		public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
 		{
+			if (isKinematic)
+				return;
 			if (mode == ForceMode2D.Impulse)
 			{
 				velocity = velocity + force / mass;
@@ -36,6 +39,8 @@ namespace UnityEngine
 		// The body's inertia is taken as its mass.
 		public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
 		{
+			if (isKinematic)
+				return;
 			if (mode == ForceMode2D.Impulse)
 			{
 				angularVelocity += torque / mass * (180f / Mathf.PI);

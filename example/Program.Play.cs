@@ -1,0 +1,116 @@
+// The start's commands for playing a level: fire a shot and wait until it has resolved, show the
+// field; and in print the best scores, the loaded bubbles and the streak.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Text;
+using UnityEngine;
+
+public static partial class Program
+{
+	static partial void PlayCommands(Dictionary<string, Func<string, string>> commands)
+	{
+		commands["fire"] = Fire;
+		commands["field"] = arg => Field();
+	}
+
+	/// <summary>
+	/// fire X Y: aims at screen point X Y, releases, and runs until the shot has landed, the field
+	/// has settled and the falling bubbles are gone (or 10 s).
+	/// </summary>
+	static string Fire(string arg)
+	{
+		string output = Execute("aim " + arg) + Execute("release");
+		for (int i = 0; i < 100 && !Engine.IsQuit && !ShotResolved(); i++)
+			Engine.Run(0.1f);
+		return output;
+	}
+
+	static bool ShotResolved()
+	{
+		if (Globals.gameType != GameType.InGame || LevelManager.Instance.complete || DialogManager.showList.Count > 0)
+			return true;
+		GameAreaPlay area = GameAreaPlay.Instance;
+		return !LevelManager.Instance.shotController.inFire && !area.inPositionCorrection && area.realiseFinished
+			&& UnityEngine.Object.FindObjectsOfType<BubbleFreeManager>().Length == 0;
+	}
+
+	/// <summary>
+	/// The field, one line a row from the top: each cell's colour code (2..6), a letter for a
+	/// special (S stone, D death, I infect, B bomb, F frozen, C colour switch, L lock, M mystic,
+	/// T turbid, P spider) or "." for an empty cell; with the row's screen height.
+	/// </summary>
+	static string Field()
+	{
+		StringBuilder sb = new StringBuilder();
+		GameAreaPlay area = GameAreaPlay.Instance;
+		int width = GBB.gameAreaWidth;
+		int max = 0;
+		foreach (int key in area.bubblesData.Keys)
+		{
+			if (area.bubblesData[key].bubbleSpecial != BubbleSpec.NONE && key > max)
+				max = key;
+		}
+		int first = 1;
+		while (first <= max)
+		{
+			int count = BubbleController.GetIndexPosition(first)["isLineSmall"] == 1 ? width - 1 : width;
+			Vector3 world = area.bubblesAreaContainer.transform.TransformPoint(BubbleController.GetIndexCoordinate(first));
+			Vector3 screen = Camera.main.WorldToScreenPoint(world);
+			sb.Append(string.Format(CultureInfo.InvariantCulture, "row {0,3} y {1,4:0}: ", first, screen.y));
+			if (count == width - 1)
+				sb.Append(' ');
+			for (int i = first; i < first + count; i++)
+			{
+				BubbleInfo info;
+				sb.Append(area.bubblesData.TryGetValue(i, out info) ? Cell(info) : ".");
+				sb.Append(' ');
+			}
+			sb.AppendLine();
+			first += count;
+		}
+		return sb.ToString();
+	}
+
+	static string Cell(BubbleInfo info)
+	{
+		switch (info.bubbleSpecial)
+		{
+			case BubbleSpec.NONE: return ".";
+			case BubbleSpec.BASE: return info.color.ToString(CultureInfo.InvariantCulture);
+			case BubbleSpec.STONE: return "S";
+			case BubbleSpec.SPIDER: return "P";
+			case BubbleSpec.DEATH: return "D";
+			case BubbleSpec.INFECT: return "I";
+			case BubbleSpec.BOMB: return "B";
+			case BubbleSpec.FREEZ: return "F";
+			case BubbleSpec.COLORSWICH: return "C";
+			case BubbleSpec.LOCK: return "L";
+			case BubbleSpec.MYSTIC: return "M";
+			case BubbleSpec.TURBID: return "T";
+			default: return "?";
+		}
+	}
+
+	static partial void PrintPlay(StringBuilder sb)
+	{
+		sb.AppendLine("best scores: " + string.Join(" ", global::Main.user.levelsHistory));
+		if (Globals.gameType != GameType.InGame || Level.Instance.current == null)
+			return;
+		ShotManager shooter = LevelManager.Instance.shotManager;
+		List<GameObject> loaded = shooter.CurrentBubbles;
+		sb.AppendLine("current: " + Describe(loaded.Count > 0 ? loaded[0] : null));
+		sb.AppendLine("next: " + Describe(loaded.Count > 1 ? loaded[1] : null));
+		sb.AppendLine(string.Format("streak: {0}", GBB.Streak));
+	}
+
+	/// <summary>A loaded bubble: its colour code, or its special kind.</summary>
+	static string Describe(GameObject bubble)
+	{
+		if (bubble == null)
+			return "none";
+		BubbleManager manager = bubble.GetComponent<BubbleManager>();
+		BubbleInfo data = manager.bubbleController.bubbleData;
+		return data.bubbleSpecial == BubbleSpec.BASE ? data.color.ToString(CultureInfo.InvariantCulture) : data.bubbleSpecial.ToString();
+	}
+}
