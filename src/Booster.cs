@@ -116,14 +116,15 @@ public class Booster
 	}
 
 	/// <summary>
-	/// The boosters offered on the level start dialog, locked ones included.
+	/// The boosters offered on the level start dialog, locked ones included: the ones that are not
+	/// bubbles (the dialog lists the bubbles in a row of their own, and Play takes only non-bubbles).
 	/// </summary>
 	public static List<Booster> GetStartBoosters()
 	{
 		List<Booster> result = new List<Booster>();
 		foreach (Booster booster in list)
 		{
-			if (booster.chooseOnLevelStart)
+			if (!booster.isBubble)
 				result.Add(booster);
 		}
 		return result;

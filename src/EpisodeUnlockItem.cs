@@ -64,6 +64,7 @@ public class EpisodeUnlockItem : MonoBehaviour {
 		// the life of the event.
 		FacebookController.onConnectSuccess += OnConnectSuccess;
         mainGO = gameObject;
+        GameEvents.ScrollMap += UpdateState;
 
 		RectTransform mainRect = GetComponent<RectTransform>();
 		// Normalises the y position into the 0–1 scroll range; for example, y 0 with SCROLL_SIZE

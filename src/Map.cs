@@ -244,7 +244,7 @@ public class Map : MonoBehaviour
 
     void EndGameDialogClosedHandler()
     {
-        if (Level.Instance.current == null || Globals.gameType != GameType.InGame)
+        if (Level.Instance.current == null || Globals.gameType != GameType.Map)
             return;
         // The final level is excluded because no next level exists; it is handled by the else
         // branch.
@@ -418,9 +418,7 @@ public class Map : MonoBehaviour
            
         if (episod.sids.Count == 3)
         {
-			// Stores id - 1, so this list uses a different numbering from the one EpisodIsLocked
-			// checks with i + 1.
-			Main.user.unlockedEpisodes.Add(episod.id - 1);
+			Main.user.unlockedEpisodes.Add(episod.id);
 			// Clearing the timer start means CheckEpisodes no longer schedules the content-locker
 			// notification.
 			Main.user.UnlockLocationTime = 0;

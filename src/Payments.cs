@@ -4,8 +4,8 @@ using Soomla.Store;
 /// <summary>
 /// Real-money purchases of the ruby packs through the store. The scene's store object sets the store
 /// up as it wakes: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase
-/// event is followed. A completed purchase of a bank pack (type 0) reaches Bank.BuyItemFinish, one of an
-/// offer (any other type) OfferPopup.BuyOffer.
+/// event is followed. A completed purchase marks the player as paying; that of a bank pack (type 0)
+/// reaches Bank.BuyItemFinish, one of an offer (any other type) OfferPopup.BuyOffer.
 /// </summary>
 public class Payments : MonoBehaviour
 {
@@ -35,6 +35,9 @@ public class Payments : MonoBehaviour
 			return;
 		}
 		EventAnalysis.RealPayment(productId, entity.cost, productId, "USD");
+		// A real payment makes the player a paying one; the prices of this session stay the same.
+		Main.user.Pays = true;
+		Globals.PaySession = true;
 		if (entity.type == 0)
 		{
 			Bank.Instance.BuyItemFinish(entity);
