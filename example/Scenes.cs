@@ -20,6 +20,12 @@ public static partial class Scenes
 		return new TextAsset(File.ReadAllText(DataPath(path))) { name = Path.GetFileNameWithoutExtension(path) };
 	}
 
+	/// <summary>The phone's language setting (a SystemLanguage name), kept beside the save.</summary>
+	public static string LanguageFile
+	{
+		get { return PlayerPrefs.FilePath + ".language"; }
+	}
+
 	/// <summary>
 	/// A fresh engine with the game's two scenes, the game server stand-in on loopback and the save
 	/// at prefsPath; then "Loader" is loaded, as the player does on launch.
@@ -28,6 +34,8 @@ public static partial class Scenes
 	{
 		Engine.Reset();
 		PlayerPrefs.FilePath = prefsPath;
+		if (File.Exists(LanguageFile))
+			Engine.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), File.ReadAllText(LanguageFile));
 		ServerAPI.ServerUrl = GameServer.Start();
 		Engine.RegisterScene("Loader", BuildLoader);
 		Engine.RegisterScene("MainScene", BuildMainScene);
@@ -130,7 +138,6 @@ public static partial class Scenes
 		SetUpMap(canvas, board);
 		SetUpShop(canvas, board);
 		SetUpFriends(canvas, board);
-		SetUpSettings(canvas, board);
 
 		foreach (GameObject go in new[] { cameraGO, config, framework, board, canvas, dialogs, mainGO })
 			go.SetActive(true);
@@ -143,7 +150,6 @@ public static partial class Scenes
 	static partial void SetUpMap(GameObject canvas, GameObject level);
 	static partial void SetUpShop(GameObject canvas, GameObject level);
 	static partial void SetUpFriends(GameObject canvas, GameObject level);
-	static partial void SetUpSettings(GameObject canvas, GameObject level);
 
 	static GameObject BuildBoard()
 	{

@@ -14,10 +14,13 @@ public class AndroidAchievement : IGPAchievement
 
 	public void ShowAchievement(string id)
 	{
+		// 100 unlocks the achievement on the platform.
+		Social.ReportProgress(id, 100.0, success => { });
 	}
 
 	public void ShowAllAchievement()
 	{
+		Social.ShowAchievementsUI();
 	}
 
 	public bool isLogin()

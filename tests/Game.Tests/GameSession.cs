@@ -89,5 +89,6 @@ public sealed class SaveFile : IDisposable
 	public void Dispose()
 	{
 		File.Delete(Path);
+		File.Delete(Path + ".language");
 	}
 }
