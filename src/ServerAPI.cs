@@ -62,11 +62,13 @@ public static class ServerAPI
 
 	/// <summary>
 	/// Adds delta (negative to spend) to the server balance; the reply's "coins" is the new total.
+	/// Delta 0 pushes the local balance ("coins"), which the callers have already charged.
 	/// </summary>
 	public static void SaveBalance(Action<JSONObject> callback, int delta)
 	{
 		Dictionary<string, object> values = new Dictionary<string, object>();
 		values.Add("delta", delta);
+		values.Add("coins", Main.user.ruby);
 		Http.Instance.Send("SaveBalance", values, callback);
 	}
 

@@ -3,8 +3,9 @@
 // with the player's "sid" and the call's values; JSON reply with "coins", the player's ruby balance).
 // It keeps in memory the players' ruby balances and level scores, the messages between players
 // (lives sent, coins, requests for a life or an unlock), the friends who answered an unlock request,
-// and the tracking events. The seed (GameServer/players.json beside the program) holds the sign-in
-// stand-in's friends with their progress and a few messages for the local player.
+// and the tracking events. The seed (GameServer/players.json beside the program) holds the local
+// player's balance, the sign-in stand-in's friends with their progress and a few messages for the
+// local player.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,6 +85,30 @@ public static class GameServer
 			HttpListener running = listener;
 			Task.Run(() => Listen(running));
 			return baseUrl;
+		}
+	}
+
+	/// <summary>
+	/// What the server keeps for a player: "coins N; levels a,b,...; inbox id:type:from ...".
+	/// </summary>
+	public static string State(string sid)
+	{
+		lock (sync)
+		{
+			Player player;
+			if (!players.TryGetValue(sid, out player))
+			{
+				player = new Player();
+			}
+			List<string> inbox = new List<string>();
+			foreach (Message message in messages)
+			{
+				if (message.to == sid)
+				{
+					inbox.Add(message.id + ":" + message.type + ":" + message.from);
+				}
+			}
+			return "coins " + player.coins + "; levels " + string.Join(",", player.levels) + "; inbox " + string.Join(" ", inbox);
 		}
 	}
 
@@ -244,7 +269,9 @@ public static class GameServer
 		case "SyncCoin":
 			break;
 		case "SaveBalance":
-			player.coins += Number(request, "delta");
+			// Delta 0: the device has already paid and sends the balance it is left with.
+			int delta = Number(request, "delta");
+			player.coins = delta == 0 ? Number(request, "coins") : player.coins + delta;
 			break;
 		case "SaveLevelProgress":
 			string[] scores = Text(request, "levels").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
