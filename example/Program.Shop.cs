@@ -18,42 +18,12 @@ public static partial class Program
 		{
 			string[] words = arg.Split(new[] { ' ' }, 2);
 			int n = int.Parse(words[0], CultureInfo.InvariantCulture);
-			string[] names = words[1].Split('/');
-			List<GameObject> found = new List<GameObject>();
-			foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
-			{
-				if (root.parent == null && root.name == names[0])
-					AllBelow(root, names, 1, found);
-			}
+			List<GameObject> found = FindAll(words[1]);
 			if (n < 1 || n > found.Count)
 				return "no object " + arg + "\n";
-			foreach (Component c in found[n - 1].GetComponentsInChildren<Component>(true))
-			{
-				if (c.transform != found[n - 1].transform)
-					continue;
-				if (c is UnityEngine.UI.Toggle)
-					((UnityEngine.UI.Toggle)c).OnPointerClick(null);
-				else if (c is UnityEngine.UI.Button)
-					((UnityEngine.UI.Button)c).OnPointerClick(null);
-			}
-			Engine.Run(0.5f);
+			Click(found[n - 1]);
 			return "";
 		};
-	}
-
-	static void AllBelow(Transform t, string[] names, int index, List<GameObject> found)
-	{
-		if (index == names.Length)
-		{
-			if (t.gameObject.activeInHierarchy)
-				found.Add(t.gameObject);
-			return;
-		}
-		foreach (Transform child in t)
-		{
-			if (child.name == names[index])
-				AllBelow(child, names, index + 1, found);
-		}
 	}
 
 	static partial void PrintShop(StringBuilder sb)

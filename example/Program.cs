@@ -117,31 +117,36 @@ public static partial class Program
 	/// <summary>The live object at a path of names from a root, or null; nothing is made.</summary>
 	public static GameObject Find(string path)
 	{
-		string[] names = path.Split('/');
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-		{
-			if (t.parent != null || t.name != names[0])
-				continue;
-			Transform found = Below(t, names, 1);
-			if (found != null)
-				return found.gameObject;
-		}
-		return null;
+		List<GameObject> found = FindAll(path);
+		return found.Count > 0 ? found[0] : null;
 	}
 
-	static Transform Below(Transform t, string[] names, int index)
+	/// <summary>Every live object at a path of names from a root (rows may share a name).</summary>
+	public static List<GameObject> FindAll(string path)
+	{
+		string[] names = path.Split('/');
+		List<GameObject> found = new List<GameObject>();
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			if (t.parent == null && t.name == names[0])
+				Below(t, names, 1, found);
+		}
+		return found;
+	}
+
+	static void Below(Transform t, string[] names, int index, List<GameObject> found)
 	{
 		if (index == names.Length)
-			return t.gameObject.activeInHierarchy ? t : null;
+		{
+			if (t.gameObject.activeInHierarchy)
+				found.Add(t.gameObject);
+			return;
+		}
 		foreach (Transform child in t)
 		{
-			if (child.name != names[index])
-				continue;
-			Transform found = Below(child, names, index + 1);
-			if (found != null)
-				return found;
+			if (child.name == names[index])
+				Below(child, names, index + 1, found);
 		}
-		return null;
 	}
 
 	static bool Click(string path)
@@ -149,6 +154,13 @@ public static partial class Program
 		GameObject go = Find(path);
 		if (go == null)
 			return false;
+		Click(go);
+		return true;
+	}
+
+	/// <summary>A click on a button or toggle, or a touch on an object (enter, down, up).</summary>
+	public static void Click(GameObject go)
+	{
 		Button button = Held<Button>(go);
 		Toggle toggle = Held<Toggle>(go);
 		if (button != null)
@@ -168,7 +180,6 @@ public static partial class Program
 				go.SendMessage(message);
 		}
 		Engine.Run(0.5f);
-		return true;
 	}
 
 	/// <summary>The component the object holds, or null (GetComponent would add one to a blank object).</summary>
