@@ -1,5 +1,6 @@
-// The start's commands for playing a level: fire a shot and wait until it has resolved, show the
-// field; and in print the best scores, the loaded bubbles and the streak.
+// The start's commands for playing a level: fire a shot (at a point, or at a field cell with hit)
+// and wait until it has resolved, show the field; and in print the best scores, the loaded bubbles,
+// the streak, the shooter's booster modes and the HUD's booster and colour buttons.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -12,6 +13,7 @@ public static partial class Program
 	{
 		commands["fire"] = Fire;
 		commands["field"] = arg => Field();
+		commands["hit"] = arg => Fire(CellPoint(int.Parse(arg, CultureInfo.InvariantCulture)));
 	}
 
 	/// <summary>
@@ -26,6 +28,15 @@ public static partial class Program
 		return output;
 	}
 
+	/// <summary>The screen point "X Y" of a field cell (its index as field shows it: a row's first index plus its place).</summary>
+	static string CellPoint(int index)
+	{
+		GameAreaPlay area = GameAreaPlay.Instance;
+		Vector3 world = area.bubblesAreaContainer.transform.TransformPoint(BubbleController.GetIndexCoordinate(index));
+		Vector3 screen = Camera.main.WorldToScreenPoint(world);
+		return string.Format(CultureInfo.InvariantCulture, "{0:0} {1:0}", screen.x, screen.y);
+	}
+
 	static bool ShotResolved()
 	{
 		if (Globals.gameType != GameType.InGame || LevelManager.Instance.complete || DialogManager.showList.Count > 0)
@@ -38,7 +49,8 @@ public static partial class Program
 	/// <summary>
 	/// The field, one line a row from the top: each cell's colour code (2..6), a letter for a
 	/// special (S stone, D death, I infect, B bomb, F frozen, C colour switch, L lock, M mystic,
-	/// T turbid, P spider) or "." for an empty cell; with the row's screen height.
+	/// T turbid, P spider; an armed bomb with its counter, B9; a colour switch with its colour, C3)
+	/// or "." for an empty cell; with the row's screen height.
 	/// </summary>
 	static string Field()
 	{
@@ -78,13 +90,13 @@ public static partial class Program
 		{
 			case BubbleSpec.NONE: return ".";
 			case BubbleSpec.BASE: return info.color.ToString(CultureInfo.InvariantCulture);
+			case BubbleSpec.BOMB: return info.counter > 100 ? "B" : "B" + info.counter;
 			case BubbleSpec.STONE: return "S";
 			case BubbleSpec.SPIDER: return "P";
 			case BubbleSpec.DEATH: return "D";
 			case BubbleSpec.INFECT: return "I";
-			case BubbleSpec.BOMB: return "B";
 			case BubbleSpec.FREEZ: return "F";
-			case BubbleSpec.COLORSWICH: return "C";
+			case BubbleSpec.COLORSWICH: return "C" + info.color.ToString(CultureInfo.InvariantCulture);
 			case BubbleSpec.LOCK: return "L";
 			case BubbleSpec.MYSTIC: return "M";
 			case BubbleSpec.TURBID: return "T";
@@ -102,6 +114,31 @@ public static partial class Program
 		sb.AppendLine("current: " + Describe(loaded.Count > 0 ? loaded[0] : null));
 		sb.AppendLine("next: " + Describe(loaded.Count > 1 ? loaded[1] : null));
 		sb.AppendLine(string.Format("streak: {0}", GBB.Streak));
+		sb.AppendLine(string.Format("loaded: {0}", loaded.Count));
+		sb.AppendLine("full pointer: " + (LevelManager.Instance.shotController.pointerAllStepsShow ? "yes" : "no"));
+		MainGame hud = UnityEngine.Object.FindObjectOfType<MainGame>();
+		if (hud != null)
+		{
+			sb.AppendLine("hud boosters: " + Icons(hud.boostersHolder.transform));
+			sb.AppendLine("hud bubbles: " + Icons(hud.boostersBubbleHolder.transform));
+			List<string> colours = new List<string>();
+			foreach (BubbleIcon icon in hud.boostersBubbleHolder.GetComponentsInChildren<BubbleIcon>())
+				colours.Add(icon.BubbleColor.ToString(CultureInfo.InvariantCulture));
+			sb.AppendLine("hud colours: " + string.Join(" ", colours));
+		}
+	}
+
+	/// <summary>The booster buttons shown in a HUD holder, in order (the n-th for "pick n"): type and count.</summary>
+	static string Icons(Transform holder)
+	{
+		List<string> icons = new List<string>();
+		foreach (Transform child in holder)
+		{
+			BoosterIcon icon = Held<BoosterIcon>(child.gameObject);
+			if (icon != null && icon.booster != null && child.gameObject.activeInHierarchy)
+				icons.Add(icon.booster.type + " " + icon.booster.count);
+		}
+		return string.Join(", ", icons);
 	}
 
 	/// <summary>A loaded bubble: its colour code, or its special kind.</summary>

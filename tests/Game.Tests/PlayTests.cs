@@ -237,3 +237,227 @@ public class PlayEndTests
 		}
 	}
 }
+
+/// <summary>
+/// Boosters and special bubbles met later in the game, from a save with progress (jobs.md 2.5(j);
+/// boostersData holds the counts by shop id 1..9), playing the next level from the welcome screen.
+/// The levels' layouts are fixed (their colours are drawn), so the tests aim at cells by index.
+/// </summary>
+public class PlayBoosterTests
+{
+	const string Hud = "Canvas/MainGame(Clone)/";
+	const string Bubbles = Hud + "boostersBubble/boostersBubbleHolder/boosterPrefab(Clone)";
+	const string Boosters = Hud + "boosters/boostersHolder/boosterPrefab(Clone)";
+
+	static SaveFile Save(int passed, string boosters)
+	{
+		SaveFile save = new SaveFile();
+		string json = "{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear
+			+ ",\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", passed)) + "],\"unlockedBoosters\":[6],\"ruby\":100"
+			+ ",\"boostersData\":[" + boosters + "]}";
+		System.IO.File.WriteAllText(save.Path, "{\"FirstInstallGame\":{\"type\":\"int\",\"value\":0},\"save\":{\"type\":\"string\",\"value\":"
+			+ System.Text.Json.JsonSerializer.Serialize(json) + "}}");
+		return save;
+	}
+
+	/// <summary>Welcome's Play, the windows over the level start closed, Play, and the field settled.</summary>
+	static GameSession Play(SaveFile save)
+	{
+		GameSession game = save.Launch();
+		string output = game.Do("click Canvas/Welcome/btnPlayHoriz", "print");
+		for (int i = 0; i < 4 && !GameSession.Value(output, "dialogs").EndsWith("LevelStart"); i++)
+			output = game.Do("key escape", "print");
+		game.Do("wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 6");
+		return game;
+	}
+
+	/// <summary>The token field shows for a cell (a row's first index plus its place).</summary>
+	static string Cell(GameSession game, int index)
+	{
+		foreach (string line in game.Do("field").Split('\n').Where(l => l.StartsWith("row ")))
+		{
+			int first = int.Parse(line.Substring(4, 3).Trim());
+			string[] cells = line.Substring(line.IndexOf(':') + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (index >= first && index < first + cells.Length)
+				return cells[index - first];
+		}
+		return ".";
+	}
+
+	/// <summary>The colour switches' tokens on the field.</summary>
+	static string[] Switches(GameSession game)
+	{
+		return game.Do("field").Split(' ', '\n').Where(c => c.StartsWith("C")).ToArray();
+	}
+
+	/// <summary>Buys a bubble of this colour from the HUD's colour buttons (BubbleHelp, 6 rubies).</summary>
+	static void BuyColour(GameSession game, string colour)
+	{
+		string[] colours = GameSession.Value(game.Do("print"), "hud colours").Split(' ');
+		game.Do("pick " + (Array.IndexOf(colours, colour) + 1) + " " + Hud + "boostersBubble/boostersBubbleHolder/BubblePrefab(Clone)/mainButton",
+			"click Canvas/BubbleHelp(Clone)/buttonBuy");
+	}
+
+	[Fact]
+	public void ShotBoostersQueueTheirBallsAndTheCountsGoThroughTheSave()
+	{
+		using (SaveFile save = Save(35, "0,0,0,0,0,1,1,2,1"))
+		{
+			using (GameSession game = Play(save))
+			{
+				string output = game.Do("print");
+				Assert.Equal("RAINBOWBALL 1, FIREBALL 1, LIGHTBALL 2, AQUABALL 1", GameSession.Value(output, "hud bubbles"));
+				// Each one goes to the front of the shooter; the rainbow's button hides at 0.
+				output = game.Do("pick 2 " + Bubbles, "pick 1 " + Bubbles, "print");
+				Assert.Equal("RAINBOW", GameSession.Value(output, "current"));
+				Assert.Equal("FIREBALL", GameSession.Value(output, "next"));
+				Assert.Equal("FIREBALL 0, LIGHTBALL 2, AQUABALL 1", GameSession.Value(output, "hud bubbles"));
+				Assert.Equal("LIGHTBALL", GameSession.Value(game.Do("pick 2 " + Bubbles, "print"), "current"));
+				Assert.Equal("AQUABALL", GameSession.Value(game.Do("pick 3 " + Bubbles, "print"), "current"));
+				game.Do("quit");
+			}
+			using (GameSession game = save.Launch())
+				Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:1 9:0", GameSession.Value(game.Do("print"), "boosters"));
+		}
+	}
+
+	[Fact]
+	public void AnEmptyBoosterOpensItsOfferAndOneBoughtTurnsItsModeOn()
+	{
+		using (SaveFile save = Save(35, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			string output = game.Do("print");
+			Assert.Equal("FULLBOARD 0, THREE_BUBBLE 0, FULL_POINTER 0", GameSession.Value(output, "hud boosters"));
+			Assert.Equal("no", GameSession.Value(output, "full pointer"));
+			Assert.Equal("2", GameSession.Value(output, "loaded"));
+			output = game.Do("pick 3 " + Boosters, "print");
+			Assert.Equal("BoosterOffer", GameSession.Value(output, "dialogs"));
+			// Three for 600 coins, then one is used: the whole aiming line shows.
+			output = game.Do("click Canvas/BoosterOffer(Clone)/buttonBuy", "pick 3 " + Boosters, "print");
+			Assert.Equal("4400", GameSession.Value(output, "coins"));
+			Assert.Equal("FULLBOARD 0, THREE_BUBBLE 0, FULL_POINTER 2", GameSession.Value(output, "hud boosters"));
+			Assert.Equal("yes", GameSession.Value(output, "full pointer"));
+			// Three bubbles (700 coins): a third one is loaded.
+			output = game.Do("pick 2 " + Boosters, "click Canvas/BoosterOffer(Clone)/buttonBuy", "pick 2 " + Boosters, "print");
+			Assert.Equal("3700", GameSession.Value(output, "coins"));
+			Assert.Equal("3", GameSession.Value(output, "loaded"));
+		}
+	}
+
+	[Fact]
+	public void TouchingDeathSpendsASaveLifeChargeOrEndsTheLevel()
+	{
+		// Level 109: a death bubble at the right end of row 133, the cell below it (165) open.
+		using (SaveFile save = Save(108, "0,0,0,1,0,0,0,0,0"))
+		{
+			using (GameSession game = Play(save))
+			{
+				Assert.Equal("D", Cell(game, 149));
+				string[] switches = Switches(game);
+				string output = game.Do("hit 165", "wait 1", "print");
+				Assert.Equal("", GameSession.Value(output, "dialogs"));
+				Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:0 9:0", GameSession.Value(output, "boosters"));
+				// The level's colour switches take their partner colour each turn, and back.
+				string[] turned = Switches(game);
+				Assert.True(switches.Length == 2 && switches.Zip(turned).All(p => p.First != p.Second), string.Join(" ", turned));
+				game.Do("hit 165");
+				Assert.Equal(switches, Switches(game));
+			}
+			using (GameSession game = Play(save))
+			{
+				string output = game.Do("hit 165", "wait 1", "print");
+				Assert.Equal("LevelFailedIngame", GameSession.Value(output, "dialogs"));
+			}
+		}
+	}
+
+	[Fact]
+	public void ABubbleBoughtByColourBurstsItsRunAndThawsTheFrozenOneBeside()
+	{
+		// Level 46's lowest row: a stone, a frozen bubble (123), then six of one colour (124..129).
+		using (SaveFile save = Save(45, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			Assert.Equal("F", Cell(game, 123));
+			string colour = Cell(game, 126);
+			BuyColour(game, colour);
+			string output = game.Do("print");
+			Assert.Equal("94", GameSession.Value(output, "rubies"));
+			Assert.Equal(colour, GameSession.Value(output, "current"));
+			game.Do("hit 126");
+			Assert.Equal(".", Cell(game, 126));
+			Assert.Matches("^[2-6]$", Cell(game, 123));
+		}
+	}
+
+	[Fact]
+	public void ATouchArmsABombThatCountsDownUntilDeleteBombDefusesIt()
+	{
+		// Level 41: a bomb at the right end of row 100 (116), whose other cells are one colour but
+		// a death bubble; the cell under the bomb (132) is open.
+		using (SaveFile save = Save(40, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			string armed = Arm(game);
+			Assert.Matches("^B(9|10)$", armed);
+			game.Do("fire 400 500");
+			Assert.Equal("B" + (int.Parse(armed.Substring(1)) - 1), Cell(game, 116));
+			// Delete bomb sits on the second page of the HUD's boosters; bought for 800 coins.
+			string output = game.Do("click " + Hud + "NextBoost", "pick 2 " + Boosters, "click Canvas/BoosterOffer(Clone)/buttonBuy", "pick 2 " + Boosters, "print");
+			Assert.Equal("SAVE_DEATH 0, DELETE_BOMB 2", GameSession.Value(output, "hud boosters"));
+			Assert.Equal("S", Cell(game, 116));
+		}
+	}
+
+	/// <summary>Level 41: bursts the bomb's row beside it (a bought bubble of its colour into 132); the bomb's token.</summary>
+	static string Arm(GameSession game)
+	{
+		Assert.Equal("B", Cell(game, 116));
+		BuyColour(game, Cell(game, 115));
+		game.Do("hit 132");
+		return Cell(game, 116);
+	}
+
+	[Fact]
+	public void AnArmedBombExplodesWhenItsCounterRunsOut()
+	{
+		using (SaveFile save = Save(40, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			int counter = int.Parse(Arm(game).Substring(1));
+			for (int shot = 1; shot < counter; shot++)
+				game.Do("fire 400 500");
+			Assert.Equal("B1", Cell(game, 116));
+			Assert.Equal("", GameSession.Value(game.Do("print"), "dialogs"));
+			string output = game.Do("fire 400 500", "wait 1", "print");
+			Assert.Equal("LevelFailedIngame", GameSession.Value(output, "dialogs"));
+			Assert.Equal(".", Cell(game, 116));
+		}
+	}
+
+	[Fact]
+	public void InfectSpreadsByOneEachTurn()
+	{
+		using (SaveFile save = Save(103, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			int before = game.Do("field").Split(' ').Count(c => c == "I");
+			game.Do("fire 400 500");
+			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == "I"));
+		}
+	}
+
+	[Fact]
+	public void ExtraBubblesAreBoughtForRubies()
+	{
+		using (SaveFile save = Save(35, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			int shots = int.Parse(GameSession.Value(game.Do("print"), "shots"));
+			string output = game.Do("click LevelManager/shotManager/BuyExtraBubbles", "wait 1", "print");
+			Assert.Equal("91", GameSession.Value(output, "rubies"));
+			Assert.Equal(shots + 10, int.Parse(GameSession.Value(output, "shots")));
+		}
+	}
+}
