@@ -1,5 +1,6 @@
 // The start's part for settings, languages, tutorial, ads, notifications, achievements and rate-us:
-// host commands to send the app to the background and back and to change the phone's language; and
+// host commands to send the app to the background and back, to change the phone's language and to
+// turn the phone; and
 // the sound, language, tutorial, ads, notifications, push, achievements, rate-us choice and opened
 // links in print.
 using System;
@@ -22,6 +23,15 @@ public static partial class Program
 			File.WriteAllText(Scenes.LanguageFile, language.ToString());
 			return "";
 		};
+		// The player turns the phone: the screen's width and height in pixels (e.g. 720 1280).
+		commands["screen"] = arg =>
+		{
+			string[] size = arg.Split(' ');
+			Engine.ScreenWidth = int.Parse(size[0]);
+			Engine.ScreenHeight = int.Parse(size[1]);
+			Engine.Run(0.1f);
+			return "";
+		};
 	}
 
 	static partial void PrintSettings(StringBuilder sb)
@@ -30,6 +40,7 @@ public static partial class Program
 		AudioSource audio = SoundCollection.Instance.audioSource;
 		sb.AppendLine("sound: " + (user.SoundSettings ? "on" : "off"));
 		sb.AppendLine("music: " + (user.MusicSettings ? "on" : "off"));
+		sb.AppendLine("screen: " + Engine.ScreenWidth + "x" + Engine.ScreenHeight);
 		sb.AppendLine("music playing: " + (audio.isPlaying ? audio.clip.name : "none"));
 		sb.AppendLine("last sound: " + (audio.LastOneShot != null ? audio.LastOneShot.name : "none"));
 		sb.AppendLine("language: " + Localization.currentLang);

@@ -138,6 +138,7 @@ public static partial class Scenes
 		SetUpMap(canvas, board);
 		SetUpShop(canvas, board);
 		SetUpFriends(canvas, board);
+		SetUpSettings(canvas, board);
 
 		foreach (GameObject go in new[] { cameraGO, config, framework, board, canvas, dialogs, mainGO })
 			go.SetActive(true);
@@ -150,6 +151,7 @@ public static partial class Scenes
 	static partial void SetUpMap(GameObject canvas, GameObject level);
 	static partial void SetUpShop(GameObject canvas, GameObject level);
 	static partial void SetUpFriends(GameObject canvas, GameObject level);
+	static partial void SetUpSettings(GameObject canvas, GameObject level);
 
 	static GameObject BuildBoard()
 	{

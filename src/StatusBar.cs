@@ -280,6 +280,7 @@ public class StatusBar : MonoBehaviour
         StatusBar.Instance.gameObject.SetActive(false);
         isGameStarted = true;
         MainGame.Instance.OnScreenSizeChanged();
+        MainGameVertical.Instance.OnScreenSizeChanged();
     }
 
     public void ShowMap()
@@ -290,6 +291,7 @@ public class StatusBar : MonoBehaviour
         isGameStarted = false;
         MainGame.Instance.menu.HardClose();
         MainGame.Instance.OnScreenSizeChanged();
+        MainGameVertical.Instance.OnScreenSizeChanged();
 
         // CheckTimeGift runs only on the first ShowMap call of this instance.
         if (firstShow)

@@ -58,6 +58,37 @@ public class SettingsTests
 	}
 
 	[Fact]
+	public void InPortraitTheLevelHudsButtonsSwitchSoundAndMusicKeptInTheSave()
+	{
+		const string Hud = "click Canvas/MainGameVertical/boosters/menu/";
+		using (SaveFile save = new SaveFile())
+		{
+			save.Launch().Dispose();
+			using (GameSession game = save.Launch())
+			{
+				// The phone is held upright on the map; the level shows the portrait HUD.
+				game.Do("screen 720 1280");
+				EnterLevel(game);
+				string off = game.Do(Hud + "buttonMusicOn", Hud + "buttonSoundOn", "print");
+				Assert.Equal("off", GameSession.Value(off, "music"));
+				Assert.Equal("off", GameSession.Value(off, "sound"));
+				Assert.Equal("none", GameSession.Value(off, "music playing"));
+				// Each On button gave way to its Off button, which turns the music back on.
+				Assert.StartsWith("no object", game.Do(Hud + "buttonMusicOn"));
+				string on = game.Do(Hud + "buttonMusicOff", "print");
+				Assert.Equal("on", GameSession.Value(on, "music"));
+				Assert.Equal("ingame_music1", GameSession.Value(on, "music playing"));
+			}
+			using (GameSession game = save.Launch())
+			{
+				string next = game.Do("print");
+				Assert.Equal("off", GameSession.Value(next, "sound"));
+				Assert.Equal("on", GameSession.Value(next, "music"));
+			}
+		}
+	}
+
+	[Fact]
 	public void TextsFollowThePhonesLanguageAndOthersFallBackToEnglish()
 	{
 		using (SaveFile save = new SaveFile())

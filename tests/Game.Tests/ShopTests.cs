@@ -231,6 +231,55 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void TheWinThatReachesAChestsLevelOpensItOnTheMapAndPaysItsCoins()
+	{
+		// Nine levels passed; level 10 (the first chest's) is won through the game's own call.
+		using (SaveFile save = Save("\"lastEnterGame\":" + Today + "," + Levels(0, 9), ("daily_gift_lastPick", Today)))
+		using (GameSession game = save.Launch())
+		{
+			game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 3");
+			object level = game.Call("Level", "get_Instance");
+			level.GetType().GetProperty("Score").SetValue(level, 500);
+			game.Call("TaskManager", "OnGameWin");
+			int won = int.Parse(V(game.Do("wait 3", "print"), "coins"));
+			// Next, and the level's booster news closed: the map opens the chest.
+			string chest = game.Do("click Canvas/LevelCompleted(Clone)/buttonNextIdle", "click Canvas/BoosterUnlocked(Clone)/buttonContinue", "wait 1", "print");
+			Assert.Equal("TreasureWindow", V(chest, "dialogs"));
+			Assert.Equal("300", V(chest, "text Canvas/TreasureWindow(Clone)/tf_count"));
+			Assert.Equal(won + 300, int.Parse(V(chest, "coins")));
+			// Once it is closed, the next level is offered.
+			Assert.Contains("tfLevel: Level 11", game.Do("click Canvas/TreasureWindow(Clone)/Main/buttonClose", "wait 1", "print"));
+		}
+	}
+
+	[Fact]
+	public void ALevelOutsideEveryEpisodePaysDailyBonusCoinsAndKeepsTheProgress()
+	{
+		// Level 126 is past the last episode (125). No button of the game opens it (its chip stays
+		// locked before 125 is passed): the test opens the chip itself.
+		string user = "\"lastEnterGame\":" + Today + ",\"unlockedEpisodes\":[1,2,3,4],\"unlockedBoosters\":[6]," + Levels(124);
+		using (SaveFile save = Save(user, ("daily_gift_lastPick", Today)))
+		using (GameSession game = save.Launch())
+		{
+			game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "key escape", "wait 1");
+			object map = game.Call("Map", "get_Instance");
+			object chip = map.GetType().GetMethod("GetLevelChipById").Invoke(map, new object[] { 126 });
+			chip.GetType().GetMethod("OpenNewLevel").Invoke(chip, null);
+			game.Do("wait 2", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 3");
+			object level = game.Call("Level", "get_Instance");
+			level.GetType().GetProperty("Score").SetValue(level, 2000);
+			game.Call("TaskManager", "OnGameWin");
+			string won = game.Do("wait 3", "print");
+			// Three stars (above 1850): 4000 coins, the daily bonus taken for the day, no level passed.
+			Assert.Contains("LevelCompleted(Clone)/tfLevel: Daily bonus", won);
+			Assert.Contains("LevelCompleted(Clone)/tfCoins: 4000", won);
+			Assert.Equal("9000", V(won, "coins"));
+			Assert.Equal("124", V(won, "levels passed"));
+			Assert.Contains("daily_bonus_restored", V(won, "notifications"));
+		}
+	}
+
+	[Fact]
 	public void PushGiftIsGivenWhenTheMapShows()
 	{
 		using (SaveFile save = Save("\"lastEnterGame\":" + Today, ("daily_gift_lastPick", Today)))
