@@ -1,6 +1,7 @@
 // The start's commands for playing a level: fire a shot (at a point, or at a field cell with hit)
 // and wait until it has resolved, show the field; and in print the best scores, the loaded bubbles,
-// the streak, the shooter's booster modes and the HUD's booster and colour buttons.
+// the streak, the shooter's booster modes, praise shown, bonus pick-ups (place:type) and the HUD's
+// booster and colour buttons.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -49,7 +50,8 @@ public static partial class Program
 	/// <summary>
 	/// The field, one line a row from the top: each cell's colour code (2..6), a letter for a
 	/// special (S stone, D death, I infect, B bomb, F frozen, C colour switch, L lock, M mystic,
-	/// T turbid, P spider; an armed bomb with its counter, B9; a colour switch with its colour, C3)
+	/// T turbid, P spider; an armed bomb with its counter, B9; a colour switch or lock with its colour,
+	/// C3, L3)
 	/// or "." for an empty cell; with the row's screen height.
 	/// </summary>
 	static string Field()
@@ -97,7 +99,7 @@ public static partial class Program
 			case BubbleSpec.INFECT: return "I";
 			case BubbleSpec.FREEZ: return "F";
 			case BubbleSpec.COLORSWICH: return "C" + info.color.ToString(CultureInfo.InvariantCulture);
-			case BubbleSpec.LOCK: return "L";
+			case BubbleSpec.LOCK: return "L" + info.color.ToString(CultureInfo.InvariantCulture);
 			case BubbleSpec.MYSTIC: return "M";
 			case BubbleSpec.TURBID: return "T";
 			default: return "?";
@@ -116,6 +118,16 @@ public static partial class Program
 		sb.AppendLine(string.Format("streak: {0}", GBB.Streak));
 		sb.AppendLine(string.Format("loaded: {0}", loaded.Count));
 		sb.AppendLine("full pointer: " + (LevelManager.Instance.shotController.pointerAllStepsShow ? "yes" : "no"));
+		List<string> shown = new List<string>();
+		foreach (GameObject greeting in UnityEngine.Object.FindObjectOfType<GreetingManager>().greetings)
+			if (greeting.activeSelf)
+				shown.Add(greeting.name);
+		sb.AppendLine("praise: " + string.Join(" ", shown));
+		List<string> pickups = new List<string>();
+		foreach (KeyValuePair<int, GameObject> pair in BonusesObjectsController.Instance.currentBonuses)
+			pickups.Add(pair.Key + ":" + pair.Value.GetComponent<BonusObjectManager>().type);
+		pickups.Sort();
+		sb.AppendLine("pickups: " + string.Join(" ", pickups));
 		MainGame hud = UnityEngine.Object.FindObjectOfType<MainGame>();
 		if (hud != null)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -113,6 +114,45 @@ public class PlayTests
 			}
 			Assert.True(burst && missed);
 		}
+	}
+
+	[Fact]
+	public void GoodShotsGainPickUpsBadOnesLoseTheTopTwoAndStreaksOrBigBurstsArePraised()
+	{
+		using (SaveFile save = new SaveFile())
+		using (GameSession game = Level1(save))
+		{
+			bool gained = false, lost = false, praised = false;
+			for (int shot = 0; shot < 40 && !(gained && lost && praised); shot++)
+			{
+				State before = new State(game);
+				if (before.TargetRow < 0)
+					break;
+				game.Do(shot % 4 != 3 && Load(game, before, true) || !Load(game, before, false) ? Match : Miss);
+				State after = new State(game);
+				int had = Pickups(before), has = Pickups(after), streak = after.Get("streak");
+				// A bad shot (the streak back to 0) takes two pick-ups; a good one adds one (up to ten).
+				if (streak == 0)
+					Assert.Equal(Math.Max(had - 2, 0), has);
+				else
+					Assert.True(has > had || had == 10, after.Text);
+				gained |= streak > 0;
+				lost |= streak == 0 && had > 0;
+				// Praise on streaks 5, 7, 9... or when 15 bubbles or more go.
+				bool shown = GameSession.Value(after.Text, "praise") != "";
+				if (streak == 5)
+					Assert.True(shown);
+				if (!praised && shown)
+					Assert.True(streak >= 5 && streak % 2 == 1 || before.Get("bubbles") + 1 - after.Get("bubbles") >= 15, after.Text);
+				praised = shown;
+			}
+			Assert.True(gained && lost && praised, gained + " " + lost + " " + praised + game.Do("print", "field"));
+		}
+	}
+
+	static int Pickups(State s)
+	{
+		return GameSession.Value(s.Text, "pickups").Split(' ', StringSplitOptions.RemoveEmptyEntries).Length;
 	}
 
 	[Fact]
@@ -445,6 +485,51 @@ public class PlayBoosterTests
 			int before = game.Do("field").Split(' ').Count(c => c == "I");
 			game.Do("fire 400 500");
 			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == "I"));
+		}
+	}
+
+	[Fact]
+	public void ALockReleasedByABurstKeepsItsColour()
+	{
+		using (SaveFile save = Save(85, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			// Level 86: a lock at 140 in the lowest row holds the rows down to it (linked, no match).
+			string colour = Cell(game, 140).Substring(1), field = game.Do("field");
+			Assert.Matches("^L[2-6]$", Cell(game, 140));
+			// Two of its colour under it burst with it: the lock stays, unlocked, in its colour.
+			BuyColour(game, colour);
+			game.Do("hit 157");
+			BuyColour(game, colour);
+			game.Do("hit 156");
+			Assert.True(Cell(game, 140) == colour && Cell(game, 156) + Cell(game, 157) == "..", field + game.Do("field"));
+		}
+	}
+
+	[Fact]
+	public void ATouchedMysticTurnsIntoASpecialOrABoostBall()
+	{
+		// Level 111: a mystic bubble at 155 in the lowest row.
+		using (SaveFile save = Save(110, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			Assert.Equal("M", Cell(game, 155));
+			game.Do("hit 155", "wait 1");
+			string turned = Cell(game, 155), output = game.Do("print");
+			Assert.True(Regex.IsMatch(turned, "^(P|S|I|B9|D)$") || turned == "."
+				&& Regex.IsMatch(GameSession.Value(output, "current") + GameSession.Value(output, "next"), "BALL|RAINBOW"), turned + output);
+		}
+	}
+
+	[Fact]
+	public void TurbidSpreadsByOneEachTurn()
+	{
+		using (SaveFile save = Save(124, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			int before = game.Do("field").Split(' ').Count(c => c == "T");
+			game.Do("fire 400 500");
+			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == "T"));
 		}
 	}
 
