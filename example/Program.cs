@@ -41,6 +41,9 @@ public static partial class Program
 	static partial void PrintFriends(StringBuilder sb);
 	static partial void PrintSettings(StringBuilder sb);
 
+	/// <summary>A host setting for repeatable runs (the tests'): the random source's seed.</summary>
+	public static int? Seed;
+
 	/// <summary>Launches the game with its save file and runs its first seconds.</summary>
 	public static void Begin(string prefsPath)
 	{
@@ -52,6 +55,8 @@ public static partial class Program
 		FriendsCommands(Commands);
 		SettingsCommands(Commands);
 		Scenes.Start(prefsPath);
+		if (Seed.HasValue)
+			UnityEngine.Random.InitState(Seed.Value);
 		Engine.Run(3f);
 	}
 

@@ -32,6 +32,8 @@ public sealed class GameSession : IDisposable
 	public GameSession(string savePath)
 	{
 		program = context.LoadFromAssemblyName(new AssemblyName("Example")).GetType("Program");
+		// The same random draws on every run (a level's colours, the wheel, the ads' order).
+		program.GetField("Seed").SetValue(null, 7);
 		program.GetMethod("Begin").Invoke(null, new object[] { savePath });
 	}
 
