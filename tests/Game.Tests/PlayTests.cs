@@ -476,15 +476,17 @@ public class PlayBoosterTests
 		}
 	}
 
-	[Fact]
-	public void InfectSpreadsByOneEachTurn()
+	[Theory]
+	[InlineData(103, "I")]
+	[InlineData(124, "T")]
+	public void InfectAndTurbidSpreadByOneEachTurn(int passed, string letter)
 	{
-		using (SaveFile save = Save(103, "0,0,0,0,0,0,0,0,0"))
+		using (SaveFile save = Save(passed, "0,0,0,0,0,0,0,0,0"))
 		using (GameSession game = Play(save))
 		{
-			int before = game.Do("field").Split(' ').Count(c => c == "I");
+			int before = game.Do("field").Split(' ').Count(c => c == letter);
 			game.Do("fire 400 500");
-			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == "I"));
+			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == letter));
 		}
 	}
 
@@ -518,18 +520,6 @@ public class PlayBoosterTests
 			string turned = Cell(game, 155), output = game.Do("print");
 			Assert.True(Regex.IsMatch(turned, "^(P|S|I|B9|D)$") || turned == "."
 				&& Regex.IsMatch(GameSession.Value(output, "current") + GameSession.Value(output, "next"), "BALL|RAINBOW"), turned + output);
-		}
-	}
-
-	[Fact]
-	public void TurbidSpreadsByOneEachTurn()
-	{
-		using (SaveFile save = Save(124, "0,0,0,0,0,0,0,0,0"))
-		using (GameSession game = Play(save))
-		{
-			int before = game.Do("field").Split(' ').Count(c => c == "T");
-			game.Do("fire 400 500");
-			Assert.Equal(before + 1, game.Do("field").Split(' ').Count(c => c == "T"));
 		}
 	}
 
