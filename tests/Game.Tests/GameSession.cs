@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Text.Json;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Loader;
@@ -86,6 +88,24 @@ public sealed class SaveFile : IDisposable
 	public GameSession Launch()
 	{
 		return new GameSession(Path);
+	}
+
+	/// <summary>
+	/// A save file as the device holds it after some play: the game's "save" (the player's JSON)
+	/// and other PlayerPrefs ints; the first launch is over.
+	/// </summary>
+	public static SaveFile With(string user, params (string key, int value)[] prefs)
+	{
+		SaveFile save = new SaveFile();
+		Dictionary<string, object> all = new Dictionary<string, object>
+		{
+			["FirstInstallGame"] = new { type = "int", value = 0 },
+			["save"] = new { type = "string", value = user },
+		};
+		foreach (var pref in prefs)
+			all[pref.key] = new { type = "int", value = pref.value };
+		File.WriteAllText(save.Path, JsonSerializer.Serialize(all));
+		return save;
 	}
 
 	public void Dispose()

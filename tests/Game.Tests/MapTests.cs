@@ -23,12 +23,9 @@ public class MapTests
 	/// </summary>
 	static SaveFile Save(string fields)
 	{
-		SaveFile save = new SaveFile();
-		string json = "{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],"
+		return SaveFile.With("{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],"
 			+ (fields.Contains("boostersData") ? "" : "\"boostersData\":[],")
-			+ (fields.Contains("lastEnterGame") ? "" : "\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear + ",") + fields + "}";
-		File.WriteAllText(save.Path, "{\"FirstInstallGame\":{\"type\":\"int\",\"value\":0},\"save\":{\"type\":\"string\",\"value\":" + JsonSerializer.Serialize(json) + "}}");
-		return save;
+			+ (fields.Contains("lastEnterGame") ? "" : "\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear + ",") + fields + "}");
 	}
 
 	/// <summary>Scores for the first n levels, each with one star.</summary>

@@ -291,13 +291,9 @@ public class PlayBoosterTests
 
 	static SaveFile Save(int passed, string boosters)
 	{
-		SaveFile save = new SaveFile();
-		string json = "{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear
+		return SaveFile.With("{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear
 			+ ",\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", passed)) + "],\"unlockedBoosters\":[6],\"ruby\":100"
-			+ ",\"boostersData\":[" + boosters + "]}";
-		System.IO.File.WriteAllText(save.Path, "{\"FirstInstallGame\":{\"type\":\"int\",\"value\":0},\"save\":{\"type\":\"string\",\"value\":"
-			+ System.Text.Json.JsonSerializer.Serialize(json) + "}}");
-		return save;
+			+ ",\"boostersData\":[" + boosters + "]}");
 	}
 
 	/// <summary>Welcome's Play, the windows over the level start closed, Play, and the field settled.</summary>

@@ -18,16 +18,7 @@ public class ShopTests
 	/// </summary>
 	static SaveFile Save(string user, params (string key, int value)[] prefs)
 	{
-		SaveFile save = new SaveFile();
-		Dictionary<string, object> all = new Dictionary<string, object>
-		{
-			["FirstInstallGame"] = new { type = "int", value = 0 },
-			["save"] = new { type = "string", value = "{" + user + (user.Length > 0 ? "," : "") + "\"boostersData\":[0,0,0,0,0,0,0,0,0]}" },
-		};
-		foreach (var pref in prefs)
-			all[pref.key] = new { type = "int", value = pref.value };
-		File.WriteAllText(save.Path, JsonSerializer.Serialize(all));
-		return save;
+		return SaveFile.With("{" + user + (user.Length > 0 ? "," : "") + "\"boostersData\":[0,0,0,0,0,0,0,0,0]}", prefs);
 	}
 
 	static string Levels(int threeStars, int noStars = 0)
