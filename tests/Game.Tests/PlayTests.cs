@@ -202,6 +202,11 @@ public class PlayTests
 			State shot = new State(game);
 			Assert.Equal(42, shot.Get("shots"));
 			Assert.Equal(start.Current, shot.Current);
+			// A shot aimed at the left wall bounces off it into the field.
+			game.Do("fire 220 250");
+			State bounced = new State(game);
+			Assert.Equal(41, bounced.Get("shots"));
+			Assert.NotEqual(shot.Get("bubbles"), bounced.Get("bubbles"));
 		}
 	}
 

@@ -59,6 +59,7 @@ namespace UnityEngine
 			Vector2 q = new Vector2(Mathf.Clamp(lo.x, -hx, hx), Mathf.Clamp(lo.y, -hy, hy));
 			if ((lo - q).sqrMagnitude <= r * r)
 			{
+				if (LeavesContact(lo - q, r, ld)) return false;
 				// Already overlapping.
 				best = 0f;
 				ln = (lo - q).sqrMagnitude > 1E-12f ? (lo - q).normalized : -ld;

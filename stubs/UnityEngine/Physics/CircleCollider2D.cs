@@ -42,6 +42,7 @@ namespace UnityEngine
 			normal = Vector2.zero;
 			if (f.sqrMagnitude <= reach * reach)
 			{
+				if (LeavesContact(f, reach, dir)) return false;
 				normal = f.sqrMagnitude > 1E-12f ? f.normalized : -dir;
 				point = c + normal * r;
 				return true;

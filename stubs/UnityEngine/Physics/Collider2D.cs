@@ -22,7 +22,8 @@ namespace UnityEngine
 
 		// Sweeps a circle of the given radius from origin along the unit direction dir.
 		// On a hit gives the travelled distance, the contact point on this shape and the surface normal there.
-		// A circle already overlapping the shape hits at distance 0.
+		// A circle already overlapping the shape hits at distance 0, but one only touching it (overlapping by
+		// no more than ContactSkin) that moves away from it or along it does not hit it, as in Unity.
 		internal virtual bool Cast(Vector2 origin, float radius, Vector2 dir, float maxDistance,
 			out float distance, out Vector2 point, out Vector2 normal)
 		{
@@ -30,6 +31,16 @@ namespace UnityEngine
 			point = Vector2.zero;
 			normal = Vector2.zero;
 			return false;
+		}
+
+		// How far a circle may overlap a shape and still count as touching it (Unity's default contact offset).
+		internal const float ContactSkin = 0.01f;
+
+		// Whether a circle whose centre lies at away from the nearest point of a shape's surface (reach the
+		// circle's radius plus the shape's own) only touches it and moves away from it or along it.
+		internal static bool LeavesContact(Vector2 away, float reach, Vector2 dir)
+		{
+			return away.sqrMagnitude > 1E-12f && reach - away.magnitude <= ContactSkin && Vector2.Dot(away, dir) >= 0f;
 		}
 
 		internal Vector2 WorldCenter
