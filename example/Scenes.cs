@@ -168,7 +168,9 @@ public static partial class Scenes
 		controller.pointPrefab = Make("pointPrefab", level.transform);
 		controller.pointPrefab.AddComponent<SpriteRenderer>();
 		controller.pointPrefab.SetActive(false);
-		controller.layerMask = 1 << 25;
+		// The light ball's road bounces off the walls (8) up to the top board (26, LevelManager puts it
+		// there); it passes through the placed bubbles (23), blowing those it touches.
+		controller.layerMask = (1 << 26) | (1 << 8);
 		controller.pointerMask = (1 << 23) | (1 << 26) | (1 << 8);
 		controller.mouseAccuracy = 1f;
 		controller.hitLoyalty = 0.45f;

@@ -354,6 +354,9 @@ public class PlayBoosterTests
 				Assert.Equal("FIREBALL", GameSession.Value(output, "next"));
 				Assert.Equal("FIREBALL 0, LIGHTBALL 2, AQUABALL 1", GameSession.Value(output, "hud bubbles"));
 				Assert.Equal("LIGHTBALL", GameSession.Value(game.Do("pick 2 " + Bubbles, "print"), "current"));
+				// The light ball flies up through the field, blowing the bubbles it touches.
+				int bubbles = int.Parse(GameSession.Value(game.Do("print"), "bubbles"));
+				Assert.True(int.Parse(GameSession.Value(game.Do("fire 640 300", "print"), "bubbles")) < bubbles);
 				Assert.Equal("AQUABALL", GameSession.Value(game.Do("pick 3 " + Bubbles, "print"), "current"));
 				game.Do("quit");
 			}
