@@ -149,8 +149,10 @@ public class GameAreaPlay : MonoBehaviour
 			yield return new WaitForSeconds(0.005f);
 		}
 		// Placing the field needs all bubbles created first, because the position comes from the
-		// highest occupied index. LoadLevel listeners then run against a complete field.
+		// highest occupied index. LoadLevel listeners then run against a complete field, a frame
+		// later, once the bubbles' Start has put on their covers.
 		ShowBubbles();
+		yield return null;
 		FieldEvents.LoadLevel.Invoke();
 		GameEvents.OnFieldInitialized.Invoke();
 		LoadingEnd();

@@ -454,6 +454,19 @@ public class PlayBoosterTests
 		}
 	}
 
+	[Fact]
+	public void ADeleteBombOwnedAtTheLevelStartDefusesTheBombAsTheLevelOpens()
+	{
+		using (SaveFile save = Save(40, "0,0,0,0,1,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			Assert.Equal("S", Cell(game, 116));
+			string output = game.Do("print");
+			Assert.Equal("FULLBOARD 0, THREE_BUBBLE 0, FULL_POINTER 0", GameSession.Value(output, "hud boosters"));
+			Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:0 9:0", GameSession.Value(output, "boosters"));
+		}
+	}
+
 	/// <summary>Level 41: bursts the bomb's row beside it (a bought bubble of its colour into 132); the bomb's token.</summary>
 	static string Arm(GameSession game)
 	{
