@@ -168,13 +168,12 @@ public class Booster
 
 	/// <summary>
 	/// Unlocked from the level it is needed on (the next level to play counts, so its tutorial can
-	/// show it), and, when it needs stars, once the stars are reached or it was given for them.
+	/// show it). Its stars are not asked: the level start sells it and the game shows it by the
+	/// level alone, so one bought before the stars is used.
 	/// </summary>
 	private bool IsUnlocked()
 	{
-		if (Main.user.levelsHistory.Count + 1 < levelNeed)
-			return false;
-		return star == 0 || Main.user.Stars >= star || Main.user.unlockedBoosters.Contains(id);
+		return Main.user.levelsHistory.Count + 1 >= levelNeed;
 	}
 
 	public bool AllowedOnLevel(TaskManager.Type taskType)

@@ -122,9 +122,11 @@ public class MapTests
 			Assert.Contains("tfTarget: Target: ", output);
 
 			Assert.Equal("LevelStart, BoosterOffer", GameSession.Value(game.Do("booster 1", "print"), "dialogs"));
-			output = game.Do("key escape", "wait 1", StartLevel, "wait 3", "print");
+			// The rainbow bought here (its level reached, not its stars) is there to use in the level.
+			output = game.Do("key escape", "wait 1", "booster 9", "click Canvas/BoosterOffer(Clone)/buttonBuy", "wait 1", StartLevel, "wait 3", "print");
 			Assert.Equal("14", GameSession.Value(output, "level"));
 			Assert.Equal(1, Count(game, "BoosterFullPointer"));
+			Assert.Equal("RAINBOWBALL 3", GameSession.Value(output, "hud bubbles"));
 		}
 	}
 
