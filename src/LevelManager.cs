@@ -165,7 +165,9 @@ public class LevelManager: MonoBehaviour {
 					PointerController.Instance.allowShow = true;
 					Spider.localPosition = spiderPosition;
 					Barriers.localPosition = barriersPosition;
-					Tutorial.Instance.InitInfo();
+					// On the next frame, once OnGameInitialized has built the HUD's booster buttons
+					// that a tutorial step lights up and enables.
+					SimpleTimer.SetTimeout(Tutorial.Instance.InitInfo, 0f);
 					particleLine.SetActive(false);
 					shotController.SetCenterRay();
 				}

@@ -137,6 +137,8 @@ public class SettingsTests
 				Assert.Equal(1, Member(game.Call("BoosterAquaBall", "get_instance"), "count"));
 				string skipped = game.Do("click Canvas/Tutorial(Clone)/tutorial9_1(Clone)" + Skip, "print");
 				Assert.Equal("19 8", GameSession.Value(skipped, "tutorial done"));
+				// The free ball's button is in the level's bar.
+				Assert.Equal("AQUABALL 1", GameSession.Value(skipped, "hud bubbles"));
 			}
 		}
 	}
