@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's UI Button: a click, when the button is active and interactable, runs onClick.
+// Stand-in for the Unity engine's UI Button: a click, when the button is active and interactable, runs onClick;
+// as Unity's event system does, an exception in a handler is reported (Engine.Exceptions) and the game goes on.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -23,7 +24,14 @@ namespace UnityEngine.UI
 			if (!IsActive() || !interactable)
 				return;
 			EventSystem.current.Select(gameObject);
-			m_OnClick.Invoke();
+			try
+			{
+				m_OnClick.Invoke();
+			}
+			catch (System.Exception e)
+			{
+				Engine.ReportException(e, this, "onClick");
+			}
 		}
 	}
 }
