@@ -39,6 +39,7 @@ public class EpisodeUnlockItem : MonoBehaviour {
 	/// filled in that order, so index 0 is avatar1.
 	/// </summary>
 	void Awake() {
+		if (awaked) return;
 		awaked = true;
 		Transform avatar1 = gameObject.transform.FindChild("avatar1");
 		avatars.Add(avatar1.gameObject.transform.FindChild ("avatarHolder"));

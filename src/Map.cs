@@ -418,6 +418,7 @@ public class Map : MonoBehaviour
            
         if (episod.sids.Count == 3)
         {
+			SimpleTimer.RemoveTimer(UnlockMoreLevelsAskFriends.unlockMoreLevelsTimer);
 			Main.user.unlockedEpisodes.Add(episod.id);
 			// Clearing the timer start means CheckEpisodes no longer schedules the content-locker
 			// notification.

@@ -165,6 +165,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
         else
         {
             EventAnalysis.AdsAnalytics("Content Locker", ((TypeAds)VideoAdsManager.Instance.currentAds).ToString());
+            SimpleTimer.RemoveTimer(unlockMoreLevelsTimer);
             Main.user.unlockedEpisodes.Add(currentEpisode + 1);
             Main.user.UnlockLocationTime = 0;
             buttonBuyIdle.interactable = true;
@@ -226,6 +227,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
         // Works out the episode again from progress: the index of the episode whose last level
         // equals the number of levels completed. It is -1 when that count is not an episode end.
         currentEpisode = Map.Instance.episodeEndLevels.IndexOf(Main.user.levelsHistory.Count);
+        SimpleTimer.RemoveTimer(unlockMoreLevelsTimer);
         Main.user.unlockedEpisodes.Add(currentEpisode + 1);
         Main.user.UnlockLocationTime = 0;
         buttonBuyIdle.interactable = true;
@@ -313,6 +315,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
         tf_Ads.text = Localization.t("free_module_watch") + " " + PlayerPrefs.GetInt("open_location_ads_" + currentEpisode, FreeEditionConfig.COUNT_UNLOCK_REVIEW);
 
         DialogManager.ShowDialog(this);
+        SimpleTimer.RemoveTimer(unlockMoreLevelsTimer);
         // A non-zero UnlockLocationTime means a wait already in progress, so the timer resumes
         // from the remaining time. Zero starts a new wait and saves its start.
         if (Main.user.UnlockLocationTime != 0)

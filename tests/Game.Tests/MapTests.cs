@@ -256,7 +256,8 @@ public class MapTests
 	[Fact]
 	public void TheLockerOpensTheNextEpisodeForRubies()
 	{
-		using (SaveFile save = Save(Levels(15) + ",\"ruby\":40"))
+		// Its wait (read as a float, see below) would end in two to four minutes.
+		using (SaveFile save = Save(Levels(15) + ",\"ruby\":40,\"UnlockLocationTime\":" + (Now - 86400 + 150)))
 		{
 			using (GameSession game = save.Launch())
 			{
@@ -266,6 +267,8 @@ public class MapTests
 				Assert.Equal("10", GameSession.Value(output, "rubies"));
 				Assert.Equal("1", GameSession.Value(output, "unlocked episodes"));
 				Assert.Contains("16:next", GameSession.Value(output, "chips"));
+				// The wait's end opens nothing more.
+				Assert.Equal("1", GameSession.Value(game.Do("wait 250", "print"), "unlocked episodes"));
 			}
 			// The next start loads the same progress.
 			using (GameSession game = save.Launch())
@@ -285,12 +288,14 @@ public class MapTests
 			Assert.Equal("", GameSession.Value(game.Do(Play, "key escape", "key escape", ads, ads, "print"), "unlocked episodes"));
 			Assert.Equal("1", GameSession.Value(game.Do(ads, "print"), "unlocked episodes"));
 		}
-		// The save's numbers are read as floats (about a minute apart at today's times), so the wait
-		// is taken as over a few minutes ago.
-		using (SaveFile save = Save(Levels(15) + ",\"UnlockLocationTime\":" + (Now - 86400 - 300)))
+		// The save's numbers are read as floats (about a minute apart at today's times): the wait ends
+		// in two to four minutes. Reopened from its gate meanwhile, the locker still opens it once.
+		using (SaveFile save = Save(Levels(15) + ",\"UnlockLocationTime\":" + (Now - 86400 + 150)))
 		using (GameSession game = save.Launch())
 		{
-			Assert.Equal("1", GameSession.Value(game.Do(Play, "wait 1", "print"), "unlocked episodes"));
+			string output = game.Do(Play, "key escape", "key escape", "key escape", "scroll 0.12", "click Canvas/Map/scrollView/mapPic/episodes/EpisodeUnlock_1", "print");
+			Assert.StartsWith("UnlockMoreLevelsAskFriends", GameSession.Value(output, "dialogs"));
+			Assert.Equal("1", GameSession.Value(game.Do("key escape", "wait 250", "print"), "unlocked episodes"));
 		}
 	}
 
