@@ -7,7 +7,7 @@ using UnityEngine;
 
 public static partial class Scenes
 {
-	public const int LevelChips = 130;
+	public const int LevelChips = 125;
 	public const int Episodes = 5;
 
 	static string DataPath(string path)

@@ -8,7 +8,7 @@ public class GameConfig : MonoBehaviour
 	/// </summary>
 	public static int LIFE_RESTORE_TIME = 1800;
 
-	public static int LEVELS_COUNT = 335;
+	public static int LEVELS_COUNT = 125;
 
 	public static int MAP_SIZE = 167;
 

@@ -108,6 +108,18 @@ public class MapTests
 			foreach (var (block, dialog) in new[] { ("livesBlock", "GetMoreLives"), ("coinsBlock", "Bank"), ("rubysBlock/buttonBuy", "Bank") })
 				Assert.Equal(dialog, GameSession.Value(game.Do("wait 1", "click Canvas/StatusBar/" + block, "print", "key escape"), "dialogs"));
 		}
+		// The map ends with the last episode's level 125. With it passed (or more levels in the save),
+		// Play offers it again and the top of the map shows no chip above it.
+		foreach (int passed in new[] { 125, 130 })
+		{
+			using (SaveFile save = Save(Levels(passed) + ",\"unlockedEpisodes\":[1,2,3,4]"))
+			using (GameSession game = save.Launch())
+			{
+				string output = game.Do(Play, "key escape", "key escape", "scroll 1", "print");
+				Assert.Contains("tfLevel: Level 125", output);
+				Assert.EndsWith("124:* 125:*", GameSession.Value(output, "chips"));
+			}
+		}
 	}
 
 	[Fact]

@@ -246,18 +246,17 @@ public class ShopTests
 	[Fact]
 	public void ALevelOutsideEveryEpisodePaysDailyBonusCoinsAndKeepsTheProgress()
 	{
-		// Level 126 is past the last episode (125). No button of the game opens it (its chip stays
-		// locked before 125 is passed): the test opens the chip itself.
+		// Level 126 is past the last episode (125), and the map has no chip for it: the test starts
+		// it as the first launch starts level 1.
 		string user = "\"lastEnterGame\":" + Today + ",\"unlockedEpisodes\":[1,2,3,4],\"unlockedBoosters\":[6]," + Levels(124);
 		using (SaveFile save = Save(user, ("daily_gift_lastPick", Today)))
 		using (GameSession game = save.Launch())
 		{
 			game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "key escape", "wait 1");
-			object map = game.Call("Map", "get_Instance");
-			object chip = map.GetType().GetMethod("GetLevelChipById").Invoke(map, new object[] { 126 });
-			chip.GetType().GetMethod("OpenNewLevel").Invoke(chip, null);
-			game.Do("wait 2", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 3");
 			object level = game.Call("Level", "get_Instance");
+			level.GetType().GetMethod("Initialize").Invoke(level, new object[] { 126 });
+			level.GetType().GetMethod("InitializeLevel", Type.EmptyTypes).Invoke(level, null);
+			game.Do("wait 3");
 			level.GetType().GetProperty("Score").SetValue(level, 2000);
 			game.Call("TaskManager", "OnGameWin");
 			string won = game.Do("wait 3", "print");
