@@ -85,11 +85,18 @@ public class DailyBonus : Dialog
 
     /// <summary>
     /// Called by today's row once its gift is given; after the last day the run starts again.
+    /// Then the day's bonus level (one of the GBB.COUNT_BONUS_LEVEL levels above the map's, by the
+    /// day of the run) starts without the level start dialog; LevelCompleted pays its win.
     /// </summary>
     private void OnGiftTaken()
     {
-        PlayerPrefs.SetInt(KEY_DAY, (PlayerPrefs.GetInt(KEY_DAY, 0) + 1) % giftTypes.Length);
+        int day = PlayerPrefs.GetInt(KEY_DAY, 0);
+        PlayerPrefs.SetInt(KEY_DAY, (day + 1) % giftTypes.Length);
         GameEvents.OnDailyBonusClaimed();
+        DialogManager.HideAll();
+        Globals.gameType = GameType.InGame;
+        Level.Instance.Initialize(GameConfig.LEVELS_COUNT + 1 + day % GBB.COUNT_BONUS_LEVEL);
+        Level.Instance.InitializeLevel();
     }
 
     public override void DestroyDialog()

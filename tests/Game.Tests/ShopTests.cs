@@ -192,15 +192,28 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void DailyBonusButtonGivesTheDaysGiftOnceADay()
+	public void DailyBonusButtonGivesTheDaysGiftAndItsBonusLevelOnceADay()
 	{
-		using (SaveFile save = Save(Levels(16) + ",\"lastBonusAddedTime\":\"0\""))
+		using (SaveFile save = Save("\"lastEnterGame\":" + Today + ",\"lastBonusAddedTime\":\"0\"," + Levels(16), ("daily_gift_lastPick", Today)))
 		{
 			using (GameSession game = save.Launch())
 			{
-				string bonus = game.Do("click Canvas/Map/buttonDailyBonusIdle", "click Canvas/DailyBonus(Clone)/Main/days/day_1/btn_get", "print");
+				game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "key escape", "wait 1");
+				string bonus = game.Do("click Canvas/Map/buttonDailyBonusIdle", "click Canvas/DailyBonus(Clone)/Main/days/day_1/btn_get", "wait 3", "print");
 				Assert.Equal("5100", V(bonus, "coins"));
-				Assert.DoesNotContain("day_1/btn_get", bonus);
+				// The first day's bonus level (126, past the last episode) starts at once.
+				Assert.Equal("126", V(bonus, "level"));
+				Assert.Equal("", V(bonus, "dialogs"));
+				object level = game.Call("Level", "get_Instance");
+				level.GetType().GetProperty("Score").SetValue(level, 2000);
+				game.Call("TaskManager", "OnGameWin");
+				string won = game.Do("wait 3", "print");
+				// Three stars (above 1850): 4000 coins, the daily bonus taken for the day, no level passed.
+				Assert.Contains("LevelCompleted(Clone)/tfLevel: Daily bonus", won);
+				Assert.Contains("LevelCompleted(Clone)/tfCoins: 4000", won);
+				Assert.Equal("9100", V(won, "coins"));
+				Assert.Equal("16", V(won, "levels passed"));
+				Assert.Contains("daily_bonus_restored", V(won, "notifications"));
 			}
 			using (GameSession game = save.Launch())
 				Assert.Contains("no object", game.Do("click Canvas/Map/buttonDailyBonusIdle"));
@@ -240,32 +253,6 @@ public class ShopTests
 			Assert.Equal(won + 300, int.Parse(V(chest, "coins")));
 			// Once it is closed, the next level is offered.
 			Assert.Contains("tfLevel: Level 11", game.Do("click Canvas/TreasureWindow(Clone)/Main/buttonClose", "wait 1", "print"));
-		}
-	}
-
-	[Fact]
-	public void ALevelOutsideEveryEpisodePaysDailyBonusCoinsAndKeepsTheProgress()
-	{
-		// Level 126 is past the last episode (125), and the map has no chip for it: the test starts
-		// it as the first launch starts level 1.
-		string user = "\"lastEnterGame\":" + Today + ",\"unlockedEpisodes\":[1,2,3,4],\"unlockedBoosters\":[6]," + Levels(124);
-		using (SaveFile save = Save(user, ("daily_gift_lastPick", Today)))
-		using (GameSession game = save.Launch())
-		{
-			game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "key escape", "wait 1");
-			object level = game.Call("Level", "get_Instance");
-			level.GetType().GetMethod("Initialize").Invoke(level, new object[] { 126 });
-			level.GetType().GetMethod("InitializeLevel", Type.EmptyTypes).Invoke(level, null);
-			game.Do("wait 3");
-			level.GetType().GetProperty("Score").SetValue(level, 2000);
-			game.Call("TaskManager", "OnGameWin");
-			string won = game.Do("wait 3", "print");
-			// Three stars (above 1850): 4000 coins, the daily bonus taken for the day, no level passed.
-			Assert.Contains("LevelCompleted(Clone)/tfLevel: Daily bonus", won);
-			Assert.Contains("LevelCompleted(Clone)/tfCoins: 4000", won);
-			Assert.Equal("9000", V(won, "coins"));
-			Assert.Equal("124", V(won, "levels passed"));
-			Assert.Contains("daily_bonus_restored", V(won, "notifications"));
 		}
 	}
 
