@@ -5,7 +5,8 @@ using Soomla.Store;
 /// Real-money purchases of the ruby packs through the store. The scene's store object sets the store
 /// up as it wakes: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase
 /// event is followed. A completed purchase marks the player as paying; that of a bank pack (type 0)
-/// reaches Bank.BuyItemFinish, one of an offer (any other type) OfferPopup.BuyOffer.
+/// reaches Bank.BuyItemFinish, one of an offer (any other type) OfferPopup.BuyOffer. A purchase left
+/// unpaid turns the bank's or the offer's buy buttons back on (CanselBuy).
 /// </summary>
 public class Payments : MonoBehaviour
 {
@@ -16,6 +17,7 @@ public class Payments : MonoBehaviour
 		Instance = this;
 		BankGoods.Initialize(new JSONObject(Resources.Load("Data/bank_rubys").ToString()));
 		SoomlaStore.OnMarketPurchase += OnMarketPurchase;
+		SoomlaStore.OnMarketPurchaseCancelled += OnMarketPurchaseCancelled;
 	}
 
 	/// <summary>
@@ -45,6 +47,18 @@ public class Payments : MonoBehaviour
 		else
 		{
 			OfferPopup.Instance.BuyOffer(entity);
+		}
+	}
+
+	private void OnMarketPurchaseCancelled(string productId)
+	{
+		if (BankGoods.GetItem(productId).type == 0)
+		{
+			Bank.Instance.CanselBuy();
+		}
+		else
+		{
+			OfferPopup.Instance.CanselBuy();
 		}
 	}
 }

@@ -1,6 +1,7 @@
-// Stand-in for the Soomla store (billing), Soomla.Store.SoomlaStore: it answers unpaid. A market
-// purchase is only recorded as pending and never completes on its own; nothing is ever granted
-// unless a test completes it through CompletePendingPurchase.
+// Stand-in for the Soomla store (billing), Soomla.Store.SoomlaStore: it answers unpaid. The store is
+// shown and, on the next frame, the purchase flow ends unpaid (OnMarketPurchaseCancelled); the order
+// stays pending, like a payment that may still come later, and never completes on its own: nothing
+// is ever granted unless a test completes it through CompletePendingPurchase.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +21,11 @@ namespace Soomla.Store
 		public static event Action<string> OnMarketPurchase;
 
 		/// <summary>
+		/// Raised with the product id when the purchase flow ends without payment.
+		/// </summary>
+		public static event Action<string> OnMarketPurchaseCancelled;
+
+		/// <summary>
 		/// Takes the game's IStoreAssets (declared in src/, which the stand-ins cannot reference).
 		/// </summary>
 		public static void Initialize(object storeAssets)
@@ -31,6 +37,14 @@ namespace Soomla.Store
 		{
 			Pending.Add(productId);
 			Debug.Log("[Soomla] purchase of " + productId + " started (payload " + payload + "), pending");
+			NextFrame.Run(() =>
+			{
+				Debug.Log("[Soomla] purchase of " + productId + " not paid");
+				if (OnMarketPurchaseCancelled != null)
+				{
+					OnMarketPurchaseCancelled(productId);
+				}
+			});
 		}
 
 		/// <summary>

@@ -45,12 +45,13 @@ public class ShopTests
 			Assert.Equal("35000", V(coins, "coins"));
 			Assert.Equal("50", V(coins, "rubies"));
 			Assert.Equal("Bank", V(coins, "dialogs"));
-			// Too few rubies for it: the rubies tab opens; its 20-ruby pack waits for the store.
+			// Too few rubies for it: the rubies tab opens; its 20-ruby pack waits for the store, which
+			// answers unpaid, and Buy is on again.
 			string rubies = game.Do("click " + Bank + "coinsBought/buttonContinue", "click " + Bank + "buttonBuy",
-				"pick 5 " + Bank + "ContRuby/itemsContainerRubys/BankItem(Clone)/checkBuy", "click " + Bank + "buttonBuy", "print");
+				"pick 5 " + Bank + "ContRuby/itemsContainerRubys/BankItem(Clone)/checkBuy", "click " + Bank + "buttonBuy", "click " + Bank + "buttonBuy", "print");
 			Assert.Equal("35000", V(rubies, "coins"));
 			Assert.Equal("50", V(rubies, "rubies"));
-			Assert.Equal("ruby_pack_1", V(rubies, "store pending"));
+			Assert.Equal("ruby_pack_1 ruby_pack_1", V(rubies, "store pending"));
 			Assert.Equal("no", V(rubies, "paying"));
 			Assert.DoesNotContain(Bank + "ContCoins", rubies);
 
@@ -85,8 +86,8 @@ public class ShopTests
 		using (SaveFile save = Save("\"dateInstall\":" + (Today - 3)))
 		using (GameSession game = save.Launch())
 		{
-			string offer = game.Do("click Canvas/StatusBar/rubysBlock", "click " + Bank + "Main/buttonClose", "click Canvas/OfferPopup(Clone)/btnBuy", "print");
-			Assert.Equal("offer_free_1", V(offer, "store pending"));
+			string offer = game.Do("click Canvas/StatusBar/rubysBlock", "click " + Bank + "Main/buttonClose", "click Canvas/OfferPopup(Clone)/btnBuy", "click Canvas/OfferPopup(Clone)/btnBuy", "print");
+			Assert.Equal("offer_free_1 offer_free_1", V(offer, "store pending"));
 			Assert.Equal("0", V(offer, "rubies"));
 			game.Call("Soomla.Store.SoomlaStore", "CompletePendingPurchase", "offer_free_1");
 			string paid = game.Do("print");
