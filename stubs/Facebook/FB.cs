@@ -1,6 +1,8 @@
 // Stand-in for the Facebook SDK's static entry point (global FB): a sign-in stand-in, not a rebuild.
 // Init answers at once; Login signs in the local player described in the stand-in data file
-// (Facebook/profile.json beside the program, path in FB.ProfilePath); API answers the Graph-style
+// (Facebook/profile.json beside the program, path in FB.ProfilePath), and the sign-in is kept, as the
+// SDK keeps its login, in a file beside the save until Logout, so Init of a later launch finds the
+// player signed in; API answers the Graph-style
 // JSON of that profile; AppRequest, AppEvents and ActivateApp record what was sent and log it.
 using System;
 using System.Collections.Generic;
@@ -25,6 +27,14 @@ public class FB
 	/// Setting: the stand-in profile file read at each Login.
 	/// </summary>
 	public static string ProfilePath = Path.Combine(AppContext.BaseDirectory, "Facebook", "profile.json");
+
+	/// <summary>
+	/// The kept sign-in (the signed-in player's id), beside the save.
+	/// </summary>
+	public static string LoginPath
+	{
+		get { return PlayerPrefs.FilePath + ".facebook"; }
+	}
 
 	/// <summary>
 	/// Every app request sent, in order.
@@ -54,6 +64,13 @@ public class FB
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
 		Debug.Log("[FB] init");
+		if (File.Exists(LoginPath))
+		{
+			profile = new JSONObject(File.ReadAllText(ProfilePath));
+			userId = File.ReadAllText(LoginPath);
+			loggedIn = true;
+			Debug.Log("[FB] signed in as " + userId + " since the last launch");
+		}
 		if (onInitComplete != null)
 		{
 			onInitComplete();
@@ -75,6 +92,7 @@ public class FB
 			profile = read;
 			loggedIn = true;
 			userId = profile["id"].str;
+			File.WriteAllText(LoginPath, userId);
 			JSONObject answer = new JSONObject();
 			answer.AddField("user_id", userId);
 			answer.AddField("access_token", "standin-token-" + userId);
@@ -98,6 +116,7 @@ public class FB
 		loggedIn = false;
 		userId = string.Empty;
 		profile = null;
+		File.Delete(LoginPath);
 		Debug.Log("[FB] logged out");
 	}
 

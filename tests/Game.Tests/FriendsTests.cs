@@ -45,11 +45,12 @@ public class FriendsTests
 				Assert.Equal("3", GameSession.Value(online, "full pointers"));
 				Assert.DoesNotContain("btnFBHoriz", online);
 			}
-			// The next start connects from the settings: the gift is not given again.
+			// The next start finds Alex signed in and connects him: the gift is not given again.
 			using (GameSession game = save.Launch())
 			{
-				string again = game.Do("click Canvas/StatusBar/settinsMenu/buttonMenu", "click Canvas/StatusBar/settinsMenu/buttonFB", "wait 1", "print");
+				string again = game.Do("wait 1", "print");
 				Assert.Equal("100001", GameSession.Value(again, "facebook"));
+				Assert.Equal("100002/18 100003/7 100004/2 100005/1", GameSession.Value(again, "friends playing"));
 				Assert.Equal("3", GameSession.Value(again, "full pointers"));
 			}
 		}

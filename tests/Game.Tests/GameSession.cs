@@ -112,5 +112,6 @@ public sealed class SaveFile : IDisposable
 	{
 		File.Delete(Path);
 		File.Delete(Path + ".language");
+		File.Delete(Path + ".facebook");
 	}
 }
