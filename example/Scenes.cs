@@ -36,6 +36,7 @@ public static partial class Scenes
 		PlayerPrefs.FilePath = prefsPath;
 		if (File.Exists(LanguageFile))
 			Engine.SystemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), File.ReadAllText(LanguageFile));
+		GameServer.StatePath = PlayerPrefs.FilePath + ".server";
 		ServerAPI.ServerUrl = GameServer.Start();
 		Engine.RegisterScene("Loader", BuildLoader);
 		Engine.RegisterScene("MainScene", BuildMainScene);

@@ -1,11 +1,12 @@
 // Stand-in for the game's own server (the backend that ServerAPI/Http in src/ talk to): not rebuilt.
 // A small HTTP listener on loopback answering exactly the POST requests ServerAPI sends (JSON body
 // with the player's "sid" and the call's values; JSON reply with "coins", the player's ruby balance).
-// It keeps in memory the players' ruby balances and level scores, the messages between players
-// (lives sent, coins, requests for a life or an unlock), the friends who answered an unlock request,
-// and the tracking events. The seed (GameServer/players.json beside the program) holds the local
-// player's balance, the sign-in stand-in's friends with their progress and a few messages for the
-// local player.
+// It keeps the players' ruby balances and level scores, the messages between players (lives sent,
+// coins, requests for a life or an unlock), the lives sent each day and the friends who answered an
+// unlock request in a state file (StatePath, beside the save), written after each answer, and the
+// tracking events in memory. When there is no state file yet, the seed (GameServer/players.json
+// beside the program) gives the local player's balance, the sign-in stand-in's friends with their
+// progress and a few messages for the local player; the state file has the seed's shape.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +45,12 @@ public static class GameServer
 	public static string SeedPath = Path.Combine(AppContext.BaseDirectory, "GameServer", "players.json");
 
 	/// <summary>
+	/// Setting: the state file, read by Start when it exists (else the seed is) and written after
+	/// each answer.
+	/// </summary>
+	public static string StatePath = Path.Combine(AppContext.BaseDirectory, "GameServer", "state.json");
+
+	/// <summary>
 	/// Every request answered, as "Method {body}", in order.
 	/// </summary>
 	public static List<string> Requests = new List<string>();
@@ -58,7 +65,7 @@ public static class GameServer
 	private static int nextMessageId;
 
 	/// <summary>
-	/// Starts listening on 127.0.0.1 (a free port when port is 0) with the seed state and returns the
+	/// Starts listening on 127.0.0.1 (a free port when port is 0) with the kept state and returns the
 	/// base URL ("http://127.0.0.1:port/"), the value for ServerAPI.ServerUrl. When already running
 	/// it returns the running server's URL.
 	/// </summary>
@@ -81,7 +88,7 @@ public static class GameServer
 			listener = new HttpListener();
 			listener.Prefixes.Add(baseUrl);
 			listener.Start();
-			LoadSeed();
+			Load(File.Exists(StatePath) ? StatePath : SeedPath);
 			HttpListener running = listener;
 			Task.Run(() => Listen(running));
 			return baseUrl;
@@ -131,22 +138,22 @@ public static class GameServer
 	{
 		lock (sync)
 		{
-			LoadSeed();
+			Load(SeedPath);
 		}
 	}
 
-	private static void LoadSeed()
+	private static void Load(string path)
 	{
 		players = new Dictionary<string, Player>();
 		messages = new List<Message>();
 		livesSent = new HashSet<string>();
 		Requests = new List<string>();
 		nextMessageId = 1;
-		if (!File.Exists(SeedPath))
+		if (!File.Exists(path))
 		{
 			return;
 		}
-		JsonNode seed = JsonNode.Parse(File.ReadAllText(SeedPath));
+		JsonNode seed = JsonNode.Parse(File.ReadAllText(path));
 		foreach (JsonNode item in seed["players"].AsArray())
 		{
 			Player player = new Player();
@@ -156,12 +163,58 @@ public static class GameServer
 			{
 				player.levels.Add((long)score);
 			}
+			foreach (JsonNode helper in item["unlockHelpers"].AsArray())
+			{
+				player.unlockHelpers.Add((string)helper);
+			}
 			players[player.sid] = player;
 		}
 		foreach (JsonNode item in seed["messages"].AsArray())
 		{
 			AddMessage((string)item["from"], (string)item["to"], (int)item["type"], (int)item["item"], (int)item["value"], (string)item["text"]);
+			messages[messages.Count - 1].id = (int)item["id"];
 		}
+		nextMessageId = (int)seed["nextMessageId"];
+		foreach (JsonNode sent in seed["livesSent"].AsArray())
+		{
+			livesSent.Add((string)sent);
+		}
+	}
+
+	/// <summary>
+	/// Writes the state file in the seed's shape.
+	/// </summary>
+	private static void Save()
+	{
+		JsonArray all = new JsonArray();
+		foreach (Player player in players.Values)
+		{
+			JsonObject item = new JsonObject();
+			item["sid"] = player.sid;
+			item["coins"] = player.coins;
+			item["levels"] = new JsonArray(player.levels.ConvertAll(score => (JsonNode)score).ToArray());
+			item["unlockHelpers"] = new JsonArray(player.unlockHelpers.ConvertAll(helper => (JsonNode)helper).ToArray());
+			all.Add(item);
+		}
+		JsonArray inbox = new JsonArray();
+		foreach (Message message in messages)
+		{
+			JsonObject item = new JsonObject();
+			item["id"] = message.id;
+			item["from"] = message.from;
+			item["to"] = message.to;
+			item["type"] = message.type;
+			item["item"] = message.item;
+			item["value"] = message.value;
+			item["text"] = message.text;
+			inbox.Add(item);
+		}
+		JsonObject state = new JsonObject();
+		state["players"] = all;
+		state["messages"] = inbox;
+		state["nextMessageId"] = nextMessageId;
+		state["livesSent"] = new JsonArray(new List<string>(livesSent).ConvertAll(sent => (JsonNode)sent).ToArray());
+		File.WriteAllText(StatePath, state.ToJsonString());
 	}
 
 	private static async Task Listen(HttpListener running)
@@ -195,6 +248,11 @@ public static class GameServer
 			Requests.Add(method + " " + body);
 			JsonObject request = body.Length > 0 ? JsonNode.Parse(body) as JsonObject : null;
 			reply = request == null ? null : Handle(method, request);
+			// A server stopped (by the quit) keeps nothing more.
+			if (reply != null && listener != null)
+			{
+				Save();
+			}
 		}
 		byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "{\"error\":\"unknown request\"}" : reply.ToJsonString());
 		context.Response.StatusCode = reply == null ? 404 : 200;

@@ -60,13 +60,18 @@ public class FriendsTests
 	public void RubiesSpentWhileConnectedAreKeptOnTheServer()
 	{
 		using (SaveFile save = new SaveFile())
-		using (GameSession game = OnMap(save))
 		{
-			// Four lives: the first launch was quit in the middle of level 1. Five cost 12 rubies.
-			string bought = game.Do(Connect, "wait 1", "click Canvas/StatusBar/livesBlock", "click Canvas/GetMoreLives(Clone)/buttonMoreLives", "wait 1", "print");
-			Assert.Equal("5", GameSession.Value(bought, "lives"));
-			Assert.Equal("18", GameSession.Value(bought, "rubies"));
-			Assert.StartsWith("coins 18;", Server(game, "100001"));
+			using (GameSession game = OnMap(save))
+			{
+				// Four lives: the first launch was quit in the middle of level 1. Five cost 12 rubies.
+				string bought = game.Do(Connect, "wait 1", "click Canvas/StatusBar/livesBlock", "click Canvas/GetMoreLives(Clone)/buttonMoreLives", "wait 1", "print");
+				Assert.Equal("5", GameSession.Value(bought, "lives"));
+				Assert.Equal("18", GameSession.Value(bought, "rubies"));
+				Assert.StartsWith("coins 18;", Server(game, "100001"));
+			}
+			// The next launch signs Alex in and the server still holds his 18 rubies.
+			using (GameSession game = save.Launch())
+				Assert.Equal("18", GameSession.Value(game.Do("wait 1", "print"), "rubies"));
 		}
 	}
 

@@ -113,5 +113,6 @@ public sealed class SaveFile : IDisposable
 		File.Delete(Path);
 		File.Delete(Path + ".language");
 		File.Delete(Path + ".facebook");
+		File.Delete(Path + ".server");
 	}
 }
