@@ -1,5 +1,6 @@
 // The start's part for Facebook friends and the game server: host commands to take the device off
-// and on line, and the sign-in state, friends, messages and boosters the player has.
+// and on line, and the sign-in state, friends, messages, the friends' pictures loaded and boosters
+// the player has.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -25,6 +26,11 @@ public static partial class Program
 		foreach (MessageEntity message in ServerData.messageEntities)
 			messages.Add(message.id + ":" + message.type + "/" + message.sid);
 		sb.AppendLine("messages: " + string.Join(" ", messages));
+		List<string> pictures = new List<string>();
+		foreach (FacebookEntity friend in FacebookInterface.Instance.friends)
+			if (friend.Image != null)
+				pictures.Add(friend.Id);
+		sb.AppendLine("pictures: " + string.Join(" ", pictures));
 		if (FB.AppRequests.Count > 0)
 			sb.AppendLine("last app request: " + string.Join(",", FB.AppRequests[FB.AppRequests.Count - 1].to));
 		if (Booster.list != null)

@@ -3,7 +3,8 @@
 // (Facebook/profile.json beside the program, path in FB.ProfilePath), and the sign-in is kept, as the
 // SDK keeps its login, in a file beside the save until Logout, so Init of a later launch finds the
 // player signed in; API answers the Graph-style
-// JSON of that profile; AppRequest, AppEvents and ActivateApp record what was sent and log it.
+// JSON of that profile, its pictures' paths resolved against the game server stand-in's address,
+// which serves them; AppRequest, AppEvents and ActivateApp record what was sent and log it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -171,7 +172,7 @@ public class FB
 	}
 
 	/// <summary>
-	/// One person in Graph form: id, name, first_name, last_name, picture.data.url.
+	/// One person in Graph form: id, name, first_name, last_name, picture.data.url (on the game server).
 	/// </summary>
 	private static JSONObject Person(JSONObject source)
 	{
@@ -181,7 +182,7 @@ public class FB
 		person.AddField("first_name", Text(source, "first_name"));
 		person.AddField("last_name", Text(source, "last_name"));
 		JSONObject data = new JSONObject();
-		data.AddField("url", Text(source, "picture"));
+		data.AddField("url", new Uri(new Uri(GameServer.Url), Text(source, "picture")).ToString());
 		JSONObject picture = new JSONObject();
 		picture.AddField("data", data);
 		person.AddField("picture", picture);

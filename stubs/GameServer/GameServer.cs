@@ -1,7 +1,8 @@
 // Stand-in for the game's own server (the backend that ServerAPI/Http in src/ talk to): not rebuilt.
 // A small HTTP listener on loopback answering exactly the POST requests ServerAPI sends (JSON body
 // with the player's "sid" and the call's values; JSON reply with "coins", the player's ruby balance).
-// It keeps the players' ruby balances and level scores, the messages between players (lives sent,
+// It serves the friends' pictures (a blank one at avatars/<id>.bmp) to the sign-in stand-in's
+// profile. It keeps the players' ruby balances and level scores, the messages between players (lives sent,
 // coins, requests for a life or an unlock), the lives sent each day and the friends who answered an
 // unlock request in a state file (StatePath, beside the save), written after each answer, and the
 // tracking events in memory. When there is no state file yet, the seed (GameServer/players.json
@@ -63,6 +64,15 @@ public static class GameServer
 	// "from>to>day of year": a life sent that day.
 	private static HashSet<string> livesSent = new HashSet<string>();
 	private static int nextMessageId;
+	private static readonly byte[] picture = BlankPicture();
+
+	/// <summary>
+	/// The running server's base URL ("http://127.0.0.1:port/").
+	/// </summary>
+	public static string Url
+	{
+		get { return baseUrl; }
+	}
 
 	/// <summary>
 	/// Starts listening on 127.0.0.1 (a free port when port is 0) with the kept state and returns the
@@ -237,6 +247,15 @@ public static class GameServer
 	private static void Answer(HttpListenerContext context)
 	{
 		string method = context.Request.Url.AbsolutePath.Trim('/');
+		if (method.StartsWith("avatars/"))
+		{
+			lock (sync)
+			{
+				Requests.Add(method);
+			}
+			Reply(context, 200, "image/bmp", picture);
+			return;
+		}
 		string body;
 		using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
 		{
@@ -254,12 +273,41 @@ public static class GameServer
 				Save();
 			}
 		}
-		byte[] bytes = Encoding.UTF8.GetBytes(reply == null ? "{\"error\":\"unknown request\"}" : reply.ToJsonString());
-		context.Response.StatusCode = reply == null ? 404 : 200;
-		context.Response.ContentType = "application/json";
+		Reply(context, reply == null ? 404 : 200, "application/json", Encoding.UTF8.GetBytes(reply == null ? "{\"error\":\"unknown request\"}" : reply.ToJsonString()));
+	}
+
+	private static void Reply(HttpListenerContext context, int status, string type, byte[] bytes)
+	{
+		context.Response.StatusCode = status;
+		context.Response.ContentType = type;
 		context.Response.ContentLength64 = bytes.Length;
 		context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		context.Response.Close();
+	}
+
+	/// <summary>
+	/// A white 128x128 bitmap (BMP: the file and info headers, then rows of 24-bit pixels).
+	/// </summary>
+	private static byte[] BlankPicture()
+	{
+		byte[] bytes = new byte[54 + 128 * 128 * 3];
+		using (BinaryWriter writer = new BinaryWriter(new MemoryStream(bytes)))
+		{
+			writer.Write(Encoding.ASCII.GetBytes("BM"));
+			writer.Write(bytes.Length);
+			writer.Write(0);
+			writer.Write(54);
+			writer.Write(40);
+			writer.Write(128);
+			writer.Write(128);
+			writer.Write((short)1);
+			writer.Write((short)24);
+		}
+		for (int i = 54; i < bytes.Length; i++)
+		{
+			bytes[i] = 255;
+		}
+		return bytes;
 	}
 
 	private static JsonObject Handle(string method, JsonObject request)

@@ -41,6 +41,7 @@ public class FriendsTests
 				Assert.Equal("100001", GameSession.Value(online, "facebook"));
 				Assert.Equal("100002/18 100003/7 100004/2 100005/1", GameSession.Value(online, "friends playing"));
 				Assert.Equal("1:2/100002 2:3/100003 3:5/100004 4:4/100002", GameSession.Value(online, "messages"));
+				Assert.Equal("100002 100003 100004 100005", GameSession.Value(online, "pictures"));
 				Assert.Equal("30", GameSession.Value(online, "rubies"));
 				Assert.Equal("3", GameSession.Value(online, "full pointers"));
 				Assert.DoesNotContain("btnFBHoriz", online);

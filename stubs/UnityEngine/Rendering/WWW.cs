@@ -1,4 +1,6 @@
 // Stand-in for the Unity engine's WWW: a real HTTP GET through HttpClient on a background task; a coroutine yields on it until isDone.
+// isDone waits for the download to end (as the game's Http waits for its requests in flight), so the
+// frame a coroutine goes on in does not depend on the machine's speed.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -10,6 +12,7 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
+		readonly Task download;
 		volatile bool done;
 		byte[] data;
 		string failure;
@@ -17,7 +20,7 @@ namespace UnityEngine
 
 		public WWW(string url)
 		{
-			Task.Run(async () =>
+			download = Task.Run(async () =>
 			{
 				try
 				{
@@ -39,7 +42,7 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return done; } }
+		public bool isDone { get { download.Wait(); return done; } }
 
 		// Null while loading and after a successful request.
 		public string error { get { return done ? failure : null; } }
