@@ -1,6 +1,6 @@
 // The start's part for settings, languages, tutorial, ads, notifications, achievements and rate-us:
-// host commands to send the app to the background and back, to change the phone's language and to
-// turn the phone; and
+// host commands to send the app to the background and back, to change the phone's language, to
+// turn the phone and to deliver a push; and
 // the sound, language, tutorial, ads, notifications, push, achievements, rate-us choice and opened
 // links in print.
 using System;
@@ -31,6 +31,20 @@ public static partial class Program
 			Engine.ScreenHeight = int.Parse(size[1]);
 			Engine.Run(0.1f);
 			return "";
+		};
+		// push KEY=VALUE ...: the push service delivers a message with that data (e.g. id=1 value=300)
+		// and the player opens it.
+		commands["push"] = arg =>
+		{
+			Dictionary<string, object> data = new Dictionary<string, object>();
+			foreach (string pair in arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				string[] keyValue = pair.Split(new[] { '=' }, 2);
+				data[keyValue[0]] = keyValue.Length > 1 ? keyValue[1] : "";
+			}
+			bool delivered = OneSignal.DeliverPush(arg, data, false);
+			Engine.Run(0.1f);
+			return delivered ? "" : "push not delivered: the game has not registered for pushes\n";
 		};
 	}
 

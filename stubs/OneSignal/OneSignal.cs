@@ -1,6 +1,6 @@
 // Stand-in for the OneSignal push SDK (global OneSignal): Init keeps the notification callback,
-// tags are kept in Tags, and a push reaches the game only through DeliverPush (a host/test hook
-// that calls the kept callback).
+// tags are kept in Tags, and a push reaches the game only through DeliverPush (the host's hook, used
+// by the start's push command, that calls the kept callback).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -44,8 +44,8 @@ public class OneSignal
 	}
 
 	/// <summary>
-	/// Host/test hook, never called by the program: delivers a push message to the callback given
-	/// to Init. Returns false (and delivers nothing) when no callback was registered.
+	/// Host hook (the start's push command), never called by the game: delivers a push message to
+	/// the callback given to Init. Returns false (and delivers nothing) when no callback was registered.
 	/// </summary>
 	public static bool DeliverPush(string message, Dictionary<string, object> data, bool isActive)
 	{

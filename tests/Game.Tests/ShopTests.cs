@@ -263,8 +263,7 @@ public class ShopTests
 		using (SaveFile save = Save("\"lastEnterGame\":" + Today, ("daily_gift_lastPick", Today)))
 		using (GameSession game = save.Launch())
 		{
-			Assert.True((bool)game.Call("OneSignal", "DeliverPush", "A gift", new Dictionary<string, object> { ["id"] = "1", ["value"] = "300" }, false));
-			string gift = game.Do("print", "click Canvas/Welcome/btnPlayHoriz", "print");
+			string gift = game.Do("push id=1 value=300", "print", "click Canvas/Welcome/btnPlayHoriz", "print");
 			Assert.Equal("5300", V(gift, "coins"));
 			Assert.Contains("NotificationGift", V(gift, "dialogs"));
 		}
