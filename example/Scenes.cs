@@ -222,7 +222,15 @@ public static partial class Scenes
 		GameObject mapGO = Make("Map", canvas);
 		Map map = mapGO.AddComponent<Map>();
 		map.mapBG = Make("mapBG", mapGO.transform).AddComponent<MapEpisodesBG>();
-		Transform episodes = Make("episodes", Make("mapPic", Make("scrollView", mapGO.transform).transform).transform).transform;
+		// The map picture (SCROLL_SIZE high) scrolls in the scroll view; its background is as high as
+		// the chips' heights run (MAP_SIZE).
+		GameObject scrollView = Make("scrollView", mapGO.transform);
+		RectTransform mapPic = Make("mapPic", scrollView.transform).GetComponent<RectTransform>();
+		mapPic.sizeDelta = new Vector2(mapPic.sizeDelta.x, GameConfig.SCROLL_SIZE);
+		map.scrollRect = scrollView.AddComponent<UnityEngine.UI.ScrollRect>();
+		map.scrollRect.content = mapPic;
+		map.mapBG.sizey = GameConfig.MAP_SIZE;
+		Transform episodes = Make("episodes", mapPic).transform;
 		for (int i = 1; i <= Episodes; i++)
 			Make("EpisodeUnlock_" + i, episodes).AddComponent<EpisodeUnlockItem>();
 		Engine.MarkComplete(episodes);

@@ -108,6 +108,14 @@ public class MapTests
 			foreach (var (block, dialog) in new[] { ("livesBlock", "GetMoreLives"), ("coinsBlock", "Bank"), ("rubysBlock/buttonBuy", "Bank") })
 				Assert.Equal(dialog, GameSession.Value(game.Do("wait 1", "click Canvas/StatusBar/" + block, "print", "key escape"), "dialogs"));
 		}
+		// Further on, the map opens at the player's level.
+		using (SaveFile save = Save(Levels(35)))
+		using (GameSession game = save.Launch())
+		{
+			string chips = GameSession.Value(ToMap(game), "chips");
+			Assert.Contains(" 35:* 36:", chips);
+			Assert.False(chips.StartsWith("1:"), chips);
+		}
 		// The map ends with the last episode's level 125. With it passed (or more levels in the save),
 		// Play offers it again and the top of the map shows no chip above it.
 		foreach (int passed in new[] { 125, 130 })
