@@ -1,8 +1,8 @@
 // What the shop's part of the game needs of the scene and its prefabs: the data files that the bank,
 // the wheel, the star chests and the treasures read; the bank's two tabs with their pack rows; the
-// shop's three rows; the wheel's eight slots and the clip that starts it turning; the daily bonus
-// rows; the star-chest dialog the scene holds (it follows the stars from the start); the map's
-// treasure chests; and the status bar's shop button.
+// shop's three rows; the wheel the scene holds, with its eight slots and the clip that starts it
+// turning; the daily bonus rows; the star-chest dialog the scene holds (it follows the stars from
+// the start); the map's treasure chests; and the status bar's shop button.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,9 +52,10 @@ public static partial class Scenes
 		StatusBar statusBar = canvas.transform.Find("StatusBar").GetComponent<StatusBar>();
 		Make("buttonShop", statusBar.transform).AddComponent<Button>().onClick.AddListener(statusBar.ShowShop);
 
-		// The wheel: its prizes, two icons (coins, rubies), eight slots on the turning wheel, and the
-		// buggie whose spin clip ends by calling the wheel's CustomButton (an animation event).
-		DailyWheel wheel = Resources.Load<GameObject>("Prefabs/DailyWheel").GetComponent<DailyWheel>();
+		// The wheel is in the scene, so that it follows the first win of level 1 from the start: its
+		// prizes, two icons (coins, rubies), eight slots on the turning wheel, and the buggie whose
+		// spin clip ends by calling the wheel's CustomButton (an animation event).
+		DailyWheel wheel = Make("DailyWheel", canvas.transform).AddComponent<DailyWheel>();
 		wheel.configGifts = Data("Data/wheel.json");
 		wheel.all_icons = Sprites("wheelIcon", 2);
 		wheel.mainWheel = Make("mainWheel", wheel.transform).GetComponent<RectTransform>();

@@ -88,12 +88,16 @@ public class FriendsTests
 		return game.Do("wait 6", "print");
 	}
 
-	/// <summary>The first launch, its level 1 (two tutorial steps skipped) won with 1000 points.</summary>
+	/// <summary>
+	/// The first launch, its level 1 (two tutorial steps skipped) won with 1000 points; the wheel that
+	/// this first win opens is spun (it can be closed only then) and closed.
+	/// </summary>
 	static GameSession WonLevelOne(SaveFile save)
 	{
 		GameSession game = save.Launch();
 		game.Do("click Canvas/Tutorial(Clone)/tutorial1_0(Clone)/Horiz/buttonSkip", "click Canvas/Tutorial(Clone)/tutorial1_01(Clone)/Horiz/buttonSkip");
 		Win(game, 1000);
+		game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "click Canvas/DailyWheel/Main/buttonClose");
 		return game;
 	}
 

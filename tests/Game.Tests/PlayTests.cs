@@ -242,7 +242,9 @@ public class PlayEndTests
 				// Free shots, the win banner, then LevelCompleted.
 				end = game.Do("wait 20", "print");
 			}
+			// The first win of level 1 also opens the wheel, which the scene holds from the start.
 			Assert.Contains("LevelCompleted", GameSession.Value(end, "dialogs"));
+			Assert.Contains("DailyWheel", GameSession.Value(end, "dialogs"));
 			int score = int.Parse(GameSession.Value(end, "best scores"));
 			// 3 stars above the level's 1400 points pay 250 coins on a first win.
 			Assert.True(score > 1400, end);

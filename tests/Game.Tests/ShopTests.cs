@@ -180,14 +180,14 @@ public class ShopTests
 		using (GameSession game = save.Launch())
 		{
 			// The first spin ever: slot 8, one each of boosters 7, 8 and 9.
-			string free = game.Do("click Canvas/StatusBar/buttonFortune", "click Canvas/DailyWheel(Clone)/btnSpin", "wait 14", "print");
+			string free = game.Do("click Canvas/StatusBar/buttonFortune", "click Canvas/DailyWheel/btnSpin", "wait 14", "print");
 			Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:1 8:1 9:1", V(free, "boosters"));
-			Assert.Equal("5", V(free, "text Canvas/DailyWheel(Clone)/tf_cost"));
+			Assert.Equal("5", V(free, "text Canvas/DailyWheel/tf_cost"));
 			// Then 5 rubies (the prize is by chance: at most 5 rubies), then 10: the rubies bank opens.
-			string paid = game.Do("click Canvas/DailyWheel(Clone)/btnSpin", "wait 14", "print");
+			string paid = game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "print");
 			Assert.Contains(V(paid, "rubies"), new[] { "0", "2", "5" });
-			Assert.Equal("10", V(paid, "text Canvas/DailyWheel(Clone)/tf_cost"));
-			string bank = game.Do("click Canvas/DailyWheel(Clone)/btnSpin", "print");
+			Assert.Equal("10", V(paid, "text Canvas/DailyWheel/tf_cost"));
+			string bank = game.Do("click Canvas/DailyWheel/btnSpin", "print");
 			Assert.Equal("DailyWheel, Bank", V(bank, "dialogs"));
 		}
 	}
