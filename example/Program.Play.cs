@@ -14,19 +14,40 @@ public static partial class Program
 	{
 		commands["fire"] = Fire;
 		commands["field"] = arg => Field();
-		commands["hit"] = arg => Fire(CellPoint(int.Parse(arg, CultureInfo.InvariantCulture)));
+		commands["hit"] = arg => { WaitUntil(Ready); return Fire(CellPoint(int.Parse(arg, CultureInfo.InvariantCulture))); };
 	}
 
 	/// <summary>
-	/// fire X Y: aims at screen point X Y, releases, and runs until the shot has landed, the field
-	/// has settled and the falling bubbles are gone (or 10 s).
+	/// fire X Y: runs until the shooter takes a shot (the field is in, the last shot has settled),
+	/// aims at screen point X Y, releases, and runs until the shot has flown and landed, the field
+	/// has settled and the falling bubbles are gone (each wait at most 10 s). Says so when the
+	/// release took no shot.
 	/// </summary>
 	static string Fire(string arg)
 	{
+		WaitUntil(Ready);
+		int shots = Globals.CountShots;
 		string output = Execute("aim " + arg) + Execute("release");
-		for (int i = 0; i < 100 && !Engine.IsQuit && !ShotResolved(); i++)
+		WaitUntil(ShotResolved);
+		return Globals.CountShots == shots ? output + "no shot taken\n" : output;
+	}
+
+	static void WaitUntil(Func<bool> done)
+	{
+		for (int i = 0; i < 100 && !Engine.IsQuit && !done(); i++)
 			Engine.Run(0.1f);
-		return output;
+	}
+
+	/// <summary>A release takes a shot (or nothing more can happen to one).</summary>
+	static bool Ready()
+	{
+		return ShotResolved() && (Held() || LevelManager.Instance.allowPlay && PointerController.Instance.allowShow);
+	}
+
+	/// <summary>The level is over or left, or a dialog holds the shooter.</summary>
+	static bool Held()
+	{
+		return Globals.gameType != GameType.InGame || LevelManager.Instance.complete || DialogManager.showList.Count > 0;
 	}
 
 	/// <summary>The screen point "X Y" of a field cell (its index as field shows it: a row's first index plus its place).</summary>
@@ -40,7 +61,7 @@ public static partial class Program
 
 	static bool ShotResolved()
 	{
-		if (Globals.gameType != GameType.InGame || LevelManager.Instance.complete || DialogManager.showList.Count > 0)
+		if (Held())
 			return true;
 		GameAreaPlay area = GameAreaPlay.Instance;
 		return !LevelManager.Instance.shotController.inFire && !area.inPositionCorrection && area.realiseFinished

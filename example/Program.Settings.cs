@@ -19,7 +19,9 @@ public static partial class Program
 		// The phone's language is changed in its settings; the game reads it when it next starts.
 		commands["language"] = arg =>
 		{
-			SystemLanguage language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), arg, true);
+			SystemLanguage language;
+			if (!Enum.TryParse(arg, true, out language))
+				return "unknown language: " + arg + "\n";
 			File.WriteAllText(Scenes.LanguageFile, language.ToString());
 			return "";
 		};

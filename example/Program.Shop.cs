@@ -21,8 +21,7 @@ public static partial class Program
 			List<GameObject> found = FindAll(words[1]);
 			if (n < 1 || n > found.Count)
 				return "no object " + arg + "\n";
-			Click(found[n - 1]);
-			return "";
+			return Click(found[n - 1]) ? "" : "nothing to touch at " + arg + "\n";
 		};
 	}
 

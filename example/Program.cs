@@ -1,7 +1,7 @@
 // The start: a console program doing the Unity player's part. It loads the first scene, runs the
 // frames, and reads typed commands from standard input (one a line):
 //   wait N            run the game for N seconds
-//   click PATH        click the object at PATH (a button, a toggle, or a touch on an object: OnMouseEnter/Down/Up)
+//   click PATH        click the object at PATH (a button, a toggle, or a touch on an object's enabled collider: OnMouseEnter/Down/Up)
 //   aim X Y           hold the pointer down at screen point X Y;  release   lets it go
 //   key escape        press a key
 //   print             print what is on screen and the player's state
@@ -82,8 +82,11 @@ public static partial class Program
 				Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture));
 				break;
 			case "click":
-				if (!Click(arg))
+				GameObject clicked = Find(arg);
+				if (clicked == null)
 					output.AppendLine("no object at " + arg);
+				else if (!Click(clicked))
+					output.AppendLine("nothing to touch at " + arg);
 				break;
 			case "aim":
 				string[] xy = arg.Split(' ');
@@ -154,25 +157,21 @@ public static partial class Program
 		}
 	}
 
-	static bool Click(string path)
-	{
-		GameObject go = Find(path);
-		if (go == null)
-			return false;
-		Click(go);
-		return true;
-	}
-
-	/// <summary>A click on a button or toggle, or a touch on an object (enter, down, up).</summary>
-	public static void Click(GameObject go)
+	/// <summary>
+	/// A click on a button or toggle, or a touch on an object whose enabled collider a touch finds
+	/// (enter, down, up); false when the object is none of them.
+	/// </summary>
+	public static bool Click(GameObject go)
 	{
 		Button button = Held<Button>(go);
 		Toggle toggle = Held<Toggle>(go);
+		Collider2D collider2D = Held<Collider2D>(go);
+		Collider collider = Held<Collider>(go);
 		if (button != null)
 			button.OnPointerClick(null);
 		else if (toggle != null)
 			toggle.OnPointerClick(null);
-		else
+		else if (collider2D != null && collider2D.enabled || collider != null && collider.enabled)
 		{
 			// The pointer enters the object (and the map, when the object is on it), presses and
 			// lets go.
@@ -184,7 +183,10 @@ public static partial class Program
 			foreach (string message in new[] { "OnMouseEnter", "OnMouseDown", "OnMouseUp" })
 				go.SendMessage(message);
 		}
+		else
+			return false;
 		Engine.Run(0.5f);
+		return true;
 	}
 
 	/// <summary>The component the object holds, or null (GetComponent would add one to a blank object).</summary>

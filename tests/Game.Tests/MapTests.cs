@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -143,7 +144,9 @@ public class MapTests
 
 			Assert.Equal("LevelStart, BoosterOffer", GameSession.Value(game.Do("booster 1", "print"), "dialogs"));
 			// The rainbow bought here (its level reached, not its stars) is there to use in the level.
-			output = game.Do("key escape", "wait 1", "booster 9", "click Canvas/BoosterOffer(Clone)/buttonBuy", "wait 1", StartLevel, "wait 3", "print");
+			// A shot fired as the level opens flies once the field is in; one off the screen is none.
+			output = game.Do("key escape", "wait 1", "booster 9", "click Canvas/BoosterOffer(Clone)/buttonBuy", "wait 1", StartLevel, "fire 640 400", "fire 640 1000", "print");
+			Assert.Single(Regex.Matches(output, "no shot taken"));
 			Assert.Equal("14", GameSession.Value(output, "level"));
 			Assert.Equal(1, Count(game, "BoosterFullPointer"));
 			Assert.Equal("RAINBOWBALL 3", GameSession.Value(output, "hud bubbles"));

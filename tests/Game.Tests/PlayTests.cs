@@ -552,6 +552,9 @@ public class PlayBoosterTests
 			string output = game.Do("click LevelManager/shotManager/BuyExtraBubbles", "wait 1", "print");
 			Assert.Equal("91", GameSession.Value(output, "rubies"));
 			Assert.Equal(shots + 10, int.Parse(GameSession.Value(output, "shots")));
+			// Bought, the button goes down and a touch finds it no more.
+			Assert.StartsWith("nothing to touch", game.Do("click LevelManager/shotManager/BuyExtraBubbles"));
+			Assert.Equal("91", GameSession.Value(game.Do("print"), "rubies"));
 		}
 	}
 }

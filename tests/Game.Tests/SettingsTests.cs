@@ -99,7 +99,8 @@ public class SettingsTests
 					Assert.Contains("Aim and shoot", game.Do("language French", "print"));
 				using (GameSession game = save.Launch())
 				{
-					string french = game.Do("print", "language Spanish");
+					string french = game.Do("print", "language Japanese", "language Spanish");
+					Assert.Contains("unknown language: Japanese", french);
 					Assert.Equal("fr", GameSession.Value(french, "language"));
 					Assert.Contains("text Canvas/Welcome/tf_btnPlayHoriz: Jouer", french);
 				}
