@@ -1,8 +1,8 @@
 // The start's part for settings, languages, tutorial, ads, notifications, achievements and rate-us:
 // host commands to send the app to the background and back, to change the phone's language, to
 // turn the phone and to deliver a push; and
-// the sound, language, tutorial, ads, notifications, push, achievements, rate-us choice and opened
-// links in print.
+// the sound, language, tutorial, ads, notifications (and their texts), push, achievements, rate-us
+// choice and opened links in print.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,6 +65,8 @@ public static partial class Program
 		foreach (Device.LocalNotificationCenter.Notification n in Device.LocalNotificationCenter.Scheduled)
 			notifications.Add(n.id + "+" + (int)Math.Round((n.fireAtUtc - DateTime.UtcNow).TotalSeconds) + "s");
 		sb.AppendLine("notifications: " + string.Join(" ", notifications));
+		foreach (Device.LocalNotificationCenter.Notification n in Device.LocalNotificationCenter.Scheduled)
+			sb.AppendLine("notification " + n.id + ": " + n.title + ": " + n.text);
 		List<string> tags = new List<string>();
 		foreach (KeyValuePair<string, string> tag in OneSignal.Tags)
 			tags.Add(tag.Key + "=" + tag.Value);

@@ -19,25 +19,24 @@ public class Notifications
 	}
 
 	/// <summary>
-	/// Per type: its period (delaySeconds), its id on the device (notifId, also the text's
-	/// localization key after "notification_") and its English text.
+	/// Per type: its period (delaySeconds) and its id on the device (notifId, also the text's
+	/// localization key after "notification_").
 	/// </summary>
 	public static Dictionary<Type, Notify> notificationsList = new Dictionary<Type, Notify>()
 	{
-		{ Type.LIFE_RESTORE, Create(Type.LIFE_RESTORE, "life_restore", GameConfig.LIFE_RESTORE_TIME, "A life has been restored. Come back and play!") },
-		{ Type.ALL_LIVES_RESTORE, Create(Type.ALL_LIVES_RESTORE, "all_lives_restore", GameConfig.LIFE_RESTORE_TIME * 5, "Your lives are full again!") },
-		{ Type.DAILY_WHEEL, Create(Type.DAILY_WHEEL, "daily_wheel", 86400, "The wheel of fortune is ready for a spin!") },
-		{ Type.DAILY_BONUS_RESTORED, Create(Type.DAILY_BONUS_RESTORED, "daily_bonus_restored", 86400, "Your daily bonus is waiting!") },
-		{ Type.CONTENT_LOCKER_OPEN, Create(Type.CONTENT_LOCKER_OPEN, "content_locker_open", 86400, "A new episode is open!") }
+		{ Type.LIFE_RESTORE, Create(Type.LIFE_RESTORE, "life_restore", GameConfig.LIFE_RESTORE_TIME) },
+		{ Type.ALL_LIVES_RESTORE, Create(Type.ALL_LIVES_RESTORE, "all_lives_restore", GameConfig.LIFE_RESTORE_TIME * 5) },
+		{ Type.DAILY_WHEEL, Create(Type.DAILY_WHEEL, "daily_wheel", 86400) },
+		{ Type.DAILY_BONUS_RESTORED, Create(Type.DAILY_BONUS_RESTORED, "daily_bonus_restored", 86400) },
+		{ Type.CONTENT_LOCKER_OPEN, Create(Type.CONTENT_LOCKER_OPEN, "content_locker_open", 86400) }
 	};
 
-	private static Notify Create(Type type, string id, int delaySeconds, string text)
+	private static Notify Create(Type type, string id, int delaySeconds)
 	{
 		Notify notify = new Notify();
 		notify.type = type;
 		notify.notifId = id;
 		notify.delaySeconds = delaySeconds;
-		notify.alertMessage = text;
 		return notify;
 	}
 
@@ -88,19 +87,6 @@ public class Notifications
 			return;
 		}
 		Notify notify = notificationsList[type];
-		LocalNotificationCenter.Schedule(notify.notifId, Text("notification_title", string.Empty), Text("notification_" + notify.notifId, notify.alertMessage), DateTime.UtcNow.AddSeconds(seconds));
-	}
-
-	/// <summary>
-	/// The localized text when the language file has the key, else the given one.
-	/// </summary>
-	private static string Text(string key, string text)
-	{
-		Dictionary<string, string> texts;
-		if (Localization.i18.TryGetValue(Localization.currentLang, out texts) && texts.ContainsKey(key))
-		{
-			return Localization.t(key);
-		}
-		return text;
+		LocalNotificationCenter.Schedule(notify.notifId, Localization.t("notification_title"), Localization.t("notification_" + notify.notifId), DateTime.UtcNow.AddSeconds(seconds));
 	}
 }

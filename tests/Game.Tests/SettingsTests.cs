@@ -180,13 +180,15 @@ public class SettingsTests
 	{
 		using (SaveFile save = new SaveFile())
 		{
-			save.Launch().Dispose();
+			using (GameSession first = save.Launch())
+				first.Do("language French");
 			using (GameSession game = save.Launch())
 			{
 				string paused = game.Do("click Canvas/Welcome/btnPlayHoriz", "pause", "print");
 				Assert.Equal("4", GameSession.Value(paused, "lives"));
 				string[] scheduled = GameSession.Value(paused, "notifications").Split(' ');
 				Assert.Single(scheduled);
+				Assert.Equal("Bulles: Vos vies sont de nouveau pleines !", GameSession.Value(paused, "notification all_lives_restore"));
 				// One life is missing: the lives are full when it is back, within 1800 s.
 				int seconds = int.Parse(scheduled[0].Substring("all_lives_restore+".Length).TrimEnd('s'));
 				Assert.InRange(seconds, 1700, 1800);
