@@ -54,6 +54,7 @@ public class ShotController : MonoBehaviour
 	{
         // Only the screen area above the lowest 30% of the height counts for aiming and firing.
         screenRect = new Rect(0, Screen.height*0.3f, Screen.width, Screen.height);
+		GameEvents.OnScreenSizeChanged += OnResolutionChanged;
 		gameBoard = GameObject.Find("GameBoard").transform;
 		
 		PointerController.Instance.SetPointerPrefab(pointPrefab, particleSystem);

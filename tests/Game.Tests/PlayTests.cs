@@ -207,6 +207,9 @@ public class PlayTests
 			State bounced = new State(game);
 			Assert.Equal(41, bounced.Get("shots"));
 			Assert.NotEqual(shot.Get("bubbles"), bounced.Get("bubbles"));
+			// Turned upright, the shooter takes aim over the whole new screen, its top too.
+			game.Do("screen 720 1280", "fire 360 951");
+			Assert.Equal(40, new State(game).Get("shots"));
 		}
 	}
 
