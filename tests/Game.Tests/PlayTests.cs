@@ -513,6 +513,24 @@ public class PlayBoosterTests
 	}
 
 	[Fact]
+	public void ATurbidBlownByAnOrdinaryShotGivesTheShotBack()
+	{
+		// Level 125: a turbid bubble at 127 between two of its colour (126, 128), their run open
+		// from below at 179; the shooter's first bubble is of that colour.
+		using (SaveFile save = Save(124, "0,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			Assert.Equal("T", Cell(game, 127));
+			string output = game.Do("print");
+			Assert.Equal(Cell(game, 126), GameSession.Value(output, "current"));
+			// The free shot comes a moment after the turbid bubble goes.
+			game.Do("hit 179", "wait 1");
+			Assert.Equal(".", Cell(game, 127));
+			Assert.Equal(GameSession.Value(output, "shots"), GameSession.Value(game.Do("print"), "shots"));
+		}
+	}
+
+	[Fact]
 	public void ALockReleasedByABurstKeepsItsColour()
 	{
 		using (SaveFile save = Save(85, "0,0,0,0,0,0,0,0,0"))
