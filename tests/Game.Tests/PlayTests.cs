@@ -395,6 +395,28 @@ public class PlayBoosterTests
 	}
 
 	[Fact]
+	public void TheFullBoardBoosterLowersTheFieldIntoViewAWhile()
+	{
+		// Level 125's top row is over the screen's top (720); of two full boards owned, one fires
+		// as the level opens, as the level start's boosters do.
+		using (SaveFile save = Save(124, "2,0,0,0,0,0,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			string field = game.Do("field");
+			Assert.True(TopRowY(field) > 720, field);
+			string output = game.Do("pick 1 " + Boosters, "wait 0.5", "print", "field");
+			Assert.Equal("FULLBOARD 0, THREE_BUBBLE 0, FULL_POINTER 0", GameSession.Value(output, "hud boosters"));
+			Assert.True(TopRowY(output) < 700, output);
+			Assert.Equal(field, game.Do("wait 3", "field"));
+		}
+	}
+
+	static int TopRowY(string field)
+	{
+		return int.Parse(Regex.Match(field, @"row +1 y +(\d+)").Groups[1].Value);
+	}
+
+	[Fact]
 	public void TouchingDeathSpendsASaveLifeChargeOrEndsTheLevel()
 	{
 		// Level 109: a death bubble at the right end of row 133, the cell below it (165) open.
