@@ -234,4 +234,32 @@ public class SettingsTests
 			Assert.Equal("Rate", GameSession.Value(rated, "rate us"));
 		}
 	}
+
+	[Fact]
+	public void RateUsLaterAsksAgainFiveLevelsOnAndNeverStopsIt()
+	{
+		// Levels 18, 23 and 28 are won with 3000 points: Later at 18 asks again at 23, Never there
+		// asks no more.
+		string[] choices = { "Later", "NoThanks", null };
+		string[] kept = { "Later", "Never", "Never" };
+		using (SaveFile save = new SaveFile())
+		{
+			for (int i = 0; i < choices.Length; i++)
+			{
+				using (GameSession game = WithLevels(save, 17 + 5 * i))
+				{
+					EnterLevel(game);
+					object level = game.Call("Level", "get_Instance");
+					level.GetType().GetProperty("Score").SetValue(level, 3000);
+					game.Call("TaskManager", "OnGameWin");
+					string won = game.Do("wait 4", "print");
+					Assert.EndsWith(choices[i] != null ? "RateUsWindow" : "LevelCompleted", GameSession.Value(won, "dialogs"));
+					if (choices[i] != null)
+						won = game.Do("click Canvas/RateUsWindow(Clone)/" + choices[i], "print");
+					Assert.EndsWith("LevelCompleted", GameSession.Value(won, "dialogs"));
+					Assert.Equal(kept[i], GameSession.Value(won, "rate us"));
+				}
+			}
+		}
+	}
 }
