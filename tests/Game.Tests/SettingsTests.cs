@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -176,7 +179,7 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void PauseSchedulesTheLivesNotificationsAndResumeRemovesThem()
+	public void PauseSchedulesTheLivesWheelAndLockerNotificationsAndResumeRemovesThem()
 	{
 		using (SaveFile save = new SaveFile())
 		{
@@ -196,6 +199,25 @@ public class SettingsTests
 				Assert.Equal("", GameSession.Value(resumed, "notifications"));
 				Assert.Equal("registered enter_game_this_day=2", GameSession.Value(resumed, "push"));
 			}
+		}
+		// No life left, the last one lost 600 s ago; the wheel spun an hour ago; the 15 levels of
+		// the first episode passed and its locker waiting for two hours (of 86400 s).
+		int now = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		string user = "{\"boostersData\":[],\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", 15)) + "],\"lives\":0,"
+			+ "\"lastLivesAdd\":\"" + (now - 600) + "\",\"lastSpinWheel\":\"" + (now - 3600) + "\",\"UnlockLocationTime\":" + (now - 7200) + "}";
+		using (SaveFile save = SaveFile.With(user))
+		using (GameSession game = save.Launch())
+		{
+			Dictionary<string, int> delays = new Dictionary<string, int>();
+			foreach (string scheduled in GameSession.Value(game.Do("pause", "print"), "notifications").Split(' '))
+				delays[scheduled.Split('+')[0]] = int.Parse(scheduled.Split('+')[1].TrimEnd('s'));
+			Assert.Equal(4, delays.Count);
+			Assert.InRange(delays["life_restore"], 1100, 1200);
+			Assert.InRange(delays["all_lives_restore"] - delays["life_restore"], 4 * 1800 - 1, 4 * 1800 + 1);
+			Assert.InRange(delays["daily_wheel"], 82700, 82800);
+			// The save keeps the wait's start as a JSON float: within 64 s.
+			Assert.InRange(delays["content_locker_open"], 79100, 79300);
+			Assert.Equal("", GameSession.Value(game.Do("resume", "print"), "notifications"));
 		}
 	}
 
