@@ -165,8 +165,12 @@ public class SettingsTests
 	}
 
 	[Fact]
-	public void NoInterstitialBeforeLevelEightAndTheEventsNameTheLevelsBucket()
+	public void NoInterstitialBeforeLevelEightOrForAPayerAndTheEventsNameTheLevelsBucket()
 	{
+		// A player who has paid sees none past level 40 either.
+		using (SaveFile save = SaveFile.With("{\"boostersData\":[],\"pays\":true,\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", 40)) + "]}"))
+		using (GameSession game = save.Launch())
+			Assert.Equal("", GameSession.Value(game.Do("click Canvas/Welcome/btnPlayHoriz", "wait 1", "print"), "interstitials"));
 		using (SaveFile save = new SaveFile())
 		using (GameSession game = WithLevels(save, 7))
 		{
