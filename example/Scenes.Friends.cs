@@ -20,6 +20,14 @@ public static partial class Scenes
 		// A row's friend id is serialized empty (the player's own row keeps it so).
 		scores.opponentItem = Make("opponentItem", scores.transform);
 		scores.opponentItem.AddComponent<OpponentItem>().id = string.Empty;
+		// The upright board alike.
+		HighScoresVertical upright = Resources.Load<GameObject>("Prefabs/HighScoresVertical").GetComponent<HighScoresVertical>();
+		upright.buttonConnectIdle = Make("buttonConnectIdle", upright.transform).AddComponent<Button>();
+		upright.tf_buttonConnect = Make("tf_buttonConnect", upright.buttonConnectIdle.transform).AddComponent<Text>();
+		upright.buttonSendAll = Make("buttonSendAll", upright.transform).AddComponent<Button>();
+		upright.tf_buttonSend = Make("tf_buttonSend", upright.buttonSendAll.transform).AddComponent<Text>();
+		upright.opponentItem = Make("opponentItem", upright.transform);
+		upright.opponentItem.AddComponent<OpponentItem>().id = string.Empty;
 
 		// The ask dialog's two lists sit in their own panels: asking shows the friends who play,
 		// inviting the others.

@@ -223,6 +223,7 @@ public class LevelCompleted : Dialog
 		HighScores.Instance.InitInfo(this,   popupBG.transform.position, 
 		                             new Vector2(popupBG.rectTransform.sizeDelta.x, popupBG.rectTransform.sizeDelta.y),
 		                             Vector2.zero);
+		HighScoresVertical.Instance.InitInfo(this, popupBG.transform.position, popupBG.rectTransform.sizeDelta, Vector2.zero);
 
 		HighScoresVertical.Instance.transform.SetParent(transform);
 		HighScoresVertical.Instance.transform.SetAsFirstSibling ();

@@ -124,6 +124,32 @@ public class FriendsTests
 	}
 
 	[Fact]
+	public void UprightTheLevelEndListsFriendsScoresAndARowSendsALife()
+	{
+		const string Upright = "Canvas/LevelCompleted(Clone)/HighScoresVertical(Clone)/";
+		using (SaveFile save = new SaveFile())
+		using (GameSession game = OnMap(save))
+		{
+			// Signed in, level 1's tutorial skipped, the phone is turned upright and the level won
+			// with 600 points, below every friend.
+			game.Do(Connect, "wait 1", "click Canvas/Welcome/btnPlayHoriz", "wait 1", "key escape", "wait 1", "key escape", "wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 4");
+			game.Do("click Canvas/Tutorial(Clone)/tutorial1_0(Clone)/Horiz/buttonSkip", "click Canvas/Tutorial(Clone)/tutorial1_01(Clone)/Horiz/buttonSkip", "screen 720 1280");
+			Win(game, 600);
+			string board = game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "click Canvas/DailyWheel/Main/buttonClose", "print");
+			Assert.Contains(Upright + "itemsContainer/opponentItem(Clone)/tf_opponentName: Rossi", board);
+			Assert.Contains(Upright + "itemsContainer/opponentItem(Clone)/tf_opponentScore: 1450", board);
+			Assert.DoesNotContain("HighScores(Clone)", board);
+
+			// The first friend's heart sends Maria a life, then "send all" the others.
+			string sent = game.Do("click " + Upright + "itemsContainer/opponentItem(Clone)/buttonOpponentHeart", "wait 1", "print");
+			Assert.Equal("100002", GameSession.Value(sent, "last app request"));
+			Assert.Matches(" [0-9]+:2:100001$", Server(game, "100002"));
+			Assert.DoesNotContain("Send to all", game.Do("click " + Upright + "buttonSendAll", "wait 1", "print"));
+			Assert.Matches(" [0-9]+:2:100001$", Server(game, "100004"));
+		}
+	}
+
+	[Fact]
 	public void WinningTheFurthestLevelPassesFriendsAndSendsTheProgress()
 	{
 		using (SaveFile save = new SaveFile())
