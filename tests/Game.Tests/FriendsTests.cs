@@ -58,8 +58,9 @@ public class FriendsTests
 	}
 
 	[Fact]
-	public void RubiesSpentWhileConnectedAreKeptOnTheServer()
+	public void RubiesGiftsLivesSentAndProgressAreKeptOnTheServer()
 	{
+		const string Heart = "itemsContainer/opponentItem(Clone)/buttonOpponentHeart";
 		using (SaveFile save = new SaveFile())
 		{
 			using (GameSession game = OnMap(save))
@@ -69,10 +70,25 @@ public class FriendsTests
 				Assert.Equal("5", GameSession.Value(bought, "lives"));
 				Assert.Equal("18", GameSession.Value(bought, "rubies"));
 				Assert.StartsWith("coins 18;", Server(game, "100001"));
+
+				// Maria's life is accepted; level 1 is won with 600 points and its first heart sends Maria a life.
+				game.Do("click Canvas/StatusBar/messagesBlock/popupBG", "click Canvas/Messages(Clone)/messagesContainer/messageItem(Clone)/buttonAccept", "wait 1", "key escape");
+				game.Do("click Canvas/Welcome/btnPlayHoriz", "wait 1", "key escape", "wait 1", "key escape", "wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 4");
+				game.Do("click Canvas/Tutorial(Clone)/tutorial1_0(Clone)/Horiz/buttonSkip", "click Canvas/Tutorial(Clone)/tutorial1_01(Clone)/Horiz/buttonSkip");
+				Win(game, 600);
+				game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "click Canvas/DailyWheel/Main/buttonClose", "click " + Scores + Heart, "wait 1");
 			}
-			// The next launch signs Alex in and the server still holds his 18 rubies.
+			// The next launch signs Alex in: the server still holds his 18 rubies, his inbox without
+			// the accepted life and his score, and level 2's board offers a life to Jan, not Maria.
 			using (GameSession game = save.Launch())
-				Assert.Equal("18", GameSession.Value(game.Do("wait 1", "print"), "rubies"));
+			{
+				string back = game.Do("wait 1", "print");
+				Assert.Equal("18", GameSession.Value(back, "rubies"));
+				Assert.Equal("2:3/100003 3:5/100004 4:4/100002", GameSession.Value(back, "messages"));
+				Assert.Contains("levels 600;", Server(game, "100001"));
+				string sent = game.Do("click Canvas/Welcome/btnPlayHoriz", "wait 1", "key escape", "wait 1", "key escape", "wait 1", "pick 1 Canvas/LevelStart(Clone)/Move/HighScores(Clone)/" + Heart, "wait 1", "print");
+				Assert.Equal("100003", GameSession.Value(sent, "last app request"));
+			}
 		}
 	}
 
