@@ -234,6 +234,7 @@ public class MainGameVertical : Dialog
             }
         }
         tfLevelNumber.text = Level.Instance.current.id.ToString ();
+        SetStars(Level.Instance.current.scoresStars, Level.Instance.current.scoresStars[2]);
         
         UpdateBoostersInfo();
     }
@@ -316,12 +317,12 @@ public class MainGameVertical : Dialog
 			// A star is lit at most once per level, because an active star is skipped. No star is
 			// lit while the booster shadow is up, so a threshold crossed during that time is only
 			// picked up by the next score change after the shadow goes.
-			if (Scores.current >= Level.Instance.current.scoresStars [i] && !starsList [i].transform.FindChild ("star").gameObject.activeSelf && !shadowActive) {
+			if (Level.Instance.Score >= Level.Instance.current.scoresStars [i] && !starsList [i].transform.FindChild ("star").gameObject.activeSelf && !shadowActive) {
 				starsList[i].transform.FindChild ("star").gameObject.SetActive (true);
 				starsList[i].transform.FindChild ("star").gameObject.GetComponent<Animator> ().SetTrigger ("play");
 			}
 		} 
-        tfScoreNum.text = Scores.current.ToString();
+        tfScoreNum.text = Level.Instance.Score.ToString();
 
 
 		float progressScale = 0;
@@ -335,12 +336,12 @@ public class MainGameVertical : Dialog
 		// Score maps onto the bar in three bands: 0.1 to 0.43 up to the first star, 0.43 to 0.65
 		// up to the second, 0.65 to 0.85 up to the third, then a jump to 1. With thresholds
 		// 1000/2000/4000 and a score of 1500: 0.43 + (500/1000)*0.22 = 0.54.
-		if (Scores.current < scoresLevels[0]) {
-			progressScale = 0.1f + ((float)Scores.current / (float)scoresLevels[0]) * 0.33f;
-		} else if (Scores.current < scoresLevels[1]) {
-			progressScale = 0.43f + ((float)(Scores.current - scoresLevels [0]) / (float)(scoresLevels [1] - scoresLevels [0])) * 0.22f;
-		} else if (Scores.current < scoresLevels[2]) {
-			progressScale = 0.65f + ((float)(Scores.current - scoresLevels [1]) / (float)(scoresLevels [2] - scoresLevels [1])) * 0.2f;
+		if (Level.Instance.Score < scoresLevels[0]) {
+			progressScale = 0.1f + ((float)Level.Instance.Score / (float)scoresLevels[0]) * 0.33f;
+		} else if (Level.Instance.Score < scoresLevels[1]) {
+			progressScale = 0.43f + ((float)(Level.Instance.Score - scoresLevels [0]) / (float)(scoresLevels [1] - scoresLevels [0])) * 0.22f;
+		} else if (Level.Instance.Score < scoresLevels[2]) {
+			progressScale = 0.65f + ((float)(Level.Instance.Score - scoresLevels [1]) / (float)(scoresLevels [2] - scoresLevels [1])) * 0.2f;
 		} else {
                 progressScale = 1;
             }

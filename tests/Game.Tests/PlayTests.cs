@@ -214,6 +214,31 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void UprightTheHudShowsTheLevelsScoreAndItsStars()
+	{
+		const string Hud = "Canvas/MainGameVertical/info/";
+		int[] marks = { 400, 850, 1400 };
+		using (SaveFile save = new SaveFile())
+		using (GameSession game = Level1(save))
+		{
+			// Bursts played in landscape show when the phone is turned upright.
+			for (int shot = 0; shot < 10 && new State(game).Get("score") < marks[0]; shot++)
+				Step(game);
+			string upright = game.Do("screen 720 1280", "print");
+			int score = int.Parse(GameSession.Value(upright, "score"));
+			Assert.Contains(Hud + "scores/tfScoresNum: " + score, upright);
+			for (int i = 0; i < marks.Length; i++)
+				Assert.Equal(score >= marks[i], game.Call("Program", "Find", Hud + "stars/ScoreStar_" + (i + 1) + "/star") != null);
+			// Left and played again: the new try starts with no star lit.
+			game.Do("screen 1280 720", "key escape", "wait 1", "click Canvas/LevelExit(Clone)/buttonExit", "wait 2",
+				"click Canvas/Tutorial(Clone)/tutorial18_1(Clone)/Horiz/buttonSkip", "click Canvas/LevelFailed(Clone)/buttonRetryIdle", "wait 1",
+				"click Canvas/LevelStart(Clone)/buttonPlay", "wait 4");
+			Assert.Contains(Hud + "scores/tfScoresNum: 0", game.Do("screen 720 1280", "print"));
+			Assert.Null(game.Call("Program", "Find", Hud + "stars/ScoreStar_1/star"));
+		}
+	}
+
+	[Fact]
 	public void LeavingALevelEndsItAfterTheLossAnimationsTimerWithALifeSpent()
 	{
 		using (SaveFile save = new SaveFile())
