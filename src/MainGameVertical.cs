@@ -444,6 +444,11 @@ public class MainGameVertical : Dialog
     private void Update()
     {
         SetTimer();
+        // The booster buttons poll their counts each frame: a booster links only one button (item),
+        // the landscape HUD's.
+        foreach (BoosterIcon icon in boostersHolder.GetComponentsInChildren<BoosterIcon>())
+            if (icon.booster != null)
+                icon.UpdateCount();
     }
 
     public void HideGame()

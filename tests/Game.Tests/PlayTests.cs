@@ -416,7 +416,18 @@ public class PlayBoosterTests
 			output = game.Do("pick 2 " + Boosters, "click Canvas/BoosterOffer(Clone)/buttonBuy", "pick 2 " + Boosters, "print");
 			Assert.Equal("3700", GameSession.Value(output, "coins"));
 			Assert.Equal("3", GameSession.Value(output, "loaded"));
+			// Upright, the portrait HUD's buttons show the counts, and one used there counts down.
+			const string Upright = "Canvas/MainGameVertical/boosters/boostersHolder/boosterPrefab(Clone)";
+			Assert.Equal("2 2", UprightCounts(game.Do("screen 720 1280", "print")));
+			Assert.Equal("2 1", UprightCounts(game.Do("pick 3 " + Upright, "print")));
 		}
+	}
+
+	/// <summary>The counts the portrait HUD's booster buttons show, in order (none at 0).</summary>
+	static string UprightCounts(string output)
+	{
+		const string Line = "text Canvas/MainGameVertical/boosters/boostersHolder/boosterPrefab(Clone)/Count/tf_count: ";
+		return string.Join(" ", output.Split('\n').Where(l => l.StartsWith(Line)).Select(l => l.Substring(Line.Length).Trim()));
 	}
 
 	[Fact]
