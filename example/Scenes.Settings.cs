@@ -1,6 +1,7 @@
 // What the settings' part of the game needs of the scene: the level HUD used when the screen is
 // portrait (MainGameVertical, a Canvas object of the scene: nothing in the code loads it, its own
-// Start subscribes it to the game's events), with its goal icons and its sound menu (SoundSettings);
+// Start subscribes it to the game's events), with its goal icons and the collect goal's caption, and
+// its sound menu (SoundSettings);
 // and the tutorial prefab's tap button (its background, which shows on tap steps only).
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,8 @@ public static partial class Scenes
 		MainGameVertical hud = Make("MainGameVertical", canvas.transform).AddComponent<MainGameVertical>();
 		// One goal icon for each task type.
 		hud.items = Sprites("taskIcon", 4);
+		// The collect goal's caption, in its panel (shown on collect levels only).
+		hud.tfIngridText = Make("tfIngridText", hud.transform.Find("info/targetIngradients")).AddComponent<Text>();
 
 		Tutorial tutorial = Resources.Load<GameObject>("Prefabs/Tutorial").GetComponent<Tutorial>();
 		ButtonCall tap = tutorial.transform.Find("popupBG").gameObject.AddComponent<ButtonCall>();

@@ -227,6 +227,8 @@ public class PlayTests
 			string upright = game.Do("screen 720 1280", "print");
 			int score = int.Parse(GameSession.Value(upright, "score"));
 			Assert.Contains(Hud + "scores/tfScoresNum: " + score, upright);
+			// A score level shows no goal caption (the collect goal's is in its hidden panel).
+			Assert.DoesNotContain(": Goal", upright);
 			for (int i = 0; i < marks.Length; i++)
 				Assert.Equal(score >= marks[i], game.Call("Program", "Find", Hud + "stars/ScoreStar_" + (i + 1) + "/star") != null);
 			// Left and played again: the new try starts with no star lit.
