@@ -545,6 +545,8 @@ public class MainGame : Dialog
 			if (StatusBar.Instance.isGameStarted)
 			{
 				gameObject.SetActive(Screen.width > Screen.height);
+				// Sound or music may have been switched in the portrait HUD's menu.
+				menu.UpdateIcons();
 			}
 			else
 			{

@@ -34,6 +34,14 @@ public class SettingsTests
 		return field != null ? field.GetValue(target) : type.GetProperty(name).GetValue(target);
 	}
 
+	/// <summary>The name of the picture an object's Image shows.</summary>
+	static string Picture(GameSession game, string path)
+	{
+		object go = game.Call("Program", "Find", path);
+		object image = go.GetType().GetMethod("GetComponent", new[] { typeof(System.Type) }).Invoke(go, new object[] { go.GetType().Assembly.GetType("UnityEngine.UI.Image") });
+		return (string)Member(Member(image, "sprite"), "name");
+	}
+
 	[Fact]
 	public void SoundAndMusicTogglesAreSavedAndObeyed()
 	{
@@ -81,6 +89,10 @@ public class SettingsTests
 				string on = game.Do(Hud + "buttonMusicOff", "print");
 				Assert.Equal("on", GameSession.Value(on, "music"));
 				Assert.Equal("ingame_music1", GameSession.Value(on, "music playing"));
+				// Turned back, the landscape HUD's menu shows sound off, music on.
+				game.Do("screen 1280 720");
+				Assert.Equal("sound0", Picture(game, "Canvas/MainGame(Clone)/menu/buttonSound"));
+				Assert.Equal("music1", Picture(game, "Canvas/MainGame(Clone)/menu/buttonMusic"));
 			}
 			using (GameSession game = save.Launch())
 			{
