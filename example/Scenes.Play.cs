@@ -1,6 +1,7 @@
 // What playing a level needs of the scene and its prefabs: the urns under the field that catch
-// falling bubbles, the extra-bubbles button by the shooter, the field's background, the praise messages, and the HUD and failure-dialog arrays the code indexes.
+// falling bubbles, the extra-bubbles button by the shooter, the field's background, the praise messages, the HUD and failure-dialog arrays the code indexes, and the failed dialog's skip captions.
 using UnityEngine;
+using UnityEngine.UI;
 
 public static partial class Scenes
 {
@@ -78,5 +79,11 @@ public static partial class Scenes
 		LevelFailedIngame failed = Resources.Load<GameObject>("Prefabs/LevelFailedIngame").GetComponent<LevelFailedIngame>();
 		failed.typeWindowsIco = Sprites("failedType", 5);
 		failed.sizeIcons = new Vector2[] { new Vector2(200f, 200f), new Vector2(200f, 200f), new Vector2(200f, 200f), new Vector2(200f, 200f), new Vector2(200f, 200f) };
+
+		// The level failed dialog's skip caption and price sit on its skip button.
+		LevelFailed lost = Resources.Load<GameObject>("Prefabs/LevelFailed").GetComponent<LevelFailed>();
+		lost.buttonSkip = Make("buttonSkip", lost.transform).AddComponent<Button>();
+		lost.tf_Skip = Make("tf_Skip", lost.buttonSkip.transform).AddComponent<Text>();
+		lost.tf_skip_cost = Make("tf_skip_cost", lost.buttonSkip.transform).AddComponent<Text>();
 	}
 }

@@ -230,6 +230,8 @@ public class MapTests
 				string output = game.Do("click Canvas/LevelExit(Clone)/buttonExit", "wait 4", "print");
 				Assert.StartsWith("LevelFailed", GameSession.Value(output, "dialogs"));
 				Assert.Equal("4", GameSession.Value(output, "lives"));
+				// No skip is offered here, and so no skip price shows.
+				Assert.DoesNotContain("tf_skip_cost", output);
 				output = game.Do("click Canvas/LevelFailed(Clone)/buttonRetryIdle", "wait 1", StartLevel, "wait 3", "print");
 				Assert.Equal("14", GameSession.Value(output, "level"));
 			}
