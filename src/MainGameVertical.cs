@@ -352,7 +352,7 @@ public class MainGameVertical : Dialog
 
 	public void SetMoves()
 	{
-        tfMovesNum.text = Level.moves.ToString();
+        tfMovesNum.text = LevelManager.Instance.shotManager.CurrentCountBubbles.ToString();
 	}
 
 	public void SetTimer()
@@ -444,6 +444,7 @@ public class MainGameVertical : Dialog
     private void Update()
     {
         SetTimer();
+        SetMoves();
         // The booster buttons poll their counts each frame: a booster links only one button (item),
         // the landscape HUD's.
         foreach (BoosterIcon icon in boostersHolder.GetComponentsInChildren<BoosterIcon>())

@@ -227,6 +227,7 @@ public class PlayTests
 			string upright = game.Do("screen 720 1280", "print");
 			int score = int.Parse(GameSession.Value(upright, "score"));
 			Assert.Contains(Hud + "scores/tfScoresNum: " + score, upright);
+			Assert.Contains(Hud + "moves/tfMovesNum: " + GameSession.Value(upright, "shots"), upright);
 			// A score level shows no goal caption (the collect goal's is in its hidden panel).
 			Assert.DoesNotContain(": Goal", upright);
 			for (int i = 0; i < marks.Length; i++)
