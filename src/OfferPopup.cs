@@ -152,8 +152,9 @@ public class OfferPopup : Dialog
             this.InitOffers();
         }
         // Stores the track that was playing so it can be resumed when the popup closes or after a
-        // purchase.
-        this.currentSound = (SoundEffects)SoundCollection.lastMusic;
+        // purchase; opened again while it is open, it keeps the one stored.
+        if (SoundCollection.lastMusic != (int)SoundEffects.OFFER_OPEN)
+            this.currentSound = (SoundEffects)SoundCollection.lastMusic;
         SoundCollection.PlayMusic(SoundEffects.OFFER_OPEN);
 		
     }

@@ -131,6 +131,15 @@ public class ShopTests
 			Assert.EndsWith("Bank", V(bank, "dialogs"));
 			Assert.Contains(Bank + "ContRuby/itemsContainerRubys/BankItem(Clone)/mainIco/textFieldCoins: 1400", bank);
 		}
+		// On the day's offer, the bank's close opens it again beneath: once all are closed, the map's music plays.
+		using (SaveFile save = Save("\"dateInstall\":" + (Today - 3)))
+		using (GameSession game = save.Launch())
+		{
+			string closed = game.Do("click Canvas/Welcome/btnPlayHoriz", "click Canvas/NoAdsWindow(Clone)/buttonContinue", "click " + Bank + "Main/buttonClose",
+				"key escape", "key escape", "key escape", "print");
+			Assert.Equal("", V(closed, "dialogs"));
+			Assert.Equal("menu_music", V(closed, "music playing"));
+		}
 	}
 
 	[Fact]
