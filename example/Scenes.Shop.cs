@@ -1,8 +1,9 @@
 // What the shop's part of the game needs of the scene and its prefabs: the data files that the bank,
 // the wheel, the star chests and the treasures read; the bank's two tabs with their pack rows; the
 // shop's three rows; the wheel the scene holds, with its eight slots and the clip that starts it
-// turning; the daily bonus rows; the star-chest dialog the scene holds (it follows the stars from
-// the start); the map's treasure chests; and the status bar's shop button.
+// turning; the daily bonus rows, each with its Get caption on its button; the star-chest dialog the
+// scene holds (it follows the stars from the start); the map's treasure chests; and the status
+// bar's shop button.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -69,11 +70,17 @@ public static partial class Scenes
 		spinClip.state = "buggieStartRotate";
 		spinClip.message = "OnMouseDown";
 
-		// The daily bonus: a row a day, each with its ticked and unticked marks.
+		// The daily bonus: a row a day, each with its ticked and unticked marks and its Get caption
+		// on its button.
 		DailyBonus bonus = Resources.Load<GameObject>("Prefabs/DailyBonus").GetComponent<DailyBonus>();
 		Transform days = Make("days", Make("Main", bonus.transform).transform).transform;
 		for (int i = 1; i <= 7; i++)
-			Make("day_" + i, days).AddComponent<DailyItem>().checkUnCheck = Sprites("check", 2);
+		{
+			DailyItem day = Make("day_" + i, days).AddComponent<DailyItem>();
+			day.checkUnCheck = Sprites("check", 2);
+			day.btn_get = Make("btn_get", day.transform).AddComponent<Button>();
+			day.tf_get = Make("tf_get", day.btn_get.transform).AddComponent<Text>();
+		}
 
 		Resources.Load<GameObject>("Prefabs/TreasureWindow").GetComponent<TreasureWindow>().configJson = Data("Data/treasure.json");
 

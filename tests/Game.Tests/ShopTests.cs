@@ -209,7 +209,10 @@ public class ShopTests
 			using (GameSession game = save.Launch())
 			{
 				game.Do("click Canvas/Welcome/btnPlayHoriz", "key escape", "key escape", "key escape", "wait 1");
-				string bonus = game.Do("click Canvas/Map/buttonDailyBonusIdle", "click Canvas/DailyBonus(Clone)/Main/days/day_1/btn_get", "wait 3", "print");
+				// Only the first day's row offers its gift.
+				string days = game.Do("click Canvas/Map/buttonDailyBonusIdle", "print");
+				Assert.Single(days.Split('\n'), line => line.EndsWith("tf_get: Get"));
+				string bonus = game.Do("click Canvas/DailyBonus(Clone)/Main/days/day_1/btn_get", "wait 3", "print");
 				Assert.Equal("5100", V(bonus, "coins"));
 				// The first day's bonus level (126, past the last episode) starts at once.
 				Assert.Equal("126", V(bonus, "level"));
