@@ -1,9 +1,9 @@
 // What the shop's part of the game needs of the scene and its prefabs: the data files that the bank,
 // the wheel, the star chests and the treasures read; the bank's two tabs with their pack rows; the
-// shop's three rows; the wheel the scene holds, with its eight slots and the clip that starts it
-// turning; the daily bonus rows, each with its Get caption on its button; the star-chest dialog the
-// scene holds (it follows the stars from the start); the map's treasure chests; and the status
-// bar's shop button.
+// Free captions on the video buttons; the shop's three rows; the wheel the scene holds, with its
+// eight slots and the clip that starts it turning; the daily bonus rows, each with its Get caption
+// on its button; the star-chest dialog the scene holds (it follows the stars from the start); the
+// map's treasure chests; and the status bar's shop button.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -27,6 +27,17 @@ public static partial class Scenes
 		bank.tf_pays_decr = Make("tf_pays_decr", bank.paysLenta.transform).AddComponent<Text>();
 		bank.bankItem = Resources.Load<GameObject>("Prefabs/BankItem");
 		bank.razdel = Resources.Load<GameObject>("Prefabs/BankRazdel");
+
+		// The video buttons of the bank, the booster offer and the lives dialog hold their Free
+		// captions, so that they hide with them once the player pays.
+		bank.VideoButton = Make("VideoButton", bank.transform).AddComponent<Button>();
+		bank.tf_freebutton = Make("tf_freebutton", bank.VideoButton.transform).AddComponent<Text>();
+		BoosterOffer boosterOffer = Resources.Load<GameObject>("Prefabs/BoosterOffer").GetComponent<BoosterOffer>();
+		boosterOffer.buttonAds = Make("buttonAds", boosterOffer.transform).AddComponent<Button>();
+		boosterOffer.tf_free = Make("tf_free", boosterOffer.buttonAds.transform).AddComponent<Text>();
+		GetMoreLives lives = Resources.Load<GameObject>("Prefabs/GetMoreLives").GetComponent<GetMoreLives>();
+		lives.buttonAds = Make("buttonAds", lives.transform).AddComponent<Button>();
+		lives.tf_free = Make("tf_free", lives.buttonAds.transform).AddComponent<Text>();
 
 		// The offer: its coins and boosters panels hold their own texts.
 		OfferPopup offer = Resources.Load<GameObject>("Prefabs/OfferPopup").GetComponent<OfferPopup>();

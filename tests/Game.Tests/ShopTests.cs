@@ -60,6 +60,8 @@ public class ShopTests
 			string paid = game.Do("print");
 			Assert.Equal("70", V(paid, "rubies"));
 			Assert.Equal("yes", V(paid, "paying"));
+			// A payer's bank has no video button, nor its Free caption.
+			Assert.DoesNotContain("Free", paid);
 		}
 	}
 
