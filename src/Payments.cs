@@ -4,9 +4,10 @@ using Soomla.Store;
 /// <summary>
 /// Real-money purchases of the ruby packs through the store. The scene's store object sets the store
 /// up as it wakes: the packs (BankGoods) are loaded from Data/bank_rubys and the store's purchase
-/// event is followed. A completed purchase marks the player as paying; that of a bank pack (type 0)
-/// reaches Bank.BuyItemFinish, one of an offer (any other type) OfferPopup.BuyOffer. A purchase left
-/// unpaid turns the bank's or the offer's buy buttons back on (CanselBuy).
+/// event is followed. A completed purchase marks the player as paying, on that day (FirstPay); that
+/// of a bank pack (type 0) reaches Bank.BuyItemFinish, one of an offer (any other type)
+/// OfferPopup.BuyOffer. A purchase left unpaid turns the bank's or the offer's buy buttons back on
+/// (CanselBuy).
 /// </summary>
 public class Payments : MonoBehaviour
 {
@@ -37,8 +38,10 @@ public class Payments : MonoBehaviour
 			return;
 		}
 		EventAnalysis.RealPayment(productId, entity.cost, productId, "USD");
-		// A real payment makes the player a paying one; the prices of this session stay the same.
+		// A real payment makes the player a paying one, whose offers count the days from it; the
+		// prices of this session stay the same.
 		Main.user.Pays = true;
+		PlayerPrefs.SetInt("FirstPay", System.DateTime.UtcNow.DayOfYear);
 		Globals.PaySession = true;
 		if (entity.type == 0)
 		{

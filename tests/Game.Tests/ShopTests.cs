@@ -60,8 +60,9 @@ public class ShopTests
 			string paid = game.Do("print");
 			Assert.Equal("70", V(paid, "rubies"));
 			Assert.Equal("yes", V(paid, "paying"));
-			// A payer's bank has no video button, nor its Free caption.
+			// A payer's bank has no video button, nor its Free caption; the payment day brings no offer.
 			Assert.DoesNotContain("Free", paid);
+			Assert.Equal("", V(game.Do("click " + Bank + "coinsBought/buttonContinue", "click " + Bank + "Main/buttonClose", "print"), "dialogs"));
 		}
 	}
 
