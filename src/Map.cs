@@ -419,6 +419,7 @@ public class Map : MonoBehaviour
         if (episod.sids.Count == 3)
         {
 			SimpleTimer.RemoveTimer(UnlockMoreLevelsAskFriends.unlockMoreLevelsTimer);
+			ServerAPI.UnlockForFriend(Main.user.levelsHistory.Count + 1, 2);
 			Main.user.unlockedEpisodes.Add(episod.id);
 			// Clearing the timer start means CheckEpisodes no longer schedules the content-locker
 			// notification.

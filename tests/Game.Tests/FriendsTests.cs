@@ -247,7 +247,14 @@ public class FriendsTests
 				string unlocked = game.Do(Settings + "buttonFB", "wait 1", "print");
 				Assert.Equal("100001", GameSession.Value(unlocked, "facebook"));
 				Assert.Equal("1", GameSession.Value(unlocked, "unlocked episodes"));
+				// Their answers were spent on episode 1: at the end of episode 2 they open nothing.
+				object user = game.Call("Map", "get_Instance").GetType().Assembly.GetType("Main").GetField("user").GetValue(null);
+				System.Collections.IList levels = (System.Collections.IList)user.GetType().GetField("levelsHistory").GetValue(user);
+				while (levels.Count < 35)
+					levels.Add(1000L);
 			}
+			using (GameSession game = save.Launch())
+				Assert.Equal("1", GameSession.Value(game.Do("wait 1", "print"), "unlocked episodes"));
 		}
 	}
 }
