@@ -26,6 +26,8 @@ public static partial class Scenes
 		upright.tf_buttonConnect = Make("tf_buttonConnect", upright.buttonConnectIdle.transform).AddComponent<Text>();
 		upright.buttonSendAll = Make("buttonSendAll", upright.transform).AddComponent<Button>();
 		upright.tf_buttonSend = Make("tf_buttonSend", upright.buttonSendAll.transform).AddComponent<Text>();
+		// Its "send all" is hidden until a sign-in lists the friends (landscape's board hides its own).
+		upright.buttonSendAll.gameObject.SetActive(false);
 		upright.opponentItem = Make("opponentItem", upright.transform);
 		upright.opponentItem.AddComponent<OpponentItem>().id = string.Empty;
 

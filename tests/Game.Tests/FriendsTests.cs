@@ -144,14 +144,15 @@ public class FriendsTests
 	{
 		const string Upright = "Canvas/LevelCompleted(Clone)/HighScoresVertical(Clone)/";
 		using (SaveFile save = new SaveFile())
-		using (GameSession game = OnMap(save))
+		using (GameSession game = save.Launch())
 		{
-			// Signed in, level 1's tutorial skipped, the phone is turned upright and the level won
-			// with 600 points, below every friend.
-			game.Do(Connect, "wait 1", "click Canvas/Welcome/btnPlayHoriz", "wait 1", "key escape", "wait 1", "key escape", "wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 4");
+			// The first launch's level 1 (its tutorial skipped) is won upright with 600 points, below
+			// every friend: signed out, the board offers no "send all"; the board's connect signs in.
 			game.Do("click Canvas/Tutorial(Clone)/tutorial1_0(Clone)/Horiz/buttonSkip", "click Canvas/Tutorial(Clone)/tutorial1_01(Clone)/Horiz/buttonSkip", "screen 720 1280");
 			Win(game, 600);
-			string board = game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "click Canvas/DailyWheel/Main/buttonClose", "print");
+			Assert.DoesNotContain("Send to all", game.Do("click Canvas/DailyWheel/btnSpin", "wait 14", "click Canvas/DailyWheel/Main/buttonClose", "print"));
+			string board = game.Do("click " + Upright + "buttonConnectIdle", "wait 1", "print");
+			Assert.Contains(Upright + "buttonSendAll/tf_buttonSend: Send to all", board);
 			Assert.Contains(Upright + "itemsContainer/opponentItem(Clone)/tf_opponentName: Rossi", board);
 			Assert.Contains(Upright + "itemsContainer/opponentItem(Clone)/tf_opponentScore: 1450", board);
 			Assert.DoesNotContain("HighScores(Clone)", board);
