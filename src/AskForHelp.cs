@@ -148,7 +148,7 @@ public class AskForHelp : Dialog
 		{
 			if (friend.isActive)
 				friend.togglePlusIdle.isOn = state;
-			nChecked = find ? currentOpen.Count : 0;
+			nChecked = state ? currentOpen.Count : 0;
 
 			UpdateInteractable();
 

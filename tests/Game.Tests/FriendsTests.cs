@@ -187,7 +187,12 @@ public class FriendsTests
 		using (SaveFile save = new SaveFile())
 		using (GameSession game = OnMap(save))
 		{
-			string ask = game.Do(Connect, "wait 1", "click Canvas/StatusBar/livesBlock", "click Canvas/GetMoreLives(Clone)/buttonAskIdle", "click Canvas/AskForHelp(Clone)/buttonSend", "wait 1", "print");
+			// "Select all" is ticked off, the four friends ticked one by one, and "select all" on again.
+			string Ask = "click Canvas/AskForHelp(Clone)/";
+			game.Do(Connect, "wait 1", "click Canvas/StatusBar/livesBlock", "click Canvas/GetMoreLives(Clone)/buttonAskIdle", Ask + "buttonCheckAll");
+			for (int i = 1; i <= 4; i++)
+				game.Do("pick " + i + " Canvas/AskForHelp(Clone)/itemFriend/itemsContainer/friendItem(Clone)/buttonPlusIdle");
+			string ask = game.Do(Ask + "buttonCheckAll", Ask + "buttonSend", "wait 1", "print");
 			Assert.Equal("100002,100003,100004,100005", GameSession.Value(ask, "last app request"));
 			Assert.Matches(" [0-9]+:5:100001$", Server(game, "100003"));
 
@@ -195,7 +200,6 @@ public class FriendsTests
 			Assert.Contains("itemsContainerInvite/friendItem(Clone)/tf_positionName: Lee", invite);
 			Assert.DoesNotContain("tf_positionName: Rossi", invite);
 			// The sent ticks were cleared: "select all" is ticked off and on again.
-			string Ask = "click Canvas/AskForHelp(Clone)/";
 			string sent = game.Do(Ask + "buttonCheckAll", Ask + "buttonCheckAll", Ask + "buttonSend", "wait 1", "print");
 			Assert.Equal("inv_sam,inv_kim", GameSession.Value(sent, "last app request"));
 			Assert.EndsWith("inbox ", Server(game, "inv_sam"));
