@@ -41,6 +41,7 @@ public class FacebookLogout : Dialog {
 		Map.Instance.UpdateLevelChips();
         DialogManager.HideDialog(this);
         ServerData.serverEntities.Clear();
+        ServerData.messageEntities.Clear();
         HighScores.Instance.onConnectSuccess();
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
     }

@@ -70,7 +70,7 @@ public class Messages : Dialog
     public void InitInfo()
     {
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
-        if (Main.user.isLoggedOn) InitMessages();
+        InitMessages();
         DialogManager.ShowDialog(this);
     }
 

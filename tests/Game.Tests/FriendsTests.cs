@@ -217,6 +217,11 @@ public class FriendsTests
 			Assert.Equal("5", GameSession.Value(one, "lives"));
 			Assert.Equal("2:3/100003 3:5/100004 4:4/100002", GameSession.Value(one, "messages"));
 
+			// Logged out, the inbox lists nothing; signed in again, it lists the rest.
+			const string Settings = "click Canvas/StatusBar/settinsMenu/", Inbox = "click Canvas/StatusBar/messagesBlock/popupBG";
+			string loggedOut = game.Do("click " + Messages + "Main/buttonClose", Settings + "buttonMenu", Settings + "buttonFB", "click Canvas/FacebookLogout(Clone)/buttonConnect", Inbox, "print");
+			Assert.DoesNotContain("messageItem", loggedOut);
+			game.Do("click " + Messages + "Main/buttonClose", Settings + "buttonFB", "wait 1", Inbox);
 			string all = game.Do("click " + Messages + "buttonAcceptAll", "wait 1", "print");
 			Assert.Equal("5100", GameSession.Value(all, "coins"));
 			Assert.Equal("4", GameSession.Value(all, "full pointers"));
