@@ -275,8 +275,9 @@ public class AskForHelp : Dialog
             ShowFriends(whatAsk);
 
             // Runs after ShowFriends so that currentOpen is set. A Toggle raises onValueChanged
-            // only when its value changes, so this calls ToggleCheckAll only if the toggle was
-            // off.
+            // only when its value changes, so it is turned off first: every open ticks all the
+            // friends of the list shown.
+            buttonCheckAll.isOn = false;
             buttonCheckAll.isOn = true;
 
             DialogManager.ShowDialog(this);

@@ -199,8 +199,8 @@ public class FriendsTests
 			string invite = game.Do("click Canvas/AskForHelp(Clone)/Main/buttonClose", "click Canvas/StatusBar/buttonInviteFriends", "print");
 			Assert.Contains("itemsContainerInvite/friendItem(Clone)/tf_positionName: Lee", invite);
 			Assert.DoesNotContain("tf_positionName: Rossi", invite);
-			// The sent ticks were cleared: "select all" is ticked off and on again.
-			string sent = game.Do(Ask + "buttonCheckAll", Ask + "buttonCheckAll", Ask + "buttonSend", "wait 1", "print");
+			// The other list opens with all its friends ticked.
+			string sent = game.Do(Ask + "buttonSend", "wait 1", "print");
 			Assert.Equal("inv_sam,inv_kim", GameSession.Value(sent, "last app request"));
 			Assert.EndsWith("inbox ", Server(game, "inv_sam"));
 		}
