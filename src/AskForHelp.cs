@@ -134,16 +134,6 @@ public class AskForHelp : Dialog
 
 	void ToggleCheckAll(bool state)
 	{
-		// find is true when any active friend is still unticked before the change.
-		bool find = false;
-		foreach (FriendItem friend in currentOpen)
-		{
-			if (!friend.togglePlusIdle.isOn && friend.isActive)
-			{
-				find = true;
-				break;
-			}
-		}
 		foreach (FriendItem friend in currentOpen)
 		{
 			if (friend.isActive)
