@@ -40,11 +40,15 @@ public class TaskManager {
 
     static void BlowSpecialBalls()
     {
-		// The comparison is strict: a score exactly equal to the first star threshold does not set
-		// win. win is also never reset to false here.
-		if(Level.Instance.Score > Level.Instance.current.scoresStars [0])
+		// A score reaching the first star threshold wins, as TaskReachScore counts the task done;
+		// a lower one clears a win left from an earlier level.
+		if(Level.Instance.Score >= Level.Instance.current.scoresStars [0])
 		{
 			win = true;
+		}
+		else
+		{
+			win = false;
 		}
 		
 		LevelEndAnimation.Instance.InitInfo (win, LevelFailedType.NoScore);

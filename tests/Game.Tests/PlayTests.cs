@@ -287,6 +287,15 @@ public class PlayEndTests
 				Assert.Equal(score.ToString(), GameSession.Value(next, "best scores"));
 			}
 		}
+		// A level ended exactly on the first star's 400 points is won too.
+		using (SaveFile save = new SaveFile())
+		using (GameSession game = PlayTests.Level1(save))
+		{
+			object level = game.Call("Level", "get_Instance");
+			level.GetType().GetProperty("Score").SetValue(level, 400);
+			game.Call("TaskManager", "OnGameWin");
+			Assert.Contains("LevelCompleted", GameSession.Value(game.Do("wait 4", "print"), "dialogs"));
+		}
 	}
 
 	[Fact]
