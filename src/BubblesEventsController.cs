@@ -145,7 +145,8 @@ public class BubblesEventsController : MonoBehaviour
 		){
 			// This check returns before colour matching, so touching an unlinked death bubble
 			// never scores. A save-life booster is spent instead of failing the level, if one is
-			// left.
+			// left. Either way the shot ends here, so its neighbour map is cleared for the next.
+			neighborBubbles = new Dictionary<int, BubbleInfo>();
 			if (BoosterSaveLive.instance.count > 0) {
 				BoosterSaveLive.instance.UseBoost();
 				return;

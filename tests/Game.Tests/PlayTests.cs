@@ -468,7 +468,7 @@ public class PlayBoosterTests
 	public void TouchingDeathSpendsASaveLifeChargeOrEndsTheLevel()
 	{
 		// Level 109: a death bubble at the right end of row 133, the cell below it (165) open.
-		using (SaveFile save = Save(108, "0,0,0,1,0,0,0,0,0"))
+		using (SaveFile save = Save(108, "0,0,0,1,0,0,0,0,1"))
 		{
 			using (GameSession game = Play(save))
 			{
@@ -476,11 +476,14 @@ public class PlayBoosterTests
 				string[] switches = Switches(game);
 				string output = game.Do("hit 165", "wait 1", "print");
 				Assert.Equal("", GameSession.Value(output, "dialogs"));
-				Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:0 9:0", GameSession.Value(output, "boosters"));
+				Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:0 9:1", GameSession.Value(output, "boosters"));
 				// The level's colour switches take their partner colour each turn, and back.
 				string[] turned = Switches(game);
 				Assert.True(switches.Length == 2 && switches.Zip(turned).All(p => p.First != p.Second), string.Join(" ", turned));
-				game.Do("hit 165");
+				// The next shot, an aqua ball at the row's left end, clears round where it lands,
+				// not round the death bubble it was saved from.
+				game.Do("pick 1 " + Bubbles, "hit 153", "wait 1");
+				Assert.True(Cell(game, 153) == "." && Cell(game, 148) != ".", game.Do("field"));
 				Assert.Equal(switches, Switches(game));
 			}
 			using (GameSession game = Play(save))
