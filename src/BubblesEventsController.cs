@@ -215,7 +215,7 @@ public class BubblesEventsController : MonoBehaviour
 		}
 		
 		// Only coloured balls try a match. Each colour group is scored as its own kill, so the
-		// streak rises once per group.
+		// streak rises once per group, and its neighbours are kept under its colour for the touch.
 		if (controller.bubbleData.color > 0) 
 		{
 			Hashtable data = controller.GetColorGroups	();
@@ -224,7 +224,7 @@ public class BubblesEventsController : MonoBehaviour
 				int tempSum = 0;
 				foreach (KeyValuePair<int, int[]>item in colorGroups) {
 					BonusesObjectsController.Instance.AddBonus(item.Value.Length);
-					touchedNeighbors = KillBubblesEvent(item.Value);
+					touchedNeighbors[item.Key] = KillBubblesEvent(item.Value)[0];
 					tempSum += item.Value.Length;
 				}
 				ShowGreeting(tempSum);

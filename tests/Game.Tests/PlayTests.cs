@@ -514,6 +514,20 @@ public class PlayBoosterTests
 	}
 
 	[Fact]
+	public void ARainbowBurstingTwoColoursThawsTheFrozenBesideEachRun()
+	{
+		// Level 47: under the middle, a rainbow at 144 touches two colour runs; a frozen bubble
+		// sits beside each (82 and 91), held up by other bubbles.
+		using (SaveFile save = Save(46, "0,0,0,0,0,1,0,0,0"))
+		using (GameSession game = Play(save))
+		{
+			Assert.Equal("FF", Cell(game, 82) + Cell(game, 91));
+			game.Do("pick 1 " + Bubbles, "hit 144");
+			Assert.True(Cell(game, 144) == "." && Regex.IsMatch(Cell(game, 82) + Cell(game, 91), "^[2-6]{2}$"), game.Do("field"));
+		}
+	}
+
+	[Fact]
 	public void ATouchArmsABombThatCountsDownUntilDeleteBombDefusesIt()
 	{
 		// Level 41: a bomb at the right end of row 100 (116), whose other cells are one colour but
