@@ -84,17 +84,17 @@ public class BoosterDeleteBomb : Booster
     }
 
     /// <summary>
-    /// Runs after each field load and adds at most one to the count, because the loop stops at the
-    /// first bomb found.
+    /// Runs after each field load and counts the bombs on it afresh, one for each, as activate
+    /// and an explosion take one off for each.
     /// </summary>
     public void FindBomb()
     {
+        _countBubble = 0;
         foreach (KeyValuePair<int, BubbleController> bubble in GameAreaPlay.Instance.bubblesArray)
         {
             if (bubble.Value.bubbleData.bubbleSpecial == BubbleSpec.BOMB)
             {
                 _countBubble++;
-                break;
             }
         }
         UpdateState();

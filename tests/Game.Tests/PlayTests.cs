@@ -556,6 +556,11 @@ public class PlayBoosterTests
 			string output = game.Do("print");
 			Assert.Equal("FULLBOARD 0, THREE_BUBBLE 0, FULL_POINTER 0", GameSession.Value(output, "hud boosters"));
 			Assert.Equal("1:0 2:0 3:0 4:0 5:0 6:0 7:0 8:0 9:0", GameSession.Value(output, "boosters"));
+			// Left and played again, its two bombs back: the delete bomb's button offers one.
+			game.Do("key escape", "wait 1", "click Canvas/LevelExit(Clone)/buttonExit", "wait 2", "key escape", "wait 1",
+				"click Canvas/LevelFailed(Clone)/buttonRetryIdle", "wait 1", "click Canvas/LevelStart(Clone)/buttonPlay", "wait 6");
+			output = game.Do("click " + Hud + "NextBoost", "pick 2 " + Boosters, "print");
+			Assert.Equal("BoosterOffer", GameSession.Value(output, "dialogs"));
 		}
 	}
 
