@@ -13,6 +13,9 @@ public class BuyExtraBubbles : MonoBehaviour {
 	}
 		
 	void OnMouseDown () {
+		// Off before Pay, which runs at once unless signed in (else when the sync returns); Pay
+		// turns it back on only when coins are short.
+		interactiv.enabled = false;
 		// Signed-in users get their coin balance refreshed from the server first, and the server
 		// balance is saved only after a purchase succeeds.
 		if (Main.user.lastLoginId != string.Empty) {
@@ -25,8 +28,6 @@ public class BuyExtraBubbles : MonoBehaviour {
 		} else {
 			Pay ();
 		}
-		// Runs before the async sync returns; Pay turns it back on only when coins are short.
-		interactiv.enabled = false;
 	}
 
 	bool Pay(){

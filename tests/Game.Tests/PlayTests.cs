@@ -336,10 +336,10 @@ public class PlayBoosterTests
 	const string Bubbles = Hud + "boostersBubble/boostersBubbleHolder/boosterPrefab(Clone)";
 	const string Boosters = Hud + "boosters/boostersHolder/boosterPrefab(Clone)";
 
-	static SaveFile Save(int passed, string boosters)
+	static SaveFile Save(int passed, string boosters, int rubies = 100)
 	{
 		return SaveFile.With("{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear
-			+ ",\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", passed)) + "],\"unlockedBoosters\":[6],\"ruby\":100"
+			+ ",\"levelsHistory\":[" + string.Join(",", Enumerable.Repeat("500", passed)) + "],\"unlockedBoosters\":[6],\"ruby\":" + rubies
 			+ ",\"boostersData\":[" + boosters + "]}");
 	}
 
@@ -658,6 +658,16 @@ public class PlayBoosterTests
 	[Fact]
 	public void ExtraBubblesAreBoughtForRubies()
 	{
+		// Short of rubies, a touch opens the bank, and the button stays there for the next touch.
+		using (SaveFile save = Save(35, "0,0,0,0,0,0,0,0,0", 5))
+		using (GameSession game = Play(save))
+		{
+			for (int touch = 0; touch < 2; touch++)
+			{
+				string output = game.Do("click LevelManager/shotManager/BuyExtraBubbles", "print", "key escape", "wait 1");
+				Assert.Equal("Bank", GameSession.Value(output, "dialogs"));
+			}
+		}
 		using (SaveFile save = Save(35, "0,0,0,0,0,0,0,0,0"))
 		using (GameSession game = Play(save))
 		{
