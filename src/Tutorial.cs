@@ -87,7 +87,7 @@ public class Tutorial : Dialog
         tutorialStep = new Dictionary<string, Action<TutorialStep>>();
         // Two sub-steps for one step; SetNextStep moves from the first to the second before the
         // step is saved as done.
-        tutorialStep.Add("tutorial3_1", null);
+        tutorialStep.Add("tutorial2_1", null);
         tutorialStep.Add("tutorial2_2", ts =>
         {
             ts.light.parent = BoosterFullPointer.instance.item.transform;
@@ -99,7 +99,7 @@ public class Tutorial : Dialog
         steps.Add(tutorialStep);
 
         tutorialStep = new Dictionary<string, Action<TutorialStep>>();
-        tutorialStep.Add("tutorial2_1", null);
+        tutorialStep.Add("tutorial3_1", null);
         steps.Add(tutorialStep);
 
         tutorialStep = new Dictionary<string, Action<TutorialStep>>();

@@ -300,4 +300,25 @@ public class SettingsTests
 			}
 		}
 	}
+
+	[Fact]
+	public void TheSecondAndThirdTutorialsShowTheirOwnScreensInTurn()
+	{
+		using (SaveFile save = new SaveFile())
+		{
+			using (GameSession game = WithLevels(save, 3))
+			{
+				EnterLevel(game);
+				Assert.Contains("tutorial2_1(Clone)/popupHoriz/tf_title: New booster", game.Do("print"));
+				string next = game.Do("click Canvas/Tutorial(Clone)/tutorial2_1(Clone)" + Skip, "print");
+				Assert.Contains("tutorial2_2(Clone)/popupHoriz/tf_title: Long aim", next);
+				game.Call("CheatsAndHelpers", "SetLevelProgress", 4);
+			}
+			using (GameSession game = save.Launch())
+			{
+				EnterLevel(game);
+				Assert.Contains("tutorial3_1(Clone)/popupHoriz/tf_title: Stone bubbles", game.Do("print"));
+			}
+		}
+	}
 }
