@@ -551,15 +551,15 @@ public class BubbleController {
 	}
 	
 	public static bool IsBubblesEqual(BubbleInfo one, BubbleInfo two) {
-		if(one.counter != two.counter && one.color != two.color && one.bubbleSpecial != two.bubbleSpecial) {
+		if(one.counter != two.counter || one.color != two.color || one.bubbleSpecial != two.bubbleSpecial) {
 			return false;
 		}
 		return true;
 	}
 	
 	public static bool IsDataInBubble(BubbleInfo one, BubbleInfo two, bool onlyColor = false) {
-		if(onlyColor && one.color != two.color) {
-			return true;
+		if(onlyColor) {
+			return one.color == two.color;
 		}
 
 		if(one.counter != two.counter && one.color != two.color && one.bubbleSpecial != two.bubbleSpecial) {
