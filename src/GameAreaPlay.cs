@@ -835,10 +835,10 @@ public class GameAreaPlay : MonoBehaviour
 			BubbleInfo data = new BubbleInfo ();
 			data.bubbleSpecial = BubbleSpec.NONE;
 		
-			// New keys continue from Count, so the keys are assumed to be contiguous from the
-			// start.
+			// Keys run contiguously from 0 (the level's reserved empty slot), so the new keys start
+			// at Count.
 			int last = bubblesData.Count;
-			for (int i = last + 1; i <= last + count; ++i) {
+			for (int i = last; i < last + count; ++i) {
 				if (!bubblesData.ContainsKey(i)) {
 					bubblesData[i] = data;
 				}
