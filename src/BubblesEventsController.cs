@@ -1026,10 +1026,11 @@ public class BubblesEventsController : MonoBehaviour
 		{
 			return false;
 		}
-		if (infoLine["isLineSmall"] == 1 & infoLine["inlinePosition"] + counter * plusOrMinus > GBB.gameAreaSize - 1 & infoLine["inlinePosition"] + counter * plusOrMinus < 0) {
+		// A place past either end of the line (places run from 1) is in the next or previous line.
+		if (infoLine["isLineSmall"] == 1 & (infoLine["inlinePosition"] + counter * plusOrMinus > GBB.gameAreaSize - 1 | infoLine["inlinePosition"] + counter * plusOrMinus <= 0)) {
 			return false;
 		}
-		if (infoLine["isLineSmall"] == 0 & infoLine["inlinePosition"] + counter * plusOrMinus > GBB.gameAreaSize & infoLine["inlinePosition"] + counter * plusOrMinus < 0) {
+		if (infoLine["isLineSmall"] == 0 & (infoLine["inlinePosition"] + counter * plusOrMinus > GBB.gameAreaSize | infoLine["inlinePosition"] + counter * plusOrMinus <= 0)) {
 			return false;
 		}
 		return true;
