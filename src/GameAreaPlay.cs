@@ -473,7 +473,7 @@ public class GameAreaPlay : MonoBehaviour
 						break;
 					}
 				}
-				lineNumber += 2;
+				lineNumber++;
 			} while (cornerIndex == -1 && lineNumber * (GBB.gameAreaWidth * 2 - 1) < bubblesData.Count);
 			
 			//Собираем пузыри верхней линии и все остальные
