@@ -6,6 +6,7 @@ public class BuyExtraBubbles : MonoBehaviour {
 	private Vector3 bot_position = new Vector3 (0, -1.5f, -2);
 	private Vector3 top_position = new Vector3 (0, -0.3f, -2);
 	private BoxCollider2D interactiv;
+	private Vector3 anim_target;
 
 	void Awake () {
 		mainTransform = transform;
@@ -59,10 +60,11 @@ public class BuyExtraBubbles : MonoBehaviour {
 	}
 
 	public void Show(){
-		// Once the level is complete the button stays out of view, but it can still be clicked.
-		if(!LevelManager.Instance.complete)
+		// Once the level is complete the button stays out of view, and cannot be clicked.
+		if(!LevelManager.Instance.complete) {
 			StartCoroutine (Anim (top_position));
-		interactiv.enabled = true;
+			interactiv.enabled = true;
+		}
 	}
 
 	public void Hide(){
@@ -78,8 +80,9 @@ public class BuyExtraBubbles : MonoBehaviour {
 
 	IEnumerator Anim(Vector3 to_pos){
 		// The loop compares y exactly, and MoveTowards ends exactly on the target, so it finishes
-		// at a speed of 1 unit per second.
-		while (mainTransform.localPosition.y != to_pos.y) {
+		// at a speed of 1 unit per second; a later move to another place ends it.
+		anim_target = to_pos;
+		while (anim_target == to_pos && mainTransform.localPosition.y != to_pos.y) {
 			mainTransform.localPosition = Vector3.MoveTowards (mainTransform.localPosition, to_pos, Time.deltaTime);
 			yield return null;
 		}
