@@ -41,11 +41,6 @@ public class BonusesObjectsController : MonoBehaviour {
 		typesMax[2] = 2;
 		typesMax[3] = 3;
 
-		if(hasMagicWandAmulet) {
-			CreateBonus(1);
-			CreateBonus(1);
-		}
-
 		if(init==false) {
 			bonusObjects[1] = GameObject.Find("GameBoard/BonusObjects/01");
 			bonusObjects[2] = GameObject.Find("GameBoard/BonusObjects/02");
@@ -61,6 +56,12 @@ public class BonusesObjectsController : MonoBehaviour {
 			bonusContainers[8] = GameObject.Find("Bonuses/Bonus8");
 			bonusContainers[9] = GameObject.Find("Bonuses/Bonus9");
 			bonusContainers[10] = GameObject.Find("Bonuses/Bonus10");
+		}
+
+		// After the lookups, which the two wand bonuses are made from and placed in.
+		if(hasMagicWandAmulet) {
+			CreateBonus(1);
+			CreateBonus(1);
 		}
 
 		FieldEvents.FinishLevel += DestroyBonuses;
