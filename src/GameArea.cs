@@ -99,11 +99,14 @@ public class GameArea : MonoBehaviour {
     }
 
     private void CreateBubble (int index, BubbleInfo data) {
-        // NONE bubbles get no controller here; only BASE and kinds ordered after it are built.
+        // A NONE slot gets a clear bubble, as Init and AddTopLines give empty slots, so AddLines
+        // rebuilds them too; BASE and kinds ordered after it are built as bubbles.
         if (data.bubbleSpecial == BubbleSpec.BASE) {
             bubblesArray.Add (index, new BubbleStandart (index, data));
         } else if (data.bubbleSpecial > BubbleSpec.BASE) {
             bubblesArray.Add (index, new BubbleSpecial (index, data));
+        } else {
+            bubblesArray.Add (index, new BubbleClear (index, data));
         }
     }
 
