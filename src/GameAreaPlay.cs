@@ -360,13 +360,15 @@ public class GameAreaPlay : MonoBehaviour
 	#endregion
 	
 	/// <summary>
-	/// Moves at a fixed 10 units per second. The time argument is not used.
+	/// Moves at a fixed 10 units per second. The time argument is not used. The field's place it
+	/// ends at becomes currentPosition, which PositionCorrection moves the field back from.
 	/// </summary>
 	private IEnumerator Mover(Transform trans, Vector3 pos, float time) {
 		while (trans.position != pos) {
 			trans.position = Vector3.MoveTowards(trans.position, pos, 10f * Time.deltaTime);
 			yield return null;
 		}
+		currentPosition = trans.localPosition;
 	}
 
 	#region Метод MoveToNewPosition: сдвигает игровое поле
