@@ -172,6 +172,7 @@ public class GameConfig : MonoBehaviour
 		COINS = allCoins;
 		RUBYS = allRuby;
 		SHADOW = shadow;
+		SCORES_ANIMATION_GRAPHIC = scoresAnimationGraphic;
 	}
 
 	/// <summary>
