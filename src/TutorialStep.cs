@@ -39,18 +39,21 @@ public class TutorialStep : MonoBehaviour {
         tf_title = transform.Find("popupHoriz/tf_title").GetComponent<Text>();
         
         OnScreenSizeChanged();
+        // Turns follow the step while it is shown; DestroyObject lets go.
+        GameEvents.OnScreenSizeChanged += OnScreenSizeChanged;
     }
 
     public void OnScreenSizeChanged()
     {
-        // In portrait the horizontal popup is hidden. In landscape it scales with aspect ratio, so
-        // 16:9 gives 0.8+0.356 ≈ 1.16.
+        // In portrait the horizontal popup is hidden. In landscape it shows, scaled with aspect
+        // ratio, so 16:9 gives 0.8+0.356 ≈ 1.16.
         if(Screen.width<Screen.height)
         {
             
              Horiz.SetActive(false);
         }
         else{
+            Horiz.SetActive(true);
             float scale = ((float)Screen.width / (float)Screen.height) /5;
             Horiz.GetComponent<RectTransform>().localScale = new Vector3(0.8f+scale,0.8f+scale,1);
         }

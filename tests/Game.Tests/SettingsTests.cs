@@ -310,7 +310,9 @@ public class SettingsTests
 			{
 				EnterLevel(game);
 				Assert.Contains("tutorial2_1(Clone)/popupHoriz/tf_title: New booster", game.Do("print"));
-				string next = game.Do("click Canvas/Tutorial(Clone)/tutorial2_1(Clone)" + Skip, "print");
+				// Turned upright, the step's landscape popup hides; turned back, it shows again.
+				Assert.StartsWith("no object", game.Do("screen 720 1280", "click Canvas/Tutorial(Clone)/tutorial2_1(Clone)" + Skip));
+				string next = game.Do("screen 1280 720", "click Canvas/Tutorial(Clone)/tutorial2_1(Clone)" + Skip, "print");
 				Assert.Contains("tutorial2_2(Clone)/popupHoriz/tf_title: Long aim", next);
 				game.Call("CheatsAndHelpers", "SetLevelProgress", 4);
 			}
