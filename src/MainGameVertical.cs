@@ -127,7 +127,7 @@ public class MainGameVertical : Dialog
         // may still be animating, this can be the offset start value.
         boostersOrigY = rtBoosters.position.y;
 
-        // These subscriptions are added every time Start runs and are never removed here.
+        // These subscriptions are added every time Start runs and removed in OnDestroy.
         GameEvents.OnScoresChange += SetScore;
         GameEvents.OnGameInitialized += OnGameInitializedHandler;
         GameEvents.OnScreenSizeChanged += OnScreenSizeChanged;
@@ -138,6 +138,14 @@ public class MainGameVertical : Dialog
 
         GameEvents.OnLocanizationChanged += UpdateLocalization;
         UpdateLocalization();
+    }
+
+    void OnDestroy()
+    {
+        GameEvents.OnScoresChange -= SetScore;
+        GameEvents.OnGameInitialized -= OnGameInitializedHandler;
+        GameEvents.OnScreenSizeChanged -= OnScreenSizeChanged;
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
     }
 
     public void SetBoosterInfo(bool visible, string text = "")
