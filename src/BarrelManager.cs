@@ -36,8 +36,8 @@ public class BarrelManager : MonoBehaviour {
 		BubbleManager bubbleManager = coll.gameObject.GetComponent<BubbleManager>();
 		if (bubbleManager != null) 
 		{
-			// The fly-up total is kept 100 below the points actually added to Score.
-			nextFlyUpTextScore += baseScore + bubbleManager.BubbleScore - 100;
+			// The fly-up total shows the points added to Score.
+			nextFlyUpTextScore += baseScore + bubbleManager.BubbleScore;
 			Level.Instance.Score += baseScore +  bubbleManager.BubbleScore;
 			bubbleManager.bubbleController.DestroyBubble ();
 
