@@ -485,10 +485,9 @@ public class MainGameVertical : Dialog
         {
             
 
-            // The booster row is enlarged on narrower screens: 1.5 for aspect ratios strictly
-            // between 0.6 and 0.74, and 1.8 below 0.6. Exactly 0.6, and anything from 0.74 up,
-            // stays at 1.
-            if (((float)Screen.width / (float)Screen.height) < 0.74f && ((float)Screen.width / (float)Screen.height) > 0.6f)
+            // The booster row is enlarged on narrower screens: 1.5 for aspect ratios from 0.6
+            // up to (not including) 0.74, and 1.8 below 0.6. Anything from 0.74 up stays at 1.
+            if (((float)Screen.width / (float)Screen.height) < 0.74f && ((float)Screen.width / (float)Screen.height) >= 0.6f)
             {
                 BoosterScale.localScale = new Vector3(1.5f, 1.5f, 1f);
             }
