@@ -348,10 +348,9 @@ public class ShotController : MonoBehaviour
 					}
 				}
 			}
+			// Layer 0 takes the fired bubble out of the layers used by the path casts.
+			bubble.layer = 0;
 		}
-		
-		// Layer 0 takes the fired bubble out of the layers used by the path casts.
-		bubble.layer = 0;
 
         Vector3[] road;
 		try {
