@@ -32,6 +32,7 @@ public class BoosterAquaBall : Booster
 
 	public void UpdateLocalization()
 	{
+		title = Localization.t(string.Concat("booster_title_", id));
 		hintText = Localization.t(string.Concat("hint_boost_", id));
 	}
 

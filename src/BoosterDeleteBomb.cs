@@ -52,6 +52,7 @@ public class BoosterDeleteBomb : Booster
 
 	public void UpdateLocalization()
 	{
+		title = Localization.t(string.Concat("booster_title_", id));
 		hintText = Localization.t(string.Concat("hint_boost_", id));
 	}
 

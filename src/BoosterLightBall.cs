@@ -30,6 +30,7 @@ public class BoosterLightBall : Booster
 
 	public void UpdateLocalization()
 	{
+		title = Localization.t(string.Concat("booster_title_", id));
 		hintText = Localization.t(string.Concat("hint_boost_", id));
 	}
 
