@@ -48,7 +48,7 @@ public class OfferPopup : Dialog
 	public bool ShowLevelLoose = true;
 	public bool ShowUnlocker = true;
 	public TypeOffer typeOffer = TypeOffer.Coins;
-	private int currentId;
+	private int currentId = (int)ManagerOffer.FreeCoins_1;
 	private OfferItem currentItem;
 	public int countLoose = 0;
 	private string whereOpen;
@@ -262,6 +262,9 @@ public class OfferPopup : Dialog
 			offerItem.type = offerItems[num].type;
 			offerItem.currentPrice = offerItems[num].cost;
 			offerItem.value = offerItems[num].value;
+			// The bank's offers carry no boosters: a booster offer shows its rubies alone.
+			offerItem.boosterIdReward = new int[0];
+			offerItem.boosteCount = new int[0];
 			this.offers.Add(offerItem);
 
 		}
@@ -271,7 +274,7 @@ public class OfferPopup : Dialog
 	}
 	/// <summary>
 	/// Returns without showing anything when the rules below say no offer is due. The booster
-	/// branches never set currentId, so they reuse the last chosen one.
+	/// branches never set currentId, so they reuse the last chosen one (the first tier before any).
 	/// </summary>
 	internal void InitInfo(TypeOffer type, string where_open = "") {
 	

@@ -100,6 +100,22 @@ public class ShopTests
 		}
 	}
 
+	[Fact]
+	public void BoosterOfferOpenedFirstShowsTheTiersRubies()
+	{
+		using (SaveFile save = Save("\"dateInstall\":" + (Today - 3)))
+		using (GameSession game = save.Launch())
+		{
+			// The level failure's call: the booster offer, before any other offer was chosen.
+			object offer = game.Call("OfferPopup", "get_Instance");
+			offer.GetType().GetMethod("InitInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.Invoke(offer, new object[] { Enum.ToObject(offer.GetType().GetNestedType("TypeOffer"), 1), "level_failed" });
+			string shown = game.Do("print");
+			Assert.Equal("OfferPopup", V(shown, "dialogs"));
+			Assert.Equal("60", V(shown, "text Canvas/OfferPopup(Clone)/boosterOffer/text_count_boosterCoins"));
+		}
+	}
+
 	/// <summary>Non-payers: days since install; payers: days since the last payment.</summary>
 	[Theory]
 	[InlineData(false, 1, null)]
