@@ -330,8 +330,9 @@ public class DailyWheel : Dialog
             yield return null;
         }
         rotationSpeed = 360;
-        // Keeps spinning at full speed until within 5 degrees of the target angle.
-        while (Mathf.Abs(mainWheel.eulerAngles.z - neededAngl) > 5f)
+        // Keeps spinning at full speed until within 5 degrees of the target angle, or within half
+        // a frame's turn when a frame turns it further than 10 degrees, so no turn steps over it.
+        while (Mathf.Abs(Mathf.DeltaAngle(mainWheel.eulerAngles.z, neededAngl)) > Mathf.Max(5f, rotationSpeed * Time.deltaTime / 2))
         {
             mainWheel.Rotate(0, 0, rotationSpeed * Time.deltaTime);
             yield return null;

@@ -37,5 +37,13 @@ namespace UnityEngine
 		{
 			return Clamp(value, 0f, 1f);
 		}
+
+		// The shortest turn from current to target, in degrees (-180 to 180).
+		public static float DeltaAngle(float current, float target)
+		{
+			float delta = (target - current) % 360f;
+			if (delta < 0f) delta += 360f;
+			return delta > 180f ? delta - 360f : delta;
+		}
 	}
 }
