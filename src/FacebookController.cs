@@ -222,6 +222,7 @@ public class FacebookController
 
 	private void CallServer()
 	{
+		ServerData.onStartInitializeSuccess -= Success;
 		ServerData.onStartInitializeSuccess += Success;
 		Http.Instance.SetTemplate();
 		if (Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT && Main.user.levelsHistory.Count > Map.Instance.episodeEndLevels[Main.user.unlockedEpisodes.Count])
@@ -254,6 +255,7 @@ public class FacebookController
 		{
 			return;
 		}
+		loadingProcessing = new bool[3];
 		ServerAPI.StartGame(delegate(JSONObject obj)
 		{
 			ServerData.StartGame(obj);
