@@ -214,7 +214,7 @@ public class BoosterHelp : Dialog
         {
             booster = BoosterFullPointer.instance;
         }
-        if (levelBoost.Count != 0)
+        if (levelBoost.Contains(booster))
         {
             tf_price.text = ShopGoods.GetItemPrice(booster.id).ToString();
             tf_multiplier.text = "x" + ShopGoods.GetItemById(booster.id).count.ToString();
