@@ -69,10 +69,11 @@ public class BoosterUnlocked : Dialog
                 GPAchievement.Instance.ShowAchievement("unlock_" + unlock.type.ToString());
 				unlock.count += ShopGoods.GetItemById(unlock.id).count;
                 unlock.SetIcon(icon);
-                if (Booster.list[i].star > 0)
+                if (Booster.list[i].star > 0 && Main.user.Stars + star >= Booster.list[i].star)
                 {
                     coins.SetActive(true);
-                    // Star unlocks also grant 500 coins; the coins graphic is shown only for them.
+                    // Star unlocks also grant 500 coins; the coins graphic is shown only for them,
+                    // not for the level unlock of a booster that also has a star value.
                     Main.user.coins += 500;
                 }
                 else

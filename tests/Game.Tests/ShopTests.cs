@@ -278,6 +278,8 @@ public class ShopTests
 			level.GetType().GetProperty("Score").SetValue(level, 500);
 			game.Call("TaskManager", "OnGameWin");
 			int won = int.Parse(V(game.Do("wait 3", "print"), "coins"));
+			// The level's rainbow unlock (a booster with a star value too) pays no stars' 500 coins.
+			Assert.Equal(5050, won);
 			// Next, and the level's booster news closed: the map opens the chest.
 			string chest = game.Do("click Canvas/LevelCompleted(Clone)/buttonNextIdle", "click Canvas/BoosterUnlocked(Clone)/buttonContinue", "wait 1", "print");
 			Assert.Equal("TreasureWindow", V(chest, "dialogs"));
