@@ -257,7 +257,8 @@ public class BoosterOffer : Dialog
         tf_count.text = "x"+ShopGoods.GetItemById(booster.id).count.ToString();
         tf_price.text = ShopGoods.GetItemPrice(booster.id).ToString();
         currentBooster = booster;
-        // High scores are hidden while this popup is open and reopened by Close.
+        // High scores are hidden while this popup is open and reopened by Close, if they showed.
+        needShowHighScores = false;
         if (HighScores.Instance.gameObject.activeSelf)
         {
             needShowHighScores = true;
