@@ -82,14 +82,12 @@ public class FacebookInterface : MonoBehaviour
 		Debug.Log("\nTrying to open image: " + person.Id);
 		if (person.Image == null)
 		{
-			if (!queue.ContainsKey(loadIn))
-			{
-				queue.Add(loadIn, person.Id);
-			}
+			queue[loadIn] = person.Id;
 			StartCoroutine(DoLoadImage(person));
 		}
 		else
 		{
+			queue.Remove(loadIn);
 			loadIn.sprite = person.Image;
 		}
 	}
@@ -103,14 +101,12 @@ public class FacebookInterface : MonoBehaviour
 		Debug.Log("\nTrying to open image: " + person.Id);
 		if (person.Image == null)
 		{
-			if (!queueSR.ContainsKey(loadIn))
-			{
-				queueSR.Add(loadIn, person.Id);
-			}
+			queueSR[loadIn] = person.Id;
 			StartCoroutine(DoLoadImageSR(person));
 		}
 		else
 		{
+			queueSR.Remove(loadIn);
 			loadIn.sprite = person.Image;
 			loadIn.transform.localScale = new Vector3(0.9f, 0.9f, 1f);
 		}
