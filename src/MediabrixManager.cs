@@ -79,6 +79,10 @@ public class MediabrixManager : MonoBehaviour, MediaBrixAdEvents
 	
 	public void OnAdClosed (string target)
 	{
+		// Closed before the reward was confirmed (which loads the next one): the next video is
+		// loaded here.
+		if (showAds)
+			MediabrixPlugin.Load (ViewsIdentifier, DefaultMbrixVars);
 		showAds = false;
 		print("OnAdClosed: " + target);
 		// Closing without a reward drops the pending callback.
