@@ -216,6 +216,7 @@ public class HighScoresVertical : MonoBehaviour {
 	}
 
 	public void InitInfo (Dialog currentDialog, Vector2 parentsPosition, Vector2 parentsSize, Vector2 catSize) {
+		this.currentDialog = currentDialog;
 		level = Level.Instance.current.id;
 		UpdatePosition(parentsPosition, parentsSize, catSize);
 		if (Main.user.isLoggedOn) {
