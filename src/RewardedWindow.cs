@@ -135,6 +135,7 @@ public class RewardedWindow : Dialog
     public override void DestroyDialog()
     {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.StarsChange -= CheckStars;
         _instance = null;
         base.DestroyDialog();
     }
