@@ -140,9 +140,13 @@ public class FacebookInterface : MonoBehaviour
 				}
 				catch (Exception ex)
 				{
-					person.isLoadingSR = false;
+					person.isLoading = false;
 					EventAnalysis.flurryController.Events(EventAnalysis._Track_Exc, "why", "load image", "msg", ex.Message);
 				}
+			}
+			else
+			{
+				person.isLoading = false;
 			}
 		}
 	}
@@ -179,6 +183,10 @@ public class FacebookInterface : MonoBehaviour
 					person.isLoadingSR = false;
 					EventAnalysis.flurryController.Events(EventAnalysis._Track_Exc, "why", "load sprite", "msg", ex.Message);
 				}
+			}
+			else
+			{
+				person.isLoadingSR = false;
 			}
 		}
 	}
