@@ -216,14 +216,16 @@ public class HighScores : MonoBehaviour {
 			item.score = playerData.levelsHistory[level - 1].scores;
 			item.tf_opponentScore.text = item.score.ToString();
 			FacebookEntity entity = FacebookInterface.Instance.GetEntityById(playerData.sid); 
-			// Friends the Facebook side does not know are instantiated but never added to
-			// opponents, so they are not placed or numbered.
+			// Friends the Facebook side does not know are not added to opponents, so they are not
+			// placed or numbered: their rows are destroyed.
 			if (entity != null) {
 				FacebookInterface.Instance.LoadImage (playerData.sid, item.icon);
 				item.tf_opponentName.text = entity.FirstName;
 				item.buttonOpponentHeart.gameObject.SetActive(!playerData.sended.life);
 				isSendedEnabled |= !playerData.sended.life;
 				opponents.Add(item);
+			} else {
+				Destroy(item.gameObject);
 			}
 		}
 		

@@ -182,13 +182,15 @@ public class HighScoresVertical : MonoBehaviour {
 			item.tf_opponentScore.text = item.score.ToString();
 			FacebookEntity entity = FacebookInterface.Instance.GetEntityById(playerData.sid); 
 			// The image is requested even for friends without a Facebook entity, whose rows are
-			// then not listed.
+			// then not listed but destroyed.
 			FacebookInterface.Instance.LoadImage (playerData.sid, item.icon);
 			if (entity != null) {
 				item.tf_opponentName.text = entity.LastName;
 				item.buttonOpponentHeart.gameObject.SetActive(!playerData.sended.life);
 				isSendedEnabled |= !playerData.sended.life;
 				opponents.Add(item);
+			} else {
+				Destroy(item.gameObject);
 			}
 			
 		}
