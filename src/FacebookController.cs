@@ -84,6 +84,7 @@ public class FacebookController
 				catch (Exception ex)
 				{
 					status = ex.Message;
+					return;
 				}
 				isInitialized = true;
 			}
