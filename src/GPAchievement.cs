@@ -79,7 +79,7 @@ public class GPAchievement
 
 	private void ScoreRuby(int rubis)
 	{
-		if (rubis > 100)
+		if (rubis >= 100)
 		{
 			ShowAchievement("ruby_100");
 			GameEvents.RubyChange -= ScoreRuby;
