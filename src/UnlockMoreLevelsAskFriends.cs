@@ -248,6 +248,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
             { "level", (Main.user.levelsHistory.Count + 1).ToString() });
         EventAnalysis.DevToDevEvent(EventAnalysis._Content_Lock_Complete, new object[]{"Level", "i", Main.user.levelsHistory.Count + 1});
         currentEpisode = Map.Instance.episodeEndLevels.IndexOf(Main.user.levelsHistory.Count);
+        SimpleTimer.RemoveTimer(unlockMoreLevelsTimer);
         Main.user.unlockedEpisodes.Add(currentEpisode + 1);
         Main.user.UnlockLocationTime = 0;
         buttonBuyIdle.interactable = true;
