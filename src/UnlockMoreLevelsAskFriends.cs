@@ -128,9 +128,9 @@ public class UnlockMoreLevelsAskFriends : Dialog
         {
             Pay();
         }
-        // In the online branch this runs before the sync reply, so it checks the balance as it was
-        // before syncing.
-        if (Main.user.ruby < ShopGoods.GetItemPrice(Booster.ITEM_OPEN_EPISODE))
+        // Offline only: in the online branch the button waits for the sync reply (Pay or OnFail),
+        // so a second tap cannot pay a second time.
+        if (Main.user.lastLoginId == string.Empty && Main.user.ruby < ShopGoods.GetItemPrice(Booster.ITEM_OPEN_EPISODE))
         {
             buttonBuyIdle.interactable = true;
         }
@@ -207,6 +207,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
             OnBuyEpisodeDone();
             return true;
         }
+        Fail();
         Bank.Instance.InitInfo(TypeBank.Rubys, EventAnalysis.UNLOCK_WINDOW);
         return false;
     }

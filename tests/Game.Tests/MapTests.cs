@@ -304,6 +304,23 @@ public class MapTests
 	}
 
 	[Fact]
+	public void SignedInWithFewerRubiesOnTheServerBuyOpensTheBankAtEachTap()
+	{
+		// The save keeps the player's id and 40 rubies; the server holds 5 of them.
+		foreach (string[] steps in new[] { new[] { "click Canvas/UnlockMoreLevelsAskFriends(Clone)/buttonBuyIdle" } })
+		using (SaveFile save = Save(Levels(15) + ",\"ruby\":40,\"lastLoginId\":\"100001\",\"lives\":1,\"lastLivesAdd\":\"" + Now + "\""))
+		{
+			File.WriteAllText(save.Path + ".server", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "players.json")).Replace("\"coins\": 30", "\"coins\": 5"));
+			using (GameSession game = save.Launch())
+			{
+				game.Do(new[] { Play, "key escape", "key escape" }.Concat(steps.Skip(1)).ToArray());
+				Assert.EndsWith(", Bank", GameSession.Value(game.Do(steps[0], "wait 1", "print"), "dialogs"));
+				Assert.EndsWith(", Bank", GameSession.Value(game.Do("key escape", "wait 1", steps[0], "wait 1", "print"), "dialogs"));
+			}
+		}
+	}
+
+	[Fact]
 	public void TheLockerAlsoOpensAfterThreeVideosOrItsWait()
 	{
 		using (SaveFile save = Save(Levels(15)))
