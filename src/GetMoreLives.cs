@@ -115,12 +115,15 @@ public class GetMoreLives : Dialog
                     ServerAPI.SaveBalance(obj =>
 
                     { return; }, 0);
+                else Fail();
             });
         }
 
         else
             Pay();
-        if (Main.user.ruby < ShopGoods.GetItemPrice(Booster.ITEM_LIFE))
+        // Online, the sync reply turns it back on (OnBuySuccess, Fail or OnFail), so a second tap
+        // cannot pay twice.
+        if (Main.user.lastLoginId == string.Empty && Main.user.ruby < ShopGoods.GetItemPrice(Booster.ITEM_LIFE))
             buttonMoreLives.interactable = true;
     }
 

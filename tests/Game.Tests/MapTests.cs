@@ -307,7 +307,9 @@ public class MapTests
 	public void SignedInWithFewerRubiesOnTheServerBuyOpensTheBankAtEachTap()
 	{
 		// The save keeps the player's id and 40 rubies; the server holds 5 of them.
-		foreach (string[] steps in new[] { new[] { "click Canvas/UnlockMoreLevelsAskFriends(Clone)/buttonBuyIdle" } })
+		// Each buy opens the bank, the locker's and the lives' (the locker closed first).
+		foreach (string[] steps in new[] { new[] { "click Canvas/UnlockMoreLevelsAskFriends(Clone)/buttonBuyIdle" },
+			new[] { "click Canvas/GetMoreLives(Clone)/buttonMoreLives", "key escape", "wait 1", "click Canvas/StatusBar/livesBlock" } })
 		using (SaveFile save = Save(Levels(15) + ",\"ruby\":40,\"lastLoginId\":\"100001\",\"lives\":1,\"lastLivesAdd\":\"" + Now + "\""))
 		{
 			File.WriteAllText(save.Path + ".server", File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "players.json")).Replace("\"coins\": 30", "\"coins\": 5"));
