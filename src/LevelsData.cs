@@ -39,6 +39,8 @@ class LevelsData{
 	/// instance for that id.
 	/// </summary>
 	public static LevelInfo getLevel(int id){
+		if (levelsInfo == null)
+			initialize ();
 		LevelInfo l = levelsInfo.Find (element => element.id == id);
 		if (l != null)
 			return l;
