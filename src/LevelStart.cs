@@ -309,10 +309,11 @@ public class LevelStart : Dialog
         foreach (Transform child in boosters.transform) {
             BoosterIcon icon = child.GetComponent<BoosterIcon>();
             // Only start boosters the player owns, that are not bubble boosters and whose level
-            // requirement is met are carried into the game.
+            // and star requirements are met (the icons not locked) are carried into the game.
             if (icon.booster.count > 0 &&
                 !icon.booster.isBubble &&
-                icon.booster.levelNeed <= Main.user.levelsHistory.Count) {
+                icon.booster.levelNeed <= Main.user.levelsHistory.Count &&
+                icon.booster.star <= Main.user.Stars) {
                 selectedBoosters.Add(icon.booster);
             }
         }
