@@ -19,6 +19,11 @@ public class Balloon : MonoBehaviour {
 		GameEvents.ScrollMap += UpdateState;
 		
 	}
+
+	void OnDestroy () {
+		GameEvents.StarsChange -= changeStar;
+		GameEvents.ScrollMap -= UpdateState;
+	}
 	
 	void changeStar (int currentStar) {
 		// Caps the display at NeedStar, so 12 stars against 10 shows "10/10".
