@@ -79,9 +79,14 @@ public class LevelChip : MonoBehaviour{
 		newLevelAnimation.gameObject.SetActive(false);
 		// Position as a fraction of the map height, compared against the camera in UpdateState.
 		positionProcent = rect.localPosition.y / GameConfig.MAP_SIZE;
-		// Like the connect handler above, this subscription is never removed.
+		// Like the connect handler above, this subscription is removed in OnDestroy.
 		GameEvents.ScrollMap += UpdateState;
 
+	}
+
+	void OnDestroy() {
+		FacebookController.onConnectSuccess -= onConnectSuccess;
+		GameEvents.ScrollMap -= UpdateState;
 	}
 
 	/// <summary>
