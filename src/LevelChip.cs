@@ -60,6 +60,7 @@ public class LevelChip : MonoBehaviour{
 	/// Hides the green chip and both avatar holders until UpdateChip decides what to show.
 	/// </summary>
 	void Awake() {
+		if (awaked) return;
 		awaked = true;
         rect = transform;
 		mainGO = gameObject;
