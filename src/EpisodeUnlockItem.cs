@@ -61,8 +61,7 @@ public class EpisodeUnlockItem : MonoBehaviour {
 
 		button = GetComponent<Button>();
 		button.onClick.AddListener(InitInfo);
-		// Subscribes on every Awake and never unsubscribes, so each instance stays registered for
-		// the life of the event.
+		// Subscribes once (see awaked) and unsubscribes in OnDestroy.
 		FacebookController.onConnectSuccess += OnConnectSuccess;
         mainGO = gameObject;
         GameEvents.ScrollMap += UpdateState;
@@ -71,6 +70,11 @@ public class EpisodeUnlockItem : MonoBehaviour {
 		// Normalises the y position into the 0–1 scroll range; for example, y 0 with SCROLL_SIZE
 		// 2000 gives 0.5.
 		positionProcent = (mainRect.anchoredPosition.y + GameConfig.SCROLL_SIZE / 2) / GameConfig.SCROLL_SIZE;
+	}
+
+	void OnDestroy() {
+		FacebookController.onConnectSuccess -= OnConnectSuccess;
+		GameEvents.ScrollMap -= UpdateState;
 	}
 
 	public void OnConnectSuccess(){
