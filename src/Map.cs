@@ -138,6 +138,16 @@ public class Map : MonoBehaviour
 
        FacebookController.onConnectSuccess +=onConnectSuccess;
     }
+
+    void OnDestroy()
+    {
+        GameEvents.EndGameDialogClosed -= EndGameDialogClosedHandler;
+        GameEvents.OnDailyBonusClaimed -= OnDailyBonusClaimedHandler;
+        GameEvents.OnScreenSizeChanged -= this.OnScreenSizeChanged;
+        GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.ScrollMap -= UpdateState;
+        FacebookController.onConnectSuccess -= onConnectSuccess;
+    }
     void InitEpisodes()
     {
         TextAsset levels = (TextAsset)Resources.Load("JsonInfo/Levels/levels_episodes");
