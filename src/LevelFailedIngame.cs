@@ -320,6 +320,7 @@ public class LevelFailedIngame : Dialog {
 	public override void DestroyDialog()
     {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.ChangePay -= DesableFreeAds;
 
         _instance = null;
         base.DestroyDialog();        
