@@ -190,6 +190,7 @@ public class GetMoreLives : Dialog
     }
     public override void DestroyDialog() {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
+        GameEvents.ChangePay -= DesableFreeAds;
         _instance = null;
         base.DestroyDialog();
     }
