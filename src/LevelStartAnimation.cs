@@ -96,6 +96,7 @@ public class LevelStartAnimation : Dialog
                 tf_task2.text = Localization.t("level_start_task_ingradients");
                 break;
             case TaskManager.Type.REACH_SCORE_TIME:
+                tf_task1.text = Localization.t("level_start_task_score", (Level.Instance.current.scoresStars[0]));
                 tf_task2.gameObject.SetActive(false);
                 break;
         }
