@@ -351,7 +351,9 @@ public class MapTests
 			using (GameSession game = save.Launch())
 			{
 				ToMap(game);
-				Assert.Equal("ExitGamePopup", GameSession.Value(game.Do("key escape", "print"), "dialogs"));
+				string output = game.Do("key escape", "print");
+				Assert.Equal("ExitGamePopup", GameSession.Value(output, "dialogs"));
+				Assert.Contains("ExitGamePopup/btnNoText: No", output);
 				game.Do("click Canvas/ExitGamePopup/btnYes");
 			}
 			Assert.DoesNotContain("levelsHistory", File.ReadAllText(save.Path));
