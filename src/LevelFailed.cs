@@ -71,6 +71,7 @@ public class LevelFailed : Dialog {
         for(int i=1;i<4;i++)
         descriptions[i-1] = Localization.t("popup_failed_dec_" + i);
         tfDescription.text = descriptions[0];
+        currentDes = 0;
     }
 
 	
