@@ -479,9 +479,9 @@ public class Map : MonoBehaviour
         {
             id = 1;
         }
-        if (this.levelChipsList.Count <= id)
+        if (this.levelChipsList.Count < id)
         {
-            id = this.levelChipsList.Count - 1;
+            id = this.levelChipsList.Count;
         }
         Transform tr = this.GetLevelChipById(id).transform;
         // Converts the chip's y from background units into map pixels and centers it in the
