@@ -59,8 +59,8 @@ public class LevelStartAnimation : Dialog
     void Update () {
         // The endpoints are recalculated every frame because the scale may change.
         // animationPosition 0 puts the banner just off the left edge and 1 just off the right.
-        bottomPoint = -popupBG.rectTransform.sizeDelta.y / 2 * transform.localScale.x;
-        topPoint = Screen.width + popupBG.rectTransform.sizeDelta.y / 2 * transform.localScale.x;
+        bottomPoint = -popupBG.rectTransform.sizeDelta.x / 2 * transform.localScale.x;
+        topPoint = Screen.width + popupBG.rectTransform.sizeDelta.x / 2 * transform.localScale.x;
 
         transform.position = new Vector3((topPoint - bottomPoint) * animationPosition + bottomPoint, transform.position.y, transform.position.z);
         var pos = rect.anchoredPosition;
