@@ -174,7 +174,10 @@ internal class LocalStorage
 			{
 				user.levelsHistory = jSONObject["levelsHistory"].list.ConvertAll<long>(new Converter<JSONObject, long>(LocalStorage.JSONObjectToLong));
 			}
-			user.boostersData = jSONObject["boostersData"].list.ConvertAll<int>(new Converter<JSONObject, int>(LocalStorage.JSONObjectToInt));
+			if (jSONObject.HasField("boostersData"))
+			{
+				user.boostersData = jSONObject["boostersData"].list.ConvertAll<int>(new Converter<JSONObject, int>(LocalStorage.JSONObjectToInt));
+			}
 			// Replaces levelsHistory and derives unlocked episodes from it. If episodeEndLevels is
 			// [9, 19] and the history has 15 entries, index 9 is found at position 0, so episode 1
 			// is added.

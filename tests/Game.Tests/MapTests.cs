@@ -25,7 +25,6 @@ public class MapTests
 	static SaveFile Save(string fields)
 	{
 		return SaveFile.With("{\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],"
-			+ (fields.Contains("boostersData") ? "" : "\"boostersData\":[],")
 			+ (fields.Contains("lastEnterGame") ? "" : "\"lastEnterGame\":" + DateTime.UtcNow.DayOfYear + ",") + fields + "}");
 	}
 
@@ -92,6 +91,7 @@ public class MapTests
 		using (SaveFile save = Save("\"levelsHistory\":[1500,900,500],\"lives\":3,\"lastLivesAdd\":\"" + (Now - 600) + "\""))
 		using (GameSession game = save.Launch())
 		{
+			// Like an older save, it holds no booster counts (boostersData): it loads all the same.
 			string output = ToMap(game);
 			Assert.StartsWith("1:*** 2:** 3:* 4:next 5:locked", GameSession.Value(output, "chips"));
 			Assert.Contains("livesBlock/textFieldLivesCount: 3", output);
