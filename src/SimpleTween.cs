@@ -58,9 +58,9 @@ public class SimpleTween
 	}
 
     public static void Update() {
-        // ForEach throws if the list changes while it runs. A tween that finishes during this loop
-        // removes itself from the list.
-        tweeners.ForEach(tween => {
+        // A tween that finishes during this loop removes itself from the list, so the loop runs
+        // over a copy; ForEach on the list itself would throw.
+        new List<SimpleTween>(tweeners).ForEach(tween => {
             tween.UpdateTween();
         });
     }

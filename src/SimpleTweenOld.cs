@@ -39,7 +39,8 @@ public class SimpleTweenOld
 	}
 	
 	public static void Update() {
-		tweeners.ForEach (delegate(SimpleTweenOld tween) {
+		// A copy: a tween that ends removes itself from the list during the loop.
+		new List<SimpleTweenOld> (tweeners).ForEach (delegate(SimpleTweenOld tween) {
 			tween.UpdateTween ();
 		});
 		
@@ -81,8 +82,7 @@ public class SimpleTweenOld
 		}
 		
 		if (isMoving == false) {
-			// The tween is removed from the shared list while ForEach may still be iterating over
-			// it.
+			// The tween is removed from the shared list; Update iterates over a copy of it.
 			tweeners.Remove (this);
 			if (this.finishCallback != null)
 				this.finishCallback();
