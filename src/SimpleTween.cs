@@ -102,16 +102,14 @@ public class SimpleTween
 			float newX = obj.transform.position.x - (distX / distXY) * moveSpeed * Time.deltaTime;
 			float newY = obj.transform.position.y - (distY / distXY) * moveSpeed * Time.deltaTime;
 			obj.transform.position = new Vector3(newX, newY, obj.transform.position.z);
-			distX = obj.transform.position.x - position.x;
-			distY = obj.transform.position.y - position.y;
 			
 			if (stepCallback != null)
 				stepCallback ();	
 		}
 
-		// When a coordinate passes the target, the sign of its remaining distance no longer
-		// matches which side the object is on. That overshoot ends the move. The object is not
-		// snapped back onto the target.
+		// distX and distY keep the distances of the first update. When a coordinate passes the
+		// target, their sign no longer matches which side the object is on. That overshoot ends
+		// the move. The object is not snapped back onto the target.
 		if (( (distX > 0 && obj.transform.position.x < position.x) || 
 			     (distX < 0 && obj.transform.position.x > position.x) ) ||
 			( (distY > 0 && obj.transform.position.y < position.y) || 

@@ -64,14 +64,14 @@ public class SimpleTweenOld
 			float newX = obj.transform.position.x - (distX / distXY) * moveSpeed * Time.deltaTime;
 			float newY = obj.transform.position.y - (distY / distXY) * moveSpeed * Time.deltaTime;
 			obj.transform.position = new Vector3(newX, newY, obj.transform.position.z);
-			distX = obj.transform.position.x - position.x;
-			distY = obj.transform.position.y - position.y;
 			
 			if (stepCallback != null)
 				stepCallback ();
 		}
 		
-		// Overshoot on either axis counts as arrival.
+		// Overshoot on either axis counts as arrival: distX and distY are still the distances
+		// before this step, so a sign that no longer matches the side the object is on means it
+		// passed the target.
 		if ( (distX > 0 && obj.transform.position.x < position.x) || 
 			(distX < 0 && obj.transform.position.x > position.x) 
 		    || (distY > 0 && obj.transform.position.y < position.y) || 
