@@ -87,13 +87,13 @@ public class SimpleTween
 		if (firstIteration) {
 			firstIteration = false;
 			// Distances are taken on the first update, not in the constructor. If the start is
-			// already the target, distXY is 0 and the next division produces NaN.
+			// already the target, distXY is 0: there is no step, and the arrival check ends it.
 			distX = obj.transform.position.x - position.x;
 			distY = obj.transform.position.y - position.y;
 			distXY = Vector2.Distance(new Vector2(obj.transform.position.x, obj.transform.position.y), position);
 		}
 		
-		if(isMoving) 
+		if(isMoving && distXY > 0) 
 		{
 			timeTweening -= Time.deltaTime;
 			

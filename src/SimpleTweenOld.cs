@@ -60,9 +60,10 @@ public class SimpleTweenOld
 			// position.
 			distXY = Vector2.Distance(new Vector2(obj.transform.position.x, obj.transform.position.y), position);
 			
-			// If the object already sits on the target, distXY is 0 and this produces NaN.
-			float newX = obj.transform.position.x - (distX / distXY) * moveSpeed * Time.deltaTime;
-			float newY = obj.transform.position.y - (distY / distXY) * moveSpeed * Time.deltaTime;
+			// If the object already sits on the target, distXY is 0: it stays, and the arrival
+			// check ends the tween.
+			float newX = obj.transform.position.x - (distXY > 0 ? distX / distXY : 0) * moveSpeed * Time.deltaTime;
+			float newY = obj.transform.position.y - (distXY > 0 ? distY / distXY : 0) * moveSpeed * Time.deltaTime;
 			obj.transform.position = new Vector3(newX, newY, obj.transform.position.z);
 			
 			if (stepCallback != null)
