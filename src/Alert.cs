@@ -74,6 +74,7 @@ public class Alert : Dialog
 		// The retry button shows only when a callback is given.
 		buttonRetryIdle.gameObject.SetActive(onRetry != null);
 
+		buttonRetryIdle.onClick.RemoveAllListeners();
 		buttonRetryIdle.onClick.AddListener(onRetry);
 
 		DialogManager.ShowDialog(Instance);
