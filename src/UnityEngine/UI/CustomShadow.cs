@@ -112,8 +112,9 @@ namespace UnityEngine.UI
 			if (verts.Capacity < max)
 				verts.Capacity = max;  
 			
-			// Eight passes over the original range. The unit offset is chosen by vertex index j
-			// modulo 8, not by the pass i.
+			// Eight passes, each over the copies of the original vertices that the pass before
+			// appended, so the originals end last, above the shadows. The unit offset is chosen by
+			// vertex index j modulo 8, not by the pass i.
 			for (int i = 0; i < 8; ++i)
 			{
 				
@@ -124,8 +125,7 @@ namespace UnityEngine.UI
 					
 					// The vertex is appended as a copy before slot j is overwritten with the
 					// shifted, recoloured version.
-					if (this.m_UseGraphicAlpha)
-						verts.Add(vt);
+					verts.Add(vt);
 					
 					Vector3 v1 = vt.position;
 					Vector2 p = GetOffset(j);
@@ -143,6 +143,8 @@ namespace UnityEngine.UI
 					vt.color = color2;
 					verts[j] = vt;
 				}
+				start = end;
+				end = verts.Count;
 			}
 		}
 		
