@@ -113,8 +113,8 @@ namespace UnityEngine.UI
 				verts.Capacity = max;  
 			
 			// Eight passes, each over the copies of the original vertices that the pass before
-			// appended, so the originals end last, above the shadows. The unit offset is chosen by
-			// vertex index j modulo 8, not by the pass i.
+			// appended, so the originals end last, above the shadows. Each pass i takes one of the
+			// eight unit offsets, the same for all its vertices.
 			for (int i = 0; i < 8; ++i)
 			{
 				
@@ -128,7 +128,7 @@ namespace UnityEngine.UI
 					verts.Add(vt);
 					
 					Vector3 v1 = vt.position;
-					Vector2 p = GetOffset(j);
+					Vector2 p = GetOffset(i);
 					v1.x += x + p.x;
 					v1.y += y + p.y;
 					
