@@ -145,6 +145,7 @@ public class Dialog : MonoBehaviour
         {
             DestroyDialog();
             GameEvents.OnScreenSizeChanged -= OnScreenSizeChanged;
+            GameEvents.OnScreenSizeChanged -= AnimationFix;
         }
         SimpleTimer.SetTimeout(() =>
         {

@@ -63,6 +63,10 @@ public class PointerController : MonoBehaviour
     }
 	private void LoadLevel() {
 	}
+
+	void OnDestroy() {
+		FieldEvents.LoadLevel -= LoadLevel;
+	}
 	
 	private Transform mainTransform;
 	public void SetPointerPrefab(GameObject prefab, ParticleSystem particle) {
