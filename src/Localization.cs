@@ -35,9 +35,9 @@ public class Localization : MonoBehaviour
 	void Awake(){
 		PlayerPrefs.SetString("language", "en");
 		
-		// Loads the file for currentLang, still the static "en" at this point, before switching to
-		// the system language.
-		setTranslates();
+		// Loads the file for currentLang, "en" on the first run, before switching to the system
+		// language; a language still loaded from an earlier run is not loaded again.
+		if(!i18.ContainsKey(currentLang)){ setTranslates(); }
 		
 		setLanguage(Localization.GetSystemLanguage());
 	}
@@ -143,14 +143,16 @@ public class Localization : MonoBehaviour
 	public static void setLanguage(string lang){
 		currentLang = lang;
 		
-		// The empty handler gives the invocation below a target; another one is added on every
-		// call.
-		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(() =>
-		{
-		});
+		// The empty handler gives the invocation below a target; it is taken off first, so it is
+		// there once however often the language is set.
+		GameEvents.OnLocanizationChanged -= NoChange;
+		GameEvents.OnLocanizationChanged += NoChange;
 		
 		if(!i18.ContainsKey(currentLang)){ setTranslates(); }
 
 		GameEvents.OnLocanizationChanged();
+	}
+
+	static void NoChange(){
 	}
 }
