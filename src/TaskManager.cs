@@ -170,9 +170,10 @@ public class TaskManager {
 		} else {
 			
 			LevelFailed.Instance.InitInfo ();
-			// A Boosters offer appears on the second loss of a cycle, a Coins offer otherwise.
-			OfferPopup.Instance.countLoose ++;
+			// A Boosters offer appears on the second loss of a cycle that shows an offer, a Coins
+			// offer otherwise.
 			if (OfferPopup.Instance.ShowLevelLoose) {
+				OfferPopup.Instance.countLoose ++;
 				if (OfferPopup.Instance.countLoose == 2) {
 					OfferPopup.Instance.countLoose = 0;
 					OfferPopup.Instance.InitInfo (OfferPopup.TypeOffer.Boosters, EventAnalysis.LEVEL_FAILED);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json;
 using Xunit;
 
@@ -101,18 +102,21 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BoosterOfferOpenedFirstShowsTheTiersRubies()
+	public void LosingALevelOffersCoinsThenOnTheNextOfferTheTiersRubiesAsABoosterOffer()
 	{
-		using (SaveFile save = Save("\"dateInstall\":" + (Today - 3)))
+		// The tutorials and the day's offer seen; offers show on every other loss.
+		using (SaveFile save = Save("\"tutorial\":[" + string.Join(",", Enumerable.Range(0, 23)) + "],\"lastEnterGame\":" + Today + ",\"dateInstall\":" + (Today - 3)))
 		using (GameSession game = save.Launch())
 		{
-			// The level failure's call: the booster offer, before any other offer was chosen.
-			object offer = game.Call("OfferPopup", "get_Instance");
-			offer.GetType().GetMethod("InitInfo", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(offer, new object[] { Enum.ToObject(offer.GetType().GetNestedType("TypeOffer"), 1), "level_failed" });
-			string shown = game.Do("print");
-			Assert.Equal("OfferPopup", V(shown, "dialogs"));
-			Assert.Equal("60", V(shown, "text Canvas/OfferPopup(Clone)/boosterOffer/text_count_boosterCoins"));
+			game.Do("click Canvas/Welcome/btnPlayHoriz", "wait 1", "key escape", "wait 1", "key escape", "wait 1");
+			string[] lost = new string[3];
+			for (int i = 0; i < 3; i++)
+				lost[i] = game.Do("click Canvas/LevelStart(Clone)/buttonPlay", "wait 4", "key escape", "wait 1", "click Canvas/LevelExit(Clone)/buttonExit", "wait 3", "print",
+					"click Canvas/OfferPopup(Clone)/Main/buttonClose", "click Canvas/LevelFailed(Clone)/buttonRetryIdle", "wait 1");
+			Assert.Contains("coinsOffer/text_count_coins: 60 rubies", lost[0]);
+			Assert.Equal("LevelFailed", V(lost[1], "dialogs"));
+			Assert.Equal("LevelFailed, OfferPopup", V(lost[2], "dialogs"));
+			Assert.Equal("60", V(lost[2], "text Canvas/OfferPopup(Clone)/boosterOffer/text_count_boosterCoins"));
 		}
 	}
 
