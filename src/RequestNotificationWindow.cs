@@ -36,6 +36,7 @@ public class RequestNotificationWindow : Dialog
         buttonClose.onClick.AddListener(CloseButton);
         buttonContinue.onClick.AddListener(OnButtonContinueClick);
         GameEvents.OnLocanizationChanged += UpdateLocalization;
+        GameEvents.LevelComplete += CheckShow;
         UpdateLocalization();
     }
 
@@ -83,7 +84,6 @@ public class RequestNotificationWindow : Dialog
     public override void DestroyDialog()
     {
         GameEvents.OnLocanizationChanged -= UpdateLocalization;
-        // Nothing in this class subscribes CheckShow, so this removal has no matching add here.
         GameEvents.LevelComplete -= CheckShow;
         _instance = null;
         base.DestroyDialog();
