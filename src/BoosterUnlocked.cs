@@ -69,7 +69,7 @@ public class BoosterUnlocked : Dialog
                 GPAchievement.Instance.ShowAchievement("unlock_" + unlock.type.ToString());
 				unlock.count += ShopGoods.GetItemById(unlock.id).count;
                 unlock.SetIcon(icon);
-                if (Booster.list[i].star > 0 && Main.user.Stars + star >= Booster.list[i].star)
+                if (Booster.list[i].star > 0 && Main.user.Stars + star >= Booster.list[i].star && !Main.user.unlockedBoosters.Contains(unlock.id))
                 {
                     coins.SetActive(true);
                     // Star unlocks also grant 500 coins; the coins graphic is shown only for them,
