@@ -58,8 +58,9 @@ public class BoosterUnlocked : Dialog
             // Level unlocks fire only on the first completion, when the level id is one past the
             // number of levels in the history; star unlocks fire once, guarded by
             // unlockedBoosters.
+            bool starUnlock = Booster.list[i].star != 0 && Main.user.Stars+star >= Booster.list[i].star && !Main.user.unlockedBoosters.Contains(Booster.list[i].id);
             if ((Level.Instance.current.id == Booster.list[i].levelNeed && Main.user.levelsHistory.Count + 1 == Level.Instance.current.id) ||
-                (Booster.list[i].star != 0 && Main.user.Stars+star >= Booster.list[i].star && !Main.user.unlockedBoosters.Contains(Booster.list[i].id)))
+                starUnlock)
             {
                 need = true;
                 // Registered for every match, so the same dialog can be added to dialogsToClose
@@ -69,7 +70,7 @@ public class BoosterUnlocked : Dialog
                 GPAchievement.Instance.ShowAchievement("unlock_" + unlock.type.ToString());
 				unlock.count += ShopGoods.GetItemById(unlock.id).count;
                 unlock.SetIcon(icon);
-                if (Booster.list[i].star > 0 && Main.user.Stars + star >= Booster.list[i].star && !Main.user.unlockedBoosters.Contains(unlock.id))
+                if (starUnlock)
                 {
                     coins.SetActive(true);
                     // Star unlocks also grant 500 coins; the coins graphic is shown only for them,
