@@ -97,7 +97,7 @@ public class UnlockMoreLevelsAskFriends : Dialog
     private void BuyEpisodeHandler()
     {
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
-        // Disabled so double taps cannot charge twice. Pay, OnBuyEpisodeDone and OnFail turn it
+        // Disabled so double taps cannot charge twice. OnBuyEpisodeDone, Fail and OnFail turn it
         // back on.
         buttonBuyIdle.interactable = false;
         // With a login id the balance is first synced from the server and paid for afterwards.
@@ -122,14 +122,18 @@ public class UnlockMoreLevelsAskFriends : Dialog
                         {
                         }, 0);
                 }
+                else
+                {
+                    Fail();
+                }
             });
         }
         else
         {
             Pay();
         }
-        // Offline only: in the online branch the button waits for the sync reply (Pay or OnFail),
-        // so a second tap cannot pay a second time.
+        // Offline only: in the online branch the button waits for the sync reply (Pay, Fail or
+        // OnFail), so a second tap cannot pay a second time.
         if (Main.user.lastLoginId == string.Empty && Main.user.ruby < ShopGoods.GetItemPrice(Booster.ITEM_OPEN_EPISODE))
         {
             buttonBuyIdle.interactable = true;
@@ -207,7 +211,6 @@ public class UnlockMoreLevelsAskFriends : Dialog
             OnBuyEpisodeDone();
             return true;
         }
-        Fail();
         Bank.Instance.InitInfo(TypeBank.Rubys, EventAnalysis.UNLOCK_WINDOW);
         return false;
     }
