@@ -57,7 +57,6 @@ public class LevelCompleted : Dialog
 		// Next and close both lead to the map, so the close button gets the Next handler as well
 		// as the panel hide.
 		buttonNextIdle.onClick.AddListener( OnButtonNextClick);
-		buttonClose.onClick.AddListener(HideHighScores);
 
 		base.Awake();
 
