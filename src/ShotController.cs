@@ -357,6 +357,7 @@ public class ShotController : MonoBehaviour
 			road = GetBubbleRoad();
 		}
 		catch (Exception e) {
+			Debug.LogError(e);
 			road = new Vector3[0];
 		}
 
