@@ -7,7 +7,7 @@ using Xunit;
 
 /// <summary>
 /// The map, the level start and end dialogs, lives, episodes and exit, from a save that holds a
-/// player's progress (jobs.md 2.5(j)). A level's end is reached through the game's own call at the
+/// player's progress. A level's end is reached through the game's own call at the
 /// end of play (TaskManager.OnGameWin with the level's score), since winning every level by shots
 /// would take the whole level.
 /// </summary>

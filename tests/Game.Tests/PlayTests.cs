@@ -326,8 +326,8 @@ public class PlayEndTests
 }
 
 /// <summary>
-/// Boosters and special bubbles met later in the game, from a save with progress (jobs.md 2.5(j);
-/// boostersData holds the counts by shop id 1..9), playing the next level from the welcome screen.
+/// Boosters and special bubbles met later in the game, from a save with progress (boostersData
+/// holds the counts by shop id 1..9), playing the next level from the welcome screen.
 /// The levels' layouts are fixed (their colours are drawn), so the tests aim at cells by index.
 /// </summary>
 public class PlayBoosterTests
