@@ -1,6 +1,6 @@
 // The start's scene code: what Unity's scenes and prefabs would hold for the game's scripts. It
 // registers the two scenes by name, builds the objects that nothing in the code creates, assigns the
-// data files a scene would assign, and sizes the arrays that the jobs index. Art is blank.
+// data files a scene would assign, and sizes the arrays that the code indexes. Art is blank.
 using System;
 using System.IO;
 using UnityEngine;
