@@ -87,7 +87,7 @@ namespace UnityEngine
 			m_GameObject.SendMessage(methodName, value);
 		}
 
-		// Serialized fields still to be filled when the object first becomes active (SceneContent rule 3).
+		// Serialized fields still to be filled when the object first becomes active (SceneContent.FillSerializedFields).
 		internal bool pendingFill;
 
 		// Brings the life-cycle state in line with the object's active state (see MonoBehaviour).

@@ -104,7 +104,7 @@ namespace UnityEngine
 		}
 
 		// A blank object as the start builds a scene with it: the scene holds every component that the
-		// code asks of it (SceneContent rules 1 and 2 apply to it).
+		// code asks of it (GetComponent adds one it lacks) and every child (Find below it makes one).
 		public static GameObject NewBlank(string name)
 		{
 			return SceneContent.NewBlank(name, null);

@@ -1,6 +1,7 @@
-// Stand-in for the scene content that no scene holds here (see GUIDE.md "Scene content that no scene
-// holds"): Find that finds nothing makes blank active objects at that path, and an added component's
-// serialized reference fields that are still null get a blank child object (or a blank asset).
+// Stand-in for the scene content that no scene holds here: Find that finds nothing makes blank
+// active objects at that path, a blank object's GetComponent adds the component it lacks, and an
+// added component's serialized reference fields that are still null get a blank child object (or a
+// blank asset).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -173,7 +174,7 @@ namespace UnityEngine
 			return fields;
 		}
 
-		// Rule 3: fills the null serialized reference fields of a component that was just added.
+		// Fills the null serialized reference fields of a component that was just added.
 		internal static void FillSerializedFields(Component c)
 		{
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
