@@ -46,14 +46,5 @@ namespace Device
 		{
 			Scheduled.Clear();
 		}
-
-		/// <summary>
-		/// Host API: back to a device with nothing scheduled, not opened from a notification.
-		/// </summary>
-		public static void Reset()
-		{
-			Scheduled.Clear();
-			LaunchedFromId = null;
-		}
 	}
 }

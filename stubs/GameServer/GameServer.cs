@@ -41,7 +41,7 @@ public static class GameServer
 	}
 
 	/// <summary>
-	/// Setting: the seed file read by Start and Reset.
+	/// Setting: the seed file read by Start when there is no state file.
 	/// </summary>
 	public static string SeedPath = Path.Combine(AppContext.BaseDirectory, "GameServer", "players.json");
 
@@ -138,17 +138,6 @@ public static class GameServer
 				listener.Close();
 				listener = null;
 			}
-		}
-	}
-
-	/// <summary>
-	/// Back to the seed state (players, messages), with no request recorded.
-	/// </summary>
-	public static void Reset()
-	{
-		lock (sync)
-		{
-			Load(SeedPath);
 		}
 	}
 
