@@ -7,7 +7,7 @@ namespace UnityEngine
 
 		public static implicit operator int(LayerMask mask) { return mask.value; }
 
-		// Lets the start assign a scene's mask: shot.layerMask = 1 << 15.
+		// Lets the start assign a scene's mask: controller.layerMask = (1 << 26) | (1 << 8).
 		public static implicit operator LayerMask(int bits) { LayerMask m = new LayerMask(); m.value = bits; return m; }
 	}
 }
