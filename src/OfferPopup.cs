@@ -249,19 +249,17 @@ public class OfferPopup : Dialog
 	/// </summary>
 	private void InitOffers()
 	{
-		int num = 0;
 		this.offers = new List<OfferItem>();
 		List<BankEntity> offerItems = BankGoods.GetOfferItems ();
-		int lens = offerItems.Count;
-		for (num = 0; num < offerItems.Count; num++)
+		for (int i = 0; i < offerItems.Count; i++)
 		{
 			OfferItem offerItem = new OfferItem();
-			offerItem.ID = offerItems[num].id;
-			offerItem.oldPrice = offerItems[num].old_cost;
-			offerItem.tier = offerItems[num].tier;
-			offerItem.type = offerItems[num].type;
-			offerItem.currentPrice = offerItems[num].cost;
-			offerItem.value = offerItems[num].value;
+			offerItem.ID = offerItems[i].id;
+			offerItem.oldPrice = offerItems[i].old_cost;
+			offerItem.tier = offerItems[i].tier;
+			offerItem.type = offerItems[i].type;
+			offerItem.currentPrice = offerItems[i].cost;
+			offerItem.value = offerItems[i].value;
 			// The bank's offers carry no boosters: a booster offer shows its rubies alone.
 			offerItem.boosterIdReward = new int[0];
 			offerItem.boosteCount = new int[0];
