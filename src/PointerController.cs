@@ -143,17 +143,13 @@ public class PointerController : MonoBehaviour
 			return;
 		}
 		
-		int pointsCount = 5;
-		float maxSize = 0.2f; float minSize = maxSize / pointsCount;
-		float delta = 0f;
+		float maxSize = 0.2f;
 		
 		//типо увеличиваю размер первой точки для случаев если её не видно
 		if (currentPointStartSize >= maxSize*1.4f || currentPointStartSize <= maxSize/1.4f) {
 			startPointSizeDelta = - startPointSizeDelta;
 		}
 		currentPointStartSize +=startPointSizeDelta;
-		
-		float pointSize;
 		
 		float _pointRealDelta = currentPointStartSize;
 		float tempC = startPointSizeDelta;

@@ -56,7 +56,6 @@ public class Shop : Dialog
     {
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
         fillShopItems();
-        var rTransform = gameObject.GetComponent<RectTransform>();
         DialogManager.ShowDialog(Shop.Instance);
 
     }
@@ -81,7 +80,6 @@ public class Shop : Dialog
     /// </summary>
     public void fillShopItems()
     {
-        ShopItem item = null;
         for (int i = 1; i <= 3; i++)
         {
             items[i - 1].Initialize(i);

@@ -11,7 +11,6 @@ public class ShopGoods
     {
         foreach (string key in json["items_package"].keys)
         {
-            var cur = json["items_package"][key];
             // Keys must parse as ints. A repeated key replaces the earlier entry.
             itemsPackages[int.Parse(key)] = new GoodsEntity(json["items_package"][key]);
             

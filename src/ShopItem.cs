@@ -54,8 +54,6 @@ public class ShopItem : MonoBehaviour {
     /// </summary>
     internal void Initialize(int id)
     {
-          Image bubl = bubble1;
-
           group = ShopGoods.groups[id-1];
           
           

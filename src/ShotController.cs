@@ -389,8 +389,6 @@ public class ShotController : MonoBehaviour
 
          BubblesEventsController.Instance.SetCurrentBall(bubble);
 		
-		bool setSlowdown = false;
-	
 		// Segments play one after another; each waits for the previous to finish.
 		for (int i =1; i<road.Length; i++) {
 			yield return StartCoroutine(MoveBubbleFromTo(bubble, sPosition, road[i]));

@@ -33,7 +33,6 @@ public class SnakeManager : MonoBehaviour {
 	}
 
 	void OnCollisionEnter2D(Collision2D collision) {
-		var o = collision.gameObject;
 		BonusObjectManager bonusBubble = collision.gameObject.GetComponent<BonusObjectManager>();
 		if (bonusBubble == null) {
 			return;

@@ -130,7 +130,7 @@ public class TutorialStep : MonoBehaviour {
         {
             this.gameObject.SetActive(false);
         }
-        catch (Exception e)
+        catch (Exception)
         {
         }
     }
