@@ -14,8 +14,6 @@ public class RewardedWindow : Dialog
     private int[] STARS_SHOW;
     private int[] STARS_REWARD;
     public Sprite[] Icons;
-    private RewarderType currentType;
-    private int _coins;
 
     public Button btn_Continue;
     public Text tf_Title;

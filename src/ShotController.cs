@@ -8,8 +8,6 @@ using System;
 /// </summary>
 public class ShotController : MonoBehaviour
 {
-    const bool _touchMode = false;
-	
     public float mouseAccuracy;
     public float hitLoyalty;
     public float pointerDensity; //расчётная дистанция между отдельными точками луча
@@ -30,10 +28,7 @@ public class ShotController : MonoBehaviour
 	Vector3 mousePosition;
 	Rect screenRect;
 	
-	private GameObject startPositionGO;
-	
 	//Пушка
-	private GameObject pushkaGO ;
 	private ShotManager pushkaManager ;
 	
 	Vector3 startPosition = new Vector3();
@@ -45,7 +40,6 @@ public class ShotController : MonoBehaviour
 	Vector3 goodMousePosition = new Vector3(0,0,0);
     
     private Vector3? _capturedMousePosition;
-    private Vector3 _capturedMouseRayPosition;
     private bool _dragging;
 	private bool _bubbleMoving;
 
@@ -331,7 +325,6 @@ public class ShotController : MonoBehaviour
 	
 	//helper variabless;
 	private float pointerMax =0.33f;
-	private float _dragMinDistance=5f;
 	
 	private void FireBubble() {
 		pushkaManager.Shot();

@@ -8,15 +8,11 @@ using UnityEngine;
 /// </summary>
 public class SimpleTween
 {
-	UnityEngine.Transform fieldObj;
 	Component obj;
 	Vector2 position;
-	Vector2 startPosition;
 	float timeSeconds, timeTweening;
 	bool isMoving;
 	bool firstIteration = true;
-	bool isFieldObject;
-	Vector2 destPoint;
 	float moveSpeed;
 	float distX, distY, distXY;
 

@@ -10,10 +10,8 @@ public class SimpleTweenOld
 {
 	Transform obj;
 	Vector2 position;
-	Vector2 startPosition;
 	float timeSeconds;
 	bool isMoving;
-	Vector2 destPoint;
 	float moveSpeed;
 	
 	Action finishCallback, stepCallback;

@@ -45,8 +45,6 @@ public class StatusBar : MonoBehaviour
 
     public SettingsMenu settinsMenu;
 
-    private float timeShow = 0f;
-    private float currentTime = 0f;
     public bool isGameStarted = false;
     private bool firstShow = true;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class TaskManager {
     static public Task currentTask = null;
-    static int blowesCount = 0;
 
 	public static bool win = false;
 	public enum Type {

@@ -28,8 +28,6 @@ public class Tutorial : Dialog
     /// </summary>
     TutorialStep part_Tutorial;
 
-    Action<TutorialStep> tutor_action;
-
     public bool Showed = false;
 
     public int currentSubStep;
@@ -368,7 +366,6 @@ public class Tutorial : Dialog
 	/// </summary>
 	public bool ShowTutorial(int currentTutor){
         // Reset first so a level with no case leaves currentStep at -1 and shows nothing.
-        tutor_action = null;
         currentStep = -1;
 		
         switch (currentTutor)

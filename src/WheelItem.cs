@@ -70,8 +70,6 @@ public class WheelItem : MonoBehaviour
         }
         return currentType + "_" + countPrize;
     }
-    
-    private static Action<JSONObject> jm;
 
     public void GetPrize()
     {
