@@ -186,7 +186,7 @@ public class OfferPopup : Dialog
 	/// Throws if no loaded offer has type currentId, because GetItem then returns null.
 	/// </summary>
 	private void UpdateOffer() {
-		this.currentItem = this.GetItem((int)this.currentId);
+		this.currentItem = this.GetItem(this.currentId);
 		if (this.typeOffer == TypeOffer.Coins)
 		{
 			coinsOffer.SetActive(true);

@@ -498,7 +498,7 @@ public class ShotController : MonoBehaviour
 		}
 		
 		GameObject hittedGO = lastHitPoint.transform.gameObject;
-		BubbleManager bMng = hittedGO.gameObject.GetComponent <BubbleManager>();
+		BubbleManager bMng = hittedGO.GetComponent <BubbleManager>();
 		if (bMng == null) {
 			//если не сработало - обычный расчёт 
 			_setPoints[i] = GetLastPointCoordinatesNearBalka(lastHitPoint);

@@ -501,7 +501,7 @@ public class Tutorial : Dialog
 
             i++;
         }
-        part_Tutorial = ((GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/Tutorial/" + _key))).GetComponent<TutorialStep>();
+        part_Tutorial = Instantiate(Resources.Load<GameObject>("Prefabs/Tutorial/" + _key)).GetComponent<TutorialStep>();
         // The action is stored on the step and runs when the step opens, not here.
         part_Tutorial.openStep += _action;
 
