@@ -543,7 +543,7 @@ public class ShotController : MonoBehaviour
 	
 		float diff = 0;
 		float currentDiff= 99999f;
-		int dd =0;
+		int nearestKey =0;
 		
 		Vector3 localPoint = GameAreaPlay.Instance.bubblesAreaContainer.transform.InverseTransformPoint(hit.point);
 
@@ -551,13 +551,13 @@ public class ShotController : MonoBehaviour
 			diff =Vector3.Distance(localPoint, kvp.Value);
 			if (diff < currentDiff) {
 				currentDiff = diff;
-				dd = kvp.Key;
+				nearestKey = kvp.Key;
 			}
 		}
 		
-		newPointIndex = dd;
+		newPointIndex = nearestKey;
 
-		return GameAreaPlay.Instance.bubblesAreaContainer.transform.TransformPoint(first_line_matrix[dd]);
+		return GameAreaPlay.Instance.bubblesAreaContainer.transform.TransformPoint(first_line_matrix[nearestKey]);
 	}
 
 	private void OnResolutionChanged()
