@@ -43,10 +43,10 @@ public class SettingsMenu : MonoBehaviour
 
     public void UpdateIcons()
     {
-        int musicSettings = Main.user.SoundSettings ? 1 : 0;
-        this.buttonSound.GetComponent<Image>().sprite = this.soundIcons[musicSettings];
-        musicSettings = Main.user.MusicSettings ? 1 : 0;
-        this.buttonMusic.GetComponent<Image>().sprite = this.musicIcons[musicSettings];
+        int iconIndex = Main.user.SoundSettings ? 1 : 0;
+        this.buttonSound.GetComponent<Image>().sprite = this.soundIcons[iconIndex];
+        iconIndex = Main.user.MusicSettings ? 1 : 0;
+        this.buttonMusic.GetComponent<Image>().sprite = this.musicIcons[iconIndex];
     }
 
 	/// <summary>
@@ -125,15 +125,15 @@ public class SettingsMenu : MonoBehaviour
     private void ClickSound()
 	{
         Main.user.SoundSettings = !Main.user.SoundSettings;
-        int musicSettings = Main.user.SoundSettings ? 1 : 0;
-        this.buttonSound.GetComponent<Image>().sprite = this.soundIcons[musicSettings];
+        int iconIndex = Main.user.SoundSettings ? 1 : 0;
+        this.buttonSound.GetComponent<Image>().sprite = this.soundIcons[iconIndex];
     }
 
     private void ClickMusic()
     {
         Main.user.MusicSettings = !Main.user.MusicSettings;
-        int musicSettings = Main.user.MusicSettings ? 1 : 0;
-        this.buttonMusic.GetComponent<Image>().sprite = this.musicIcons[musicSettings];
+        int iconIndex = Main.user.MusicSettings ? 1 : 0;
+        this.buttonMusic.GetComponent<Image>().sprite = this.musicIcons[iconIndex];
     }
     private void ClickExit()
     {
