@@ -113,10 +113,10 @@ public class Welcome : MonoBehaviour
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
         DestroyDialog();
         // The number of unlocked episodes is the index of the next locked episode's end level.
-        int unvacLevel = Main.user.unlockedEpisodes.Count > 0 ? Main.user.unlockedEpisodes.Count : 0;
+        int unlockedEpisodeCount = Main.user.unlockedEpisodes.Count > 0 ? Main.user.unlockedEpisodes.Count : 0;
         // When the player is exactly at an episode's end level and has not finished the game, the
         // episode locker opens instead of the next level.
-        if (Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT && Main.user.levelsHistory.Count == Map.Instance.episodeEndLevels[unvacLevel])
+        if (Main.user.levelsHistory.Count != GameConfig.LEVELS_COUNT && Main.user.levelsHistory.Count == Map.Instance.episodeEndLevels[unlockedEpisodeCount])
             Map.Instance.episodes[Main.user.unlockedEpisodes.Count].InitInfo();
         else
             LevelStart.Instance.InitInfo(Main.user.levelsHistory.Count + 1 < GameConfig.LEVELS_COUNT ? Main.user.levelsHistory.Count + 1 : GameConfig.LEVELS_COUNT);
