@@ -13,7 +13,7 @@ public class OneSignalController : MonoBehaviour
 	private void Awake()
 	{
 		extraMessage = null;
-		registrations = ((PlayerPrefs.GetInt("one_signal_registration", 0) != 0) ? true : false);
+		registrations = PlayerPrefs.GetInt("one_signal_registration", 0) != 0;
 		if (registrations)
 		{
 			OneSignal.Init(OneSignalSetting.getKey(), OneSignalSetting.getID(), HandleNotification, false);

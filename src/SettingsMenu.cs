@@ -23,10 +23,10 @@ public class SettingsMenu : MonoBehaviour
     {
 		this.mainAnimator = this.buttonMenu.GetComponent<Animator> ();
 		
-        this.buttonMenu.onClick.AddListener(new UnityAction(this.ClickMenu));
-        this.buttonSound.onClick.AddListener(new UnityAction(this.ClickSound));
-        this.buttonMusic.onClick.AddListener(new UnityAction(this.ClickMusic));
-        this.buttonFB.onClick.AddListener(new UnityAction(this.ClickFB));
+        this.buttonMenu.onClick.AddListener(this.ClickMenu);
+        this.buttonSound.onClick.AddListener(this.ClickSound);
+        this.buttonMusic.onClick.AddListener(this.ClickMusic);
+        this.buttonFB.onClick.AddListener(this.ClickFB);
 		this.buttonExit.onClick.AddListener (this.ClickExit);
 		all_Button.SetActive (false);
 
