@@ -117,8 +117,7 @@ public class RewardedWindow : Dialog
     public void UpdateLocalization()
     {
         // Also overwrites the title, which InitInfo sets again on the next show.
-        string str = tf_buttonCont.text = Localization.t("button_continue");
-        tf_Title.text = str;
+        tf_Title.text = tf_buttonCont.text = Localization.t("button_continue");
     }
 
     void ClickContinue() {

@@ -67,8 +67,7 @@ public class Welcome : MonoBehaviour
     protected void setCenterPos()
     {
         RectTransform base_rect = gameObject.GetComponent<RectTransform>();
-        Vector3 v = new Vector3(0, -0, 0);
-        base_rect.anchoredPosition = v;
+        base_rect.anchoredPosition = new Vector3(0, 0, 0);
     }
 
     protected void setScale()
