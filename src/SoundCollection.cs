@@ -136,9 +136,9 @@ public class SoundCollection : MonoBehaviour
 	public static SoundCollection Instance;
 
 	/// <summary>
-	/// The id of the music last requested. Its default of 1 equals SoundEffects.MENU_MUSIC.
+	/// The id of the music last requested, SoundEffects.MENU_MUSIC at first.
 	/// </summary>
-	public static int lastMusic = 1;
+	public static int lastMusic = (int)SoundEffects.MENU_MUSIC;
 
 	private void Awake()
 	{
