@@ -334,7 +334,7 @@ public class ShotController : MonoBehaviour
 		if (bubble != null) {
 			BubbleManager bubbleManager = bubble.GetComponent<BubbleManager>();
 			if (bubbleManager != null) {
-				if ((int)bubbleManager.bubbleController.bubbleData.bubbleSpecial > 1) {
+				if (bubbleManager.bubbleController.bubbleData.bubbleSpecial > BubbleSpec.BASE) {
 					if (bubbleManager.bubbleController.bubbleData.bubbleSpecial == BubbleSpec.FIREBALL || bubbleManager.bubbleController.bubbleData.bubbleSpecial == BubbleSpec.RAINBOW ||
 							bubbleManager.bubbleController.bubbleData.bubbleSpecial == BubbleSpec.AQUABALL || bubbleManager.bubbleController.bubbleData.bubbleSpecial == BubbleSpec.LIGHTBALL) {
 						SoundCollection.PlaySound(SoundEffects.SPECIAL_ACTIV);
