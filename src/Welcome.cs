@@ -52,13 +52,13 @@ public class Welcome : MonoBehaviour
         OnScreenSizeChanged();
 
         SimpleTimer.SetTimeout(StartAnimator, 0.5f);
-        ChartboostManager.CM.eventLoadMoreGames += HideMoreAds;
+        ChartboostManager.CM.eventLoadMoreGames += ShowMoreAdsButton;
     }
 
     /// <summary>
-    /// Despite its name, this shows the button. It is called when more games have loaded.
+    /// Called when more games have loaded.
     /// </summary>
-    private void HideMoreAds()
+    private void ShowMoreAdsButton()
     {
         btnMoreAds.SetActive(true);
     }
@@ -215,7 +215,7 @@ public class Welcome : MonoBehaviour
         btnPlayHoriz.onClick.RemoveListener(Play);
         btnFBHoriz.onClick.RemoveListener(Connect);
         FacebookController.onConnectSuccess -= OnConnectSuccess;
-        ChartboostManager.CM.eventLoadMoreGames -= HideMoreAds;
+        ChartboostManager.CM.eventLoadMoreGames -= ShowMoreAdsButton;
         GameEvents.OnLocanizationChanged -= UpdateLocalization;	
         GameEvents.OnScreenSizeChanged -= OnScreenSizeChanged;
         Destroy(gameObject);
