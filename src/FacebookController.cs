@@ -272,10 +272,9 @@ public class FacebookController
 	private void Success(int param)
 	{
 		loadingProcessing[param - 1] = true;
-		bool[] array = loadingProcessing;
-		foreach (bool flag in array)
+		foreach (bool stepDone in loadingProcessing)
 		{
-			if (!flag)
+			if (!stepDone)
 			{
 				return;
 			}
