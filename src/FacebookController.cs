@@ -209,11 +209,10 @@ public class FacebookController
 	{
 		profile = FacebookUtils.DeserializeJSONProfile(text);
 		FacebookInterface.Instance.myself = ConvertObjectToEntity(profile);
-		List<object> list = null;
-		list = FacebookUtils.DeserializeJSONFriends(text);
+		List<object> friends = FacebookUtils.DeserializeJSONFriends(text);
 		Debug.Log("\nFriends converted, trying to save");
 		FacebookInterface.Instance.friends = new List<FacebookEntity>();
-		foreach (object item in list)
+		foreach (object item in friends)
 		{
 			FacebookInterface.Instance.friends.Add(ConvertObjectToEntity(item));
 		}
