@@ -291,15 +291,15 @@ public class FacebookController
 
 	private FacebookEntity ConvertObjectToEntity(object friend)
 	{
-		Dictionary<string, object> dictionary = (Dictionary<string, object>)friend;
-		string message = (string)dictionary["name"];
+		Dictionary<string, object> fields = (Dictionary<string, object>)friend;
+		string name = (string)fields["name"];
 		FacebookEntity facebookEntity = new FacebookEntity();
-		facebookEntity.Id = dictionary["id"].ToString();
-		facebookEntity.LastName = dictionary["last_name"].ToString();
-		facebookEntity.FirstName = dictionary["first_name"].ToString();
-		Dictionary<string, object> dictionary2 = (Dictionary<string, object>)dictionary["picture"];
-		Dictionary<string, object> dictionary3 = (Dictionary<string, object>)dictionary2["data"];
-		facebookEntity.ImageUrl = (string)dictionary3["url"];
+		facebookEntity.Id = fields["id"].ToString();
+		facebookEntity.LastName = fields["last_name"].ToString();
+		facebookEntity.FirstName = fields["first_name"].ToString();
+		Dictionary<string, object> picture = (Dictionary<string, object>)fields["picture"];
+		Dictionary<string, object> pictureData = (Dictionary<string, object>)picture["data"];
+		facebookEntity.ImageUrl = (string)pictureData["url"];
 		return facebookEntity;
 	}
 
@@ -316,9 +316,9 @@ public class FacebookController
 	{
 		if (Main.user.isLoggedOn)
 		{
-			Dictionary<string, object> dictionary = new Dictionary<string, object>();
-			dictionary.Add("lvl", lvl);
-			FB.AppEvents.LogEvent("level_failed", null, dictionary);
+			Dictionary<string, object> parameters = new Dictionary<string, object>();
+			parameters.Add("lvl", lvl);
+			FB.AppEvents.LogEvent("level_failed", null, parameters);
 			Debug.Log("Facebook LevelFailed method successed\n");
 		}
 	}
