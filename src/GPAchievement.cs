@@ -27,34 +27,33 @@ public class GPAchievement
 
 	public GPAchievement()
 	{
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("episode_1", "YOUR_ACHIEVEMENT_ID_EPISODE_1");
-		dictionary.Add("episode_2", "YOUR_ACHIEVEMENT_ID_EPISODE_2");
-		dictionary.Add("episode_3", "YOUR_ACHIEVEMENT_ID_EPISODE_3");
-		dictionary.Add("episode_4", "YOUR_ACHIEVEMENT_ID_EPISODE_4");
-		dictionary.Add("episode_5", "YOUR_ACHIEVEMENT_ID_EPISODE_5");
-		dictionary.Add("episode_6", "YOUR_ACHIEVEMENT_ID_EPISODE_6");
-		dictionary.Add("episode_7", "YOUR_ACHIEVEMENT_ID_EPISODE_7");
-		dictionary.Add("episode_8", "YOUR_ACHIEVEMENT_ID_EPISODE_8");
-		dictionary.Add("episode_9", "YOUR_ACHIEVEMENT_ID_EPISODE_9");
-		dictionary.Add("episode_10", "YOUR_ACHIEVEMENT_ID_EPISODE_10");
-		dictionary.Add("gold_10000", "YOUR_ACHIEVEMENT_ID_GOLD_10000");
-		dictionary.Add("ruby_100", "YOUR_ACHIEVEMENT_ID_RUBY_100");
-		dictionary.Add("unlock_" + Booster.Type.AQUABALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_AQUABALL");
-		dictionary.Add("unlock_" + Booster.Type.FIREBALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_FIREBALL");
-		dictionary.Add("unlock_" + Booster.Type.LIGHTBALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_LIGHTBALL");
-		dictionary.Add("unlock_" + Booster.Type.FULL_POINTER, "YOUR_ACHIEVEMENT_ID_UNLOCK_FULL_POINTER");
-		dictionary.Add("unlock_" + Booster.Type.THREE_BUBBLE, "YOUR_ACHIEVEMENT_ID_UNLOCK_THREE_BUBBLE");
-		dictionary.Add("unlock_" + Booster.Type.FULLBOARD, "YOUR_ACHIEVEMENT_ID_UNLOCK_FULLBOARD");
-		dictionary.Add("unlock_" + Booster.Type.SAVE_DEATH, "YOUR_ACHIEVEMENT_ID_UNLOCK_SAVE_DEATH");
-		dictionary.Add("unlock_" + Booster.Type.DELETE_DEATH, "YOUR_ACHIEVEMENT_ID_UNLOCK_DELETE_DEATH");
-		dictionary.Add("unlock_" + Booster.Type.DELETE_INFECTION, "YOUR_ACHIEVEMENT_ID_UNLOCK_DELETE_INFECTION");
-		dictionary.Add("use" + Booster.ITEM_AQUABALL, "YOUR_ACHIEVEMENT_ID_USE_AQUABALL");
-		dictionary.Add("use" + Booster.ITEM_FIREBALL, "YOUR_ACHIEVEMENT_ID_USE_FIREBALL");
-		dictionary.Add("use" + Booster.ITEM_LIGHTBALL, "YOUR_ACHIEVEMENT_ID_USE_LIGHTBALL");
-		dictionary.Add("all_boosters", "YOUR_ACHIEVEMENT_ID_ALL_BOOSTERS");
-		dictionary.Add("finish_levels", "YOUR_ACHIEVEMENT_ID_FINISH_LEVELS");
-		IDs = dictionary;
+		IDs = new Dictionary<string, string>();
+		IDs.Add("episode_1", "YOUR_ACHIEVEMENT_ID_EPISODE_1");
+		IDs.Add("episode_2", "YOUR_ACHIEVEMENT_ID_EPISODE_2");
+		IDs.Add("episode_3", "YOUR_ACHIEVEMENT_ID_EPISODE_3");
+		IDs.Add("episode_4", "YOUR_ACHIEVEMENT_ID_EPISODE_4");
+		IDs.Add("episode_5", "YOUR_ACHIEVEMENT_ID_EPISODE_5");
+		IDs.Add("episode_6", "YOUR_ACHIEVEMENT_ID_EPISODE_6");
+		IDs.Add("episode_7", "YOUR_ACHIEVEMENT_ID_EPISODE_7");
+		IDs.Add("episode_8", "YOUR_ACHIEVEMENT_ID_EPISODE_8");
+		IDs.Add("episode_9", "YOUR_ACHIEVEMENT_ID_EPISODE_9");
+		IDs.Add("episode_10", "YOUR_ACHIEVEMENT_ID_EPISODE_10");
+		IDs.Add("gold_10000", "YOUR_ACHIEVEMENT_ID_GOLD_10000");
+		IDs.Add("ruby_100", "YOUR_ACHIEVEMENT_ID_RUBY_100");
+		IDs.Add("unlock_" + Booster.Type.AQUABALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_AQUABALL");
+		IDs.Add("unlock_" + Booster.Type.FIREBALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_FIREBALL");
+		IDs.Add("unlock_" + Booster.Type.LIGHTBALL, "YOUR_ACHIEVEMENT_ID_UNLOCK_LIGHTBALL");
+		IDs.Add("unlock_" + Booster.Type.FULL_POINTER, "YOUR_ACHIEVEMENT_ID_UNLOCK_FULL_POINTER");
+		IDs.Add("unlock_" + Booster.Type.THREE_BUBBLE, "YOUR_ACHIEVEMENT_ID_UNLOCK_THREE_BUBBLE");
+		IDs.Add("unlock_" + Booster.Type.FULLBOARD, "YOUR_ACHIEVEMENT_ID_UNLOCK_FULLBOARD");
+		IDs.Add("unlock_" + Booster.Type.SAVE_DEATH, "YOUR_ACHIEVEMENT_ID_UNLOCK_SAVE_DEATH");
+		IDs.Add("unlock_" + Booster.Type.DELETE_DEATH, "YOUR_ACHIEVEMENT_ID_UNLOCK_DELETE_DEATH");
+		IDs.Add("unlock_" + Booster.Type.DELETE_INFECTION, "YOUR_ACHIEVEMENT_ID_UNLOCK_DELETE_INFECTION");
+		IDs.Add("use" + Booster.ITEM_AQUABALL, "YOUR_ACHIEVEMENT_ID_USE_AQUABALL");
+		IDs.Add("use" + Booster.ITEM_FIREBALL, "YOUR_ACHIEVEMENT_ID_USE_FIREBALL");
+		IDs.Add("use" + Booster.ITEM_LIGHTBALL, "YOUR_ACHIEVEMENT_ID_USE_LIGHTBALL");
+		IDs.Add("all_boosters", "YOUR_ACHIEVEMENT_ID_ALL_BOOSTERS");
+		IDs.Add("finish_levels", "YOUR_ACHIEVEMENT_ID_FINISH_LEVELS");
 	}
 
 	public void Init()
