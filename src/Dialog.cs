@@ -63,7 +63,7 @@ public class Dialog : MonoBehaviour
     {
         // Loads the prefab named after the concrete type from Resources/Prefabs and puts it under
         // the object named "Canvas".
-        _instance = (Instantiate(((GameObject)Resources.Load("Prefabs/" + (typeof(T)).Name)).GetComponent<T>()) as T);
+        _instance = Instantiate(((GameObject)Resources.Load("Prefabs/" + (typeof(T)).Name)).GetComponent<T>());
         _instance.transform.SetParent(GameObject.Find("Canvas").transform);
         _instance.setCenterPos();
         _instance.Initialize();

@@ -80,7 +80,7 @@ public class GetMoreLives : Dialog
         buttonAds.interactable = false;
         
         VideoAdsManager.Instance.ShowVideo("lives_ads", FreeEditionConfig.COUNT_LIVES_REVIEW, Reward, AdsFail,
-            1f - (float)PlayerPrefs.GetInt("lives_ads", FreeEditionConfig.COUNT_LIVES_REVIEW) / (float)(FreeEditionConfig.COUNT_LIVES_REVIEW), TypeAds.Test, AdsConfig.REWARD_LIVES);
+            1f - (float)PlayerPrefs.GetInt("lives_ads", FreeEditionConfig.COUNT_LIVES_REVIEW) / FreeEditionConfig.COUNT_LIVES_REVIEW, TypeAds.Test, AdsConfig.REWARD_LIVES);
     }
 
     void AdsFail()

@@ -33,7 +33,7 @@ public class GreetingManager : MonoBehaviour {
 		SoundCollection.PlaySound((SoundEffects)UnityEngine.Random.Range(50,52));
 
 		// The -0.1 keeps the truncated index below greetings.Length.
-		GameObject go = greetings [(int)UnityEngine.Random.Range (0, (float)greetings.Length-0.1f)];
+		GameObject go = greetings [(int)UnityEngine.Random.Range (0, greetings.Length-0.1f)];
 		go.SetActive (true);
 		go.GetComponent<Animator> ().Play ("Greeting");
 		// Scales relative to a 1000-pixel-wide screen.

@@ -76,7 +76,7 @@ public class HighScores : MonoBehaviour {
 	
 	protected static void SetInstance(out HighScores _instance)
 	{
-		_instance = (HighScores)Instantiate(((GameObject)Resources.Load("Prefabs/" + typeof(HighScores).Name)).GetComponent<HighScores>());
+		_instance = Instantiate(((GameObject)Resources.Load("Prefabs/" + typeof(HighScores).Name)).GetComponent<HighScores>());
 		_instance.transform.SetParent(GameObject.Find("Canvas").transform);
 		_instance.Initialize();
 
@@ -241,8 +241,8 @@ public class HighScores : MonoBehaviour {
 	    int index = 0;
 	    foreach (OpponentItem item in opponents) {
 			// Each row is 70 units tall; for 3 rows the container ends at 2 * 70 + 100 = 240 high.
-			itemsContainer.rectTransform.sizeDelta = new Vector2(416f, (float)(index * 70 + 100));
-			item.rect.anchoredPosition = new Vector2( 0f, (float)( -index * 70 ));
+			itemsContainer.rectTransform.sizeDelta = new Vector2(416f, index * 70 + 100);
+			item.rect.anchoredPosition = new Vector2( 0f, -index * 70 );
 	        item.tf_place.text = (++index).ToString();
 	    }
 	}

@@ -67,7 +67,7 @@ public class HighScoresVertical : MonoBehaviour {
 	
 	protected static void SetInstance(out HighScoresVertical _instance)
 	{
-		_instance = (HighScoresVertical)Instantiate(((GameObject)Resources.Load("Prefabs/" + typeof(HighScoresVertical).Name)).GetComponent<HighScoresVertical>());
+		_instance = Instantiate(((GameObject)Resources.Load("Prefabs/" + typeof(HighScoresVertical).Name)).GetComponent<HighScoresVertical>());
 		_instance.transform.SetParent(GameObject.Find("Canvas").transform);
 		_instance.Initialize();
 	}
