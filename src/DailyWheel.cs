@@ -69,10 +69,8 @@ public class DailyWheel : Dialog
         }
     }
 
-    private bool paySpin;
     private int currentBuy = 0;
     private GoodsEntity payInfo;
-    private bool animRotate;
 
     private float rotationSpeed = 360;
     private float breakSpeed = 45.3f;
@@ -321,7 +319,6 @@ public class DailyWheel : Dialog
         // 142 degrees.
         float neededAngl = 360 / wheelItems.Length * needBooster + 7;
         rotationSpeed = 0;
-        animRotate = true;
         // Speeds up until the speed reaches 360 deg/s.
         while (rotationSpeed < 360)
         {
@@ -352,7 +349,6 @@ public class DailyWheel : Dialog
         animIco.sprite = wheelItems[needBooster].i_Ico.sprite;
         wheelItems[needBooster].GetPrize();
 
-        animRotate = false;
         Effect.SetActive(true);
         anim.enabled = true;
         SoundCollection.PlaySound(SoundEffects.GET_PRIZE);

@@ -91,8 +91,6 @@ public class EventAnalysis {
 	public static FlurryController flurryController = new FlurryController();	
 	private static bool session 		= true;
 
-	private static Dictionary <string, int> lp;		
-
 	public static void Init(){
 		AppLovin.SetSdkKey( ApplovinSetting.getID() );
 		AppLovin.InitializeSdk();

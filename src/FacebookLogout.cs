@@ -14,9 +14,6 @@ public class FacebookLogout : Dialog {
     public Image iconFBsmall;
     public Image icon;
 
-    int whatAsk;
-    bool needShowAsk;
-
     public static FacebookLogout Instance {
         get {
             if (_instance == null) Dialog.SetInstance<FacebookLogout>(out _instance);

@@ -9,8 +9,6 @@ public class FieldBackground : MonoBehaviour
 
     public Sprite mainBackground;
 
-    float worldScreenHeight;
-    float worldScreenWidth;
     Transform mainTransform;
 
     public void Awake()

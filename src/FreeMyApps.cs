@@ -4,7 +4,6 @@ using System.Net;
 using System.Net.Sockets;
 
 public class FreeMyApps {
-	private  static string lauch_URL  = "https://a.fiksu.com/YOUR_CLIENT_ID/ios/{1}/event?event=launch&appid={0}&device=phone&app_version={2}&app_name={3}&a_id={4}&ip_address={5}";	
 	private  static string track_Level_URL = "https://a.fiksu.com/YOUR_CLIENT_ID/ios/{1}/event?event=registration&appid={0}&device=phone&app_version={2}&app_name={3}&a_id={4}&ip_address={5}&fvalue={6}";
 
 	private static string app_id 	 	= "YOUR_APP_ID";
@@ -14,8 +13,6 @@ public class FreeMyApps {
 	private static string idfa 		 	= string.Empty;
 	private static string ip_adress		= string.Empty;
 	private static bool   init		 	= false;
-
-	private static Action <HTTPRequest.HTTPResponse> lq;
 
 	public static void Init () {		
 		Debug.LogError ("FreeMyApps disable");
