@@ -45,7 +45,6 @@ public class FieldBackground : MonoBehaviour
         
         // Get the sprites bounds
         float spriteWidth = mainBackground.bounds.size.x;
-        float spriteHeight = mainBackground.bounds.size.x;
 
         //FIND SCALE
         
