@@ -433,8 +433,8 @@ public class GameAreaPlay : MonoBehaviour
 			bubbleController.index = index;
 
 			bubbleController.bubbleGO.name = "LaunchedBubble" + index;
-			// Layer 23 marks placed bubbles for the collision rules set in LevelManager.Awake.
-			bubbleController.bubbleGO.gameObject.layer = 23;
+			// The placed-bubble layer marks them for the collision rules set in LevelManager.Awake.
+			bubbleController.bubbleGO.gameObject.layer = GBB.IgnoreLayerBubble;
 			BubbleManager bubbleManager = bubbleController.bubbleGO.GetComponent<BubbleManager>();
 			bubbleManager.bubbleIndex = index;
 			bubbleManager.bubbleController = bubbleController;
