@@ -43,8 +43,8 @@ public class DialogManager : MonoBehaviour
 		// GameObject.Find returns only active objects, so this must run while "DialogShadow" is
 		// still active. It needs a child named "Panel".
 		shad = GameObject.Find ("DialogShadow");
-		Transform pO = shad.transform.FindChild ("Panel");
-		RectTransform rt = pO.GetComponent <RectTransform> ();
+		Transform panel = shad.transform.FindChild ("Panel");
+		RectTransform rt = panel.GetComponent <RectTransform> ();
 		// Screen coordinates of the centre; e.g. 1920x1080 gives (960, 540). Odd sizes lose half a
 		// pixel to integer division.
 		rt.position = new Vector3 ((Screen.width/2), (Screen.height/2), 0);
