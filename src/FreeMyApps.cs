@@ -22,11 +22,11 @@ public class FreeMyApps {
 	/// This runs only for level 21, and only once ever thanks to the PlayerPrefs flag. It also
 	/// removes itself from LevelComplete afterwards.
 	/// </summary>
-	private static void Track15Level  (int level) {		
+	private static void Track21Level  (int level) {		
 		if (level == 21 && PlayerPrefs.GetInt("Track21Level", 0) == 0) {
 			TrackLevel(21, Level.Instance.Score);
 			PlayerPrefs.SetInt("Track21Level", 1);
-			GameEvents.LevelComplete -= Track15Level;
+			GameEvents.LevelComplete -= Track21Level;
 		}
 	}
 	
