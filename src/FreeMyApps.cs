@@ -57,8 +57,7 @@ public class FreeMyApps {
 	/// Returns the first IPv4 address of the local host, or an empty string if it has none.
 	/// </summary>
 	private static string GetIpAdress () {
-		string strHostName = string.Empty;
-		strHostName = System.Net.Dns.GetHostName ();
+		string strHostName = System.Net.Dns.GetHostName ();
 		
 		IPHostEntry ipEntry  = System.Net.Dns.GetHostByName(strHostName);
 	
