@@ -183,8 +183,8 @@ public class DailyWheel : Dialog
     private void AdsSpin()
     {
         btnSpin.interactable = false;
-        // The saved "daily_wheel" value is divided by 1 with integer division. With the default of
-        // 1 this argument is 0.
+        // The argument is 1 minus the saved "daily_wheel" value, so with the default of 1 it is
+        // 0.
         VideoAdsManager.Instance.ShowVideo("daily_wheel", 1, SuccessReward, AdsFail, 1f - PlayerPrefs.GetInt("daily_wheel", 1) / 1f, TypeAds.Test, AdsConfig.REWARD_WHEEL);
     }
 
