@@ -293,11 +293,11 @@ public class GameAreaPlay : MonoBehaviour
 	/// has 10 cells. For inlinePosition 3 and index 40, the result starts at 38.
 	/// </summary>
 	public int[] GetLineToIndex(int index) {
-		var tmp = BubbleController.GetIndexPosition(index);
+		var position = BubbleController.GetIndexPosition(index);
 		List<int> line = new List<int>();
 		
-		int count = (tmp["isLineSmall"] == 1) ? GBB.gameAreaWidth-1 : GBB.gameAreaWidth;
-		int first = index - tmp["inlinePosition"] + 1;
+		int count = (position["isLineSmall"] == 1) ? GBB.gameAreaWidth-1 : GBB.gameAreaWidth;
+		int first = index - position["inlinePosition"] + 1;
 			for (int j = 0; j < count; ++j) {
 				line.Add(first + j);
 			}
