@@ -535,14 +535,8 @@ public class BubblesEventsController : MonoBehaviour
 			}
 		}
 		
-		Vector3 center3 = GVars.CenterOfVectors(positions);
-		GameObject effect = null;
 		BubbleInfo room = new BubbleInfo();
 		room.bubbleSpecial = BubbleSpec.NONE;
-		//flag for one-time boost effects
-		bool boostEffect = false;
-		float bubbleSpeed = 0.07f;
-		float bubbleDelay = 0.0f;
 		ArrayList allNeighbors = new ArrayList();
 		for (int i = 0; i < indexes.Length; i ++) {
 			//should not kill lock
@@ -931,7 +925,6 @@ public class BubblesEventsController : MonoBehaviour
 		Dictionary<string, int[]> _retVal = new Dictionary<string, int[]>();
 		ArrayList revealedArray = new ArrayList();
 		Dictionary<string, int> infoLine = BubbleController.GetIndexPosition(index);
-		bool isFound = true;
 		int left = index;
 		if (infoLine["line"] != -1) {
 			revealedArray.Add(index);
@@ -945,7 +938,6 @@ public class BubblesEventsController : MonoBehaviour
 		int position = BubbleController.GetIndexPosition(left)["inlinePosition"];
 		int maxRange = BubbleController.GetIndexPosition(left)["isLineSmall"] == 1 ? 16 : 17;
 		bool isLock = true;
-		int lockId = 0;
 		// This scans up to 4 cells from the start leftward and 3 rightward, within the line's 16
 		// or 17 slots. Only the first cell in each direction can stop the scan: a lock is included
 		// and stops it, while a linked bubble stops it without being included.
@@ -1105,15 +1097,9 @@ public class BubblesEventsController : MonoBehaviour
 
 	public IEnumerator DoEndLevelEffect (string type)
 	{
-		//winflag
-		int win = 0;
-
 		LevelManager.Instance.allowPlay = false;
 		PointerController.Instance.HidePoints(false);
 
-		GameObject levelEndPrefab = null;
-
-		int sendScore = 0;
 		// A win waits 2.2 s after the completion event before reporting the win. Any other type
 		// counts as giving up with no score.
 		if (type == "win") {
