@@ -697,7 +697,6 @@ public class BubblesEventsController : MonoBehaviour
 	{
 		bool _retVal = false;
 		Dictionary<int, BubbleInfo> neighbors = BubbleController.GetNeighbors(index);
-		int temp_l = index;
 		ArrayList group = new ArrayList();
 		foreach (KeyValuePair<int, BubbleInfo> item in neighbors) {
 			if (item.Value.bubbleSpecial == BubbleSpec.BASE 
@@ -827,7 +826,6 @@ public class BubblesEventsController : MonoBehaviour
 				}
 			}
 		}
-		ArrayList level2 = new ArrayList();
 		if (animArray.Count > 0) {
 			itemsArray = (int[])animArray.ToArray(typeof(int));
 			for (int i = 0; i < itemsArray.Length; i++) {
@@ -871,7 +869,6 @@ public class BubblesEventsController : MonoBehaviour
 	private Dictionary<string, int[]> GetAnimationEffectResult (int index, Dictionary<int, BubbleInfo> neighbors)
 	{
 		Dictionary<string, int[]> _retVal = new Dictionary<string, int[]>();
-		ArrayList revealedArray = new ArrayList();
 		ArrayList animArray = new ArrayList();
 		// The same two-ring growth is used here, but linked bubbles are included. The result is
 		// only used for animation.
@@ -895,7 +892,6 @@ public class BubblesEventsController : MonoBehaviour
 				}
 			}
 		}
-		ArrayList level2 = new ArrayList();
 		if (animArray.Count > 0) {
 			itemsArray = (int[])animArray.ToArray(typeof(int));
 			for (int i = 0; i < itemsArray.Length; i++) {
