@@ -7,8 +7,6 @@ using ObmeDexLibrary;
 public class BubblesEventsController : MonoBehaviour
 {
 	static BubblesEventsController instance;
-	private EventHandler afterFadeInCallback;
-	private EventHandler afterUserStatsCallback;
 	Dictionary<int, BubbleInfo> neighborBubbles = new Dictionary<int, BubbleInfo>();
 	private BubbleSpec currentBall;
 	public BubbleSpec CurrentBall
