@@ -41,8 +41,8 @@ public class BoosterDeleteBomb : Booster
 		// Throws if the shop has no item for this id, which would fail the whole type initializer.
 		levelNeed = ShopGoods.GetItemById(id).relation_lvl;
 		chooseOnLevelStart = false;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		// Subscribed once for the life of the program; the single instance is never unsubscribed.
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
 		UpdateLocalization();
@@ -52,8 +52,8 @@ public class BoosterDeleteBomb : Booster
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	public override void activate()

@@ -25,8 +25,8 @@ public class BoosterFireBall : Booster
 		levelNeed = ShopGoods.GetItemById(id).relation_lvl;
 		chooseOnLevelStart = true;
 		isBubble = true;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
 		UpdateLocalization();
 		// Not offered on timed score levels.
@@ -35,8 +35,8 @@ public class BoosterFireBall : Booster
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	public override void activate()

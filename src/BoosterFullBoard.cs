@@ -22,8 +22,8 @@ public class BoosterFullBoard : Booster
 		id = ITEM_FULLBOARD;
 		levelNeed = ShopGoods.GetItemById(id).relation_lvl;
 		chooseOnLevelStart = false;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
         // Re-checks the button whenever the field moves, so it follows the board position.
         FieldEvents.MoveField += UpdateState;
@@ -33,8 +33,8 @@ public class BoosterFullBoard : Booster
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	/// <summary>

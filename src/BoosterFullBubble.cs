@@ -22,8 +22,8 @@ public class BoosterFullBubble : Booster
 		chooseOnLevelStart = false;
 		// A single use, not a repeat.
 		repeat = false;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
 		UpdateLocalization();
 		
@@ -31,8 +31,8 @@ public class BoosterFullBubble : Booster
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	public override void activate()

@@ -22,16 +22,16 @@ public class BoosterFullPointer : Booster
 		// A single use, not a repeat.
 		repeat = false;
 		chooseOnLevelStart = false;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
 		UpdateLocalization();
     }
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	public override void activate()

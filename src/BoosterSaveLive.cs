@@ -21,8 +21,8 @@ public class BoosterSaveLive : Booster
         id = ITEM_SAVE_DEATH;
         levelNeed = ShopGoods.GetItemById(id).relation_lvl;
         chooseOnLevelStart = false;
-        title = Localization.t(string.Concat("booster_title_", id));
-        hintText = Localization.t(string.Concat("hint_boost_", id));
+        title = Localization.t("booster_title_" + id);
+        hintText = Localization.t("hint_boost_" + id);
         GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
         UpdateLocalization();
         _countBubble = 0;
@@ -31,8 +31,8 @@ public class BoosterSaveLive : Booster
 
     public void UpdateLocalization()
     {
-        title = Localization.t(string.Concat("booster_title_", id));
-        hintText = Localization.t(string.Concat("hint_boost_", id));
+        title = Localization.t("booster_title_" + id);
+        hintText = Localization.t("hint_boost_" + id);
     }
 
     /// <summary>
