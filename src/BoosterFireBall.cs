@@ -52,7 +52,7 @@ public class BoosterFireBall : Booster
 		UpdateCount();
 		// Records the achievement keyed by "use" plus the item id.
 		GPAchievement.Instance.ShowAchievement("use" + id);
-		// Puts special shot 12 at the front of the shot queue.
-		LevelManager.Instance.shotManager.AddFirstBubble(12);
+		// Puts the fire ball at the front of the shot queue.
+		LevelManager.Instance.shotManager.AddFirstBubble((int)BubbleSpec.FIREBALL);
     }
 }

@@ -45,8 +45,8 @@ public class BoosterLightBall : Booster
 		count--;
 		UpdateCount();
 		GPAchievement.Instance.ShowAchievement("use" + id);
-		// Puts special shot 14 at the front of the shot queue.
-		LevelManager.Instance.shotManager.AddFirstBubble(14);
+		// Puts the light ball at the front of the shot queue.
+		LevelManager.Instance.shotManager.AddFirstBubble((int)BubbleSpec.LIGHTBALL);
 		
     }
 }

@@ -44,8 +44,8 @@ public class BoosterRainbow : Booster
 		base.activate();
 		count--;
 		UpdateCount();
-		// Puts special shot 11 at the front of the shot queue.
-		LevelManager.Instance.shotManager.AddFirstBubble(11);
+		// Puts the rainbow ball at the front of the shot queue.
+		LevelManager.Instance.shotManager.AddFirstBubble((int)BubbleSpec.RAINBOW);
         // Hides the button once the last charge is used, which needs item to be set.
         if (count == 0)
         {
