@@ -47,7 +47,7 @@ public class BubbleSpecialManager : MonoBehaviour {
             // The lock marker sits at x 0, spanning the row rather than following the bubble's
             // column.
             Vector3 pos = new Vector3 (0f, mainTransform.position.y, mainTransform.position.z);
-            Transform lockTransform = (Instantiate (GBB.BaseFieldObject [15], pos, mainTransform.rotation) as GameObject).transform;
+            Transform lockTransform = (Instantiate (GBB.BaseFieldObject [(int)BubbleSpec.PARTCHAIN], pos, mainTransform.rotation) as GameObject).transform;
             lockTransform.localScale = new Vector3 (2f, 2f, 1f);
             locker.ActivateLock (lockTransform);
             // Parented to the bubbles area, not this bubble, so it is not scaled by the bubble
