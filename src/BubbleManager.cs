@@ -105,8 +105,6 @@ public class BubbleManager : MonoBehaviour
 			t += Time.deltaTime * 2;
 			yield return new WaitForEndOfFrame();
 		}
-		var smanager = mainTransform.GetComponent<BubbleSpecialManager>();
-
 	}
 	
 }

@@ -18,9 +18,6 @@ public class BubbleSpecialManager : MonoBehaviour {
         // always use 1.
         bubbleManager.type = (int)bubbleController.bubbleData.bubbleSpecial;
 
-        string color = string.Empty;
-        color = bubbleController.bubbleData.color.ToString ();
-
         // The special kind doubles as the index into GBB.BaseFieldObject, so the enum order must
         // match that array.
         bubbleCover = Instantiate (GBB.BaseFieldObject [(int)bubbleController.bubbleData.bubbleSpecial],
@@ -65,8 +62,6 @@ public class BubbleSpecialManager : MonoBehaviour {
     }
 
     void OnDisable () {
-        GameObject gameobject = transform.gameObject;
-        BubbleManager bubbleManager = gameobject.GetComponent<BubbleManager> ();
     }
 
     public void StartBombEffect () {

@@ -15,9 +15,6 @@ public class BubbleStandartManager : MonoBehaviour {
         // Standard bubbles always report type 1.
         bubbleManager.type = 1;
 
-        string color = string.Empty;
-        color = bubbleController.bubbleData.color.ToString ();
-
         // Always uses the BASE prefab regardless of colour; colour is applied after Init.
         bubbleCover = Instantiate (GBB.BaseFieldObject [(int)BubbleSpec.BASE],
                      mainTransform.position, mainTransform.rotation) as GameObject;
