@@ -32,8 +32,6 @@ public class AskForHelp : Dialog
 
 	private bool initializedFriends = false;
 
-	private string searchString;
-
 	private List<FriendItem> currentOpen;
 
 	private TypeHelp whatAsk;

@@ -13,8 +13,6 @@ public class BoosterGift : Dialog
     public Image icon;
     public Text tf_title;
     public Text tf_count;
-    TypeGift currentType;
-    int countGifts;
 
     public static BoosterGift Instance
     {

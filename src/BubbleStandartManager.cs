@@ -3,8 +3,6 @@ using UnityEngine;
 public class BubbleStandartManager : MonoBehaviour {
 
     GameObject bubbleCover;
-    GameObject bubbleSymbol;
-    GameObject bubbleFrozen;
 
     Transform mainTransform;
 

@@ -4,7 +4,6 @@ public class ColorSwichBubble : BaseBubble {
 
 	private int nextColor;
 	private bool initSprite;
-	private bool baseColor = true;
 	private Sprite[] states = new Sprite[2];
 	private int[] colors = new int[2];
     private bool baseState = true;
