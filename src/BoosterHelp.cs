@@ -53,12 +53,10 @@ public class BoosterGift : Dialog
 
     public void InitInfo(Booster boost)
     {
-        Booster b = boost;
-
-        b.SetIcon(icon);
-        b.count += 1;
-        b.UpdateCount();
-        tf_booster_name.text = b.title;
+        boost.SetIcon(icon);
+        boost.count += 1;
+        boost.UpdateCount();
+        tf_booster_name.text = boost.title;
         DialogManager.ShowDialog(this);
     }
 
