@@ -120,10 +120,10 @@ public class BonusesObjectsController : MonoBehaviour {
 		chances[2] = 25f / 6f * bubbles + 10f;
 		chances[3] = 25f / 12f * bubbles;
 
-		float num = 100f / (chances[1] + chances[2] + chances[3]);
-		chances[1] *= num;
-		chances[2] *= num;
-		chances[3] *= num;
+		float multiple = 100f / (chances[1] + chances[2] + chances[3]);
+		chances[1] *= multiple;
+		chances[2] *= multiple;
+		chances[3] *= multiple;
 
 		int type = 1;
 
