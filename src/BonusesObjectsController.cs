@@ -270,7 +270,7 @@ public class BonusesObjectsController : MonoBehaviour {
 		CreateBonus(type, ChooseFreePlace());
 	}
 	public void CreateBonus(int type, int place) {
-		GameObject bonusGO = (GameObject) Instantiate(bonusObjects[type]);
+		GameObject bonusGO = Instantiate(bonusObjects[type]);
 		// Parent first, then zero localPosition so the pickup sits at the container's centre.
 		bonusGO.transform.parent = bonusContainers[place].transform;
 		AnimationManager.ShowAnimation(AnimationType.SHOW_BONUS, bonusContainers[place].transform.position + new Vector3(0, 0, -0.1f));
