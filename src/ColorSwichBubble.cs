@@ -22,8 +22,8 @@ public class ColorSwichBubble : BaseBubble {
 			// Level colours are paired by position (0 with 1, 2 with 3), so the partner is the
 			// neighbour in the same pair, e.g. index 4 pairs with 5.
 			var index = Level.Instance.colorLevel.FindIndex(inx => inx == color);
-			var tmp = index % 2 == 0 ? index + 1 : index - 1;
-			nextColor = Level.Instance.colorLevel[tmp];
+			var partnerIndex = index % 2 == 0 ? index + 1 : index - 1;
+			nextColor = Level.Instance.colorLevel[partnerIndex];
 
 			// get sprite
 			colors[0] = color;
