@@ -1007,8 +1007,8 @@ public class BubblesEventsController : MonoBehaviour
 		{
 			return false;
 		}
-		// A special value of 0 counts as an empty cell.
-		if (((int)GameAreaPlay.Instance.bubblesData[index + counter * plusOrMinus].bubbleSpecial) == 0)
+		// A NONE special counts as an empty cell.
+		if (GameAreaPlay.Instance.bubblesData[index + counter * plusOrMinus].bubbleSpecial == BubbleSpec.NONE)
 		{
 			return false;
 		}
