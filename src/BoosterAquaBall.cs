@@ -24,16 +24,16 @@ public class BoosterAquaBall : Booster
 		levelNeed = ShopGoods.GetItemById(id).relation_lvl;
 		chooseOnLevelStart = true;
 		isBubble = true;
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 		GameEvents.OnLocanizationChanged += new GameEvents.GameEvent(UpdateLocalization);
 		UpdateLocalization();
 	}
 
 	public void UpdateLocalization()
 	{
-		title = Localization.t(string.Concat("booster_title_", id));
-		hintText = Localization.t(string.Concat("hint_boost_", id));
+		title = Localization.t("booster_title_" + id);
+		hintText = Localization.t("hint_boost_" + id);
 	}
 
 	public override void activate()
@@ -47,7 +47,7 @@ public class BoosterAquaBall : Booster
 		count--;
 		UpdateCount();
 		GPAchievement.Instance.ShowAchievement("use" + id);
-		// Puts special shot 13 (BubbleSpec.AQUABALL) at the front of the shot queue.
-		LevelManager.Instance.shotManager.AddFirstBubble(13);
+		// Puts the aqua ball at the front of the shot queue.
+		LevelManager.Instance.shotManager.AddFirstBubble((int)BubbleSpec.AQUABALL);
     }
 }
