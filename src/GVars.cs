@@ -1,9 +1,7 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Play statistics of the level (launched, killed and free bubbles, bad shots) and a vector
-/// helper for the field effects.
+/// Play statistics of the level (launched, killed and free bubbles, bad shots).
 /// </summary>
 public static class GVars
 {
@@ -16,19 +14,5 @@ public static class GVars
 		int current;
 		levelStats.TryGetValue(key, out current);
 		levelStats[key] = current + value;
-	}
-
-	/// <summary>
-	/// The average of the points; the origin for an empty array.
-	/// </summary>
-	public static Vector3 CenterOfVectors(Vector3[] vectors) {
-		Vector3 sum = Vector3.zero;
-		if (vectors == null || vectors.Length == 0) {
-			return sum;
-		}
-		foreach (Vector3 v in vectors) {
-			sum += v;
-		}
-		return sum / vectors.Length;
 	}
 }
