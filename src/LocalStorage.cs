@@ -267,16 +267,11 @@ internal class LocalStorage
 	/// </summary>
 	private static string encr(string str)
 	{
-		int num = 12;
+		int shift = 12;
 		string text = string.Empty;
 		for (int i = 0; i < str.Length; i++)
 		{
-			string text2 = text;
-			text = string.Concat(new object[]
-			{
-				text2,
-				Convert.ToChar(Convert.ToInt32(str[i]) + num)
-			});
+			text += Convert.ToChar(Convert.ToInt32(str[i]) + shift);
 		}
 		return text;
 	}
@@ -287,16 +282,11 @@ internal class LocalStorage
 	/// </summary>
 	private static string decr(string str)
 	{
-		int num = 12;
+		int shift = 12;
 		string text = string.Empty;
 		for (int i = 0; i < str.Length; i++)
 		{
-			string text2 = text;
-			text = string.Concat(new object[]
-			{
-				text2,
-				Convert.ToChar(Convert.ToInt32(str[i]) - num)
-			});
+			text += Convert.ToChar(Convert.ToInt32(str[i]) - shift);
 		}
 		return text;
 	}
