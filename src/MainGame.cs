@@ -33,8 +33,6 @@ public class MainGame : Dialog
 
 	public GameObject boosterBgSmall;
 
-	float upShiftBoosters = 0;
-
 	float boostersOrigY;
 
 	static MainGame _instance;
@@ -248,9 +246,6 @@ public class MainGame : Dialog
 		RectTransform popup = gameObject.GetComponent<RectTransform>();
 		popup.position = new Vector3(0, 0, 0);
 
-		int startBoostX = 0;
-		int startInfoX = 0;
-
 		if (Globals.ShowAnimation)
 		{
 			LevelManager.Instance.StartCoroutine(ShowAnimation());
@@ -332,7 +327,6 @@ public class MainGame : Dialog
 		maxScores = max;
 
 		float[] scores = new float[]{(float)scoresStars[0]/(float)maxScores, (float)scoresStars[1]/(float)maxScores, (float)scoresStars[2]/(float)maxScores};
-		float startScore = -1.5f;
 		RectTransform rect = progress.GetComponent<RectTransform>();
 		float leftX = rect.rect.x;
 		float rightX = rect.rect.x + rect.rect.width;
@@ -423,7 +417,6 @@ public class MainGame : Dialog
 
 
 		}
-		int page = booster_list.Count - 1;
 		int i = 0; 
 		foreach (Booster b in booster_list)
 		{
@@ -464,7 +457,6 @@ public class MainGame : Dialog
 		foreach (Transform trans in boostersBubbleHolder.transform)
 		    Destroy(trans.gameObject);
 
-		int page = bubbles_list.Count - 1;
 		activate_list.Clear();
 		for(int i=0; i<bubbles_list.Count; i++){
 			GameObject btnManager = (GameObject)GameObject.Instantiate(boosterPrefab);
@@ -553,7 +545,7 @@ public class MainGame : Dialog
 				gameObject.SetActive(false);
 			}
 		}
-		catch (Exception e)
+		catch (Exception)
 		{}
 	}
 
