@@ -205,7 +205,7 @@ public class LevelStart : Dialog
 
             for (int i = 0; i < startBoosters.Count; i++)
             {
-                GameObject go = (GameObject)Instantiate(boosterPrefab);
+                GameObject go = Instantiate(boosterPrefab);
                 go.transform.SetParent(boosters.transform);
                 RectTransform dialogRect = go.GetComponent<RectTransform>();
 				LevelStartBoosterIcon item = go.GetComponent<LevelStartBoosterIcon>();
@@ -245,7 +245,7 @@ public class LevelStart : Dialog
 
             for (int i = 0; i < boosters2.Count; i++)
             {
-                GameObject go = (GameObject)Instantiate(boosterPrefab);
+                GameObject go = Instantiate(boosterPrefab);
                 go.transform.SetParent(boosterBubble.transform);
                 RectTransform dialogRect = go.GetComponent<RectTransform>();
 				LevelStartBoosterIcon item = go.GetComponent<LevelStartBoosterIcon>();

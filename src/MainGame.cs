@@ -420,7 +420,7 @@ public class MainGame : Dialog
 		int i = 0; 
 		foreach (Booster b in booster_list)
 		{
-			GameObject btnManager = (GameObject)GameObject.Instantiate(boosterPrefab);
+			GameObject btnManager = GameObject.Instantiate(boosterPrefab);
 			RectTransform rect = btnManager.GetComponent<RectTransform>();
 			BoosterIcon BI = btnManager.GetComponent<BoosterIcon>();
 
@@ -459,7 +459,7 @@ public class MainGame : Dialog
 
 		activate_list.Clear();
 		for(int i=0; i<bubbles_list.Count; i++){
-			GameObject btnManager = (GameObject)GameObject.Instantiate(boosterPrefab);
+			GameObject btnManager = GameObject.Instantiate(boosterPrefab);
 			RectTransform rect = btnManager.GetComponent<RectTransform>();
 			BoosterIcon BI = btnManager.GetComponent<BoosterIcon>();
 			
@@ -489,7 +489,7 @@ public class MainGame : Dialog
 		// Four colour buttons, one per GBB.COLORS entry 0..3, placed at y = -325 to -85 below the
 		// special bubbles.
 		for(int i=0;i<4;i++){
-			GameObject btnManager = (GameObject)GameObject.Instantiate(BubblePrefab);
+			GameObject btnManager = GameObject.Instantiate(BubblePrefab);
 			RectTransform rect = btnManager.GetComponent<RectTransform>();
 			BubbleIcon BI = btnManager.GetComponent<BubbleIcon>();
 			

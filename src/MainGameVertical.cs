@@ -416,7 +416,7 @@ public class MainGameVertical : Dialog
         for (int i = 0; i < 9; i++)
         {
 
-            GameObject boost = (GameObject)Instantiate(boosterPrefab);
+            GameObject boost = Instantiate(boosterPrefab);
             RectTransform rt = boost.GetComponent<RectTransform>();
             BoosterIcon bi = boost.GetComponent<BoosterIcon>();
             boost.transform.SetParent(boostersHolder.transform);
