@@ -62,7 +62,6 @@ public class MainGameVertical : Dialog
             public Image boosterUseInfo;
             public Text tf_boosterUseInfo;
 
-            private float upShiftBoosters; 
             private float boostersOrigY;
     
         public Button buttonOff;
@@ -382,8 +381,6 @@ public class MainGameVertical : Dialog
 			(float)scoresStars [1] / (float)maxScores, 
 			(float)scoresStars [2] / (float)maxScores
 		};
-
-		float width = -1.5f;
 
 		RectTransform fill = progress.GetComponent<RectTransform> ();
 		float progressLeft = fill.rect.x;
