@@ -102,7 +102,7 @@ public class MainGameVertical : Dialog
         boostersHolder = boosters.transform.FindChild("boostersHolder").GetComponent<Image>();
         targetScore = info.transform.FindChild("targetScore").gameObject.GetComponent<Image>();
             tfTarget = targetScore.transform.FindChild("tfTarget").gameObject.GetComponent<Text>();
-		    menu = boosters.transform.FindChild("menu").gameObject.gameObject.GetComponent<SoundSettings>();
+		    menu = boosters.transform.FindChild("menu").gameObject.GetComponent<SoundSettings>();
             // The menu's Awake is called by hand so it is ready before UpdateLocalization and the
             // rest of this setup use it.
             menu.Awake();
@@ -272,7 +272,7 @@ public class MainGameVertical : Dialog
 
         if (!Globals.ShowAnimation)
         {
-            gameObject.transform.position = new Vector3(posX, posY, 0); ;
+            gameObject.transform.position = new Vector3(posX, posY, 0);
             boosters.GetComponent<RectTransform>().anchoredPosition = new Vector3(0, 0);
             info.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
         }
@@ -417,7 +417,7 @@ public class MainGameVertical : Dialog
             RectTransform rt = boost.GetComponent<RectTransform>();
             BoosterIcon bi = boost.GetComponent<BoosterIcon>();
             boost.transform.SetParent(boostersHolder.transform);
-            rt.localPosition = new Vector3(98 + (i % 6) * (75), 22 + (i / 6) * 84); ;
+            rt.localPosition = new Vector3(98 + (i % 6) * (75), 22 + (i / 6) * 84);
             rt.localScale = new Vector3(0.8f, 0.8f, 1);  
             if (i <= listSize)
             {
