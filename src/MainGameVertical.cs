@@ -87,8 +87,8 @@ public class MainGameVertical : Dialog
 			stars = info.transform.FindChild ("stars").gameObject;
 			starsList.Clear();
 			for (int i = 1; i < 4; i++) {
-				GameObject mcvGO = stars.transform.FindChild ("ScoreStar_" + i).gameObject;
-				starsList.Add(mcvGO);
+				GameObject star = stars.transform.FindChild ("ScoreStar_" + i).gameObject;
+				starsList.Add(star);
 			}
 			progress = info.transform.FindChild ("progress").gameObject.GetComponent<Image> ();
 			tfScoreNum = info.transform.FindChild ("scores/tfScoresNum").gameObject.GetComponent<Text>();
