@@ -18,7 +18,6 @@ public class MapEpisodesBG : MonoBehaviour {
 		mainTransform.localScale = new Vector3(1, 1, 1);
 		
 		float xSize = 10.24f;
-		float ySize = 10.24f;
 		
 		
 		float screenHeight = Camera.main.orthographicSize * 2;
