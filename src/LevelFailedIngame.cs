@@ -11,7 +11,6 @@ public class LevelFailedIngame : Dialog {
 		
 	private static LevelFailedIngame _instance;
 	public Image popupBG;
-	private Booster currentItem;
 
 	public RectTransform rect;
 

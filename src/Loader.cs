@@ -16,7 +16,6 @@ public class Loader : MonoBehaviour
     public Image MainProgress;
     public Text firstDiscrp;
     private int screen;
-    private bool loadings = true;
     void Awake()
     {
         // This flag is true in portrait. The popupBG layout is used in landscape and the vertical

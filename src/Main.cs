@@ -159,8 +159,6 @@ public class Main : MonoBehaviour
         }
     }
 
-    int frame = 0;
-
     /// <summary>
     /// Returns whole seconds since 1970 UTC. An int holds values only up to 2147483647 seconds.
     /// </summary>

@@ -167,7 +167,6 @@ public class Map : MonoBehaviour
         }
     }
 
-    private bool optimization = false;
     private float lastNormalizedPosition=0;
 
     /// <summary>

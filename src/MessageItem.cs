@@ -27,7 +27,6 @@ public class MessageItem : MonoBehaviour {
 	public Image icon;
 	public Text tf_description;
 	public RectTransform rect;
-	private string hint;
 	private string description;
 
 	public MessageEntity entity;

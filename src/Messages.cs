@@ -24,8 +24,6 @@ public class Messages : Dialog
     public int nChecked;
     public int ableToCheck;
 
-    private bool initializedMessages;
-
     public static Messages Instance
     {
         get
@@ -107,7 +105,6 @@ public class Messages : Dialog
             messages.Add(item);
         }
         ShowMessages();
-        initializedMessages = true;
     }
 
     private void btnCheckAllClick()
