@@ -86,12 +86,10 @@ public class Messages : Dialog
         }
         messages.Clear();
 
-        int count = 0;
         foreach (var entity in ServerData.messageEntities)
         {
             MessageItem item = ((GameObject)Instantiate(messageItem.gameObject, messageItem.transform.position,
                 messageItem.transform.rotation)).GetComponent<MessageItem>();
-            count++;
             item.transform.parent = messagesContainer.transform;
             item.transform.localScale = messageItem.transform.localScale;
             item.id = entity.id;
