@@ -137,10 +137,10 @@ public class Messages : Dialog
     private void buttonAcceptAllClick()
     {
         SoundCollection.PlaySound(SoundEffects.CLICK_BTN);
-        int pr = messages.Count;
+        int count = messages.Count;
             // Always accepts index 0, because onAccepted is expected to remove the item from the
-            // list, through destroyItem. If it does not, the same message is accepted pr times.
-            for (int c = 0; c < pr; c++)
+            // list, through destroyItem. If it does not, the same message is accepted count times.
+            for (int c = 0; c < count; c++)
             {
                 messages[0].onAccepted();
             }
