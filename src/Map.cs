@@ -310,8 +310,7 @@ public class Map : MonoBehaviour
 
     bool EpisodIsLocked(int id)
     {
-        int i = -1;
-        i = episodeEndLevels.IndexOf(id - 1);
+        int i = episodeEndLevels.IndexOf(id - 1);
         // unlockedEpisodes holds the 1-based number of the episode being entered, which is the
         // end-level index plus one.
         if (i != -1 && !Main.user.unlockedEpisodes.Contains(i + 1))
@@ -321,8 +320,6 @@ public class Map : MonoBehaviour
 
     public void UpdateLevelChips()
     {
-        // Clamped to the number of chips. This value is not used later in the method.
-        int countLvls = Main.user.levelsHistory.Count + 1 > levelChipsList.Count ? levelChipsList.Count : Main.user.levelsHistory.Count + 1;
         int countStars = 0;
 
         for (int i = 0; i < levelChipsList.Count; i++)
