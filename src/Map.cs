@@ -259,13 +259,13 @@ public class Map : MonoBehaviour
         // branch.
         if (DialogManager.showList.Count == 0 && showNewLevel && Level.Instance.current.id != GameConfig.LEVELS_COUNT)
         {
-            int v = TreasureWindow.Instance.isAvailableTreasure(Level.Instance.current.id);
+            int treasureId = TreasureWindow.Instance.isAvailableTreasure(Level.Instance.current.id);
             // An available chest takes priority, and the next level is not offered on this pass.
-            if (v != -1)
+            if (treasureId != -1)
             {
                 foreach (TreasureController treasure in treasureControllers)
                 {
-                    if (treasure.ID == v && treasure.IsClose)
+                    if (treasure.ID == treasureId && treasure.IsClose)
                     {
                         treasure.ShowOpen();
                         break;
