@@ -529,12 +529,12 @@ public class Map : MonoBehaviour
     }
     public void CheckEpisodes()
     {
-        int LevelId=episodeEndLevels.IndexOf(Main.user.levelsHistory.Count);
-        if (Main.user.UnlockLocationTime != 0 && LevelId >= 0 && episodesInfo.Count > LevelId)
+        int episodeIndex=episodeEndLevels.IndexOf(Main.user.levelsHistory.Count);
+        if (Main.user.UnlockLocationTime != 0 && episodeIndex >= 0 && episodesInfo.Count > episodeIndex)
         {
             // Seconds left until the episode opens on its own: its wait time minus the time
             // already elapsed since UnlockLocationTime.
-            Notifications.SetNotificationTime(Notifications.Type.CONTENT_LOCKER_OPEN, episodesInfo[LevelId].GetSecondToOpen - (Main.GetUnixTime() - Main.user.UnlockLocationTime));
+            Notifications.SetNotificationTime(Notifications.Type.CONTENT_LOCKER_OPEN, episodesInfo[episodeIndex].GetSecondToOpen - (Main.GetUnixTime() - Main.user.UnlockLocationTime));
         }
     }
 }
