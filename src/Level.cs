@@ -112,9 +112,7 @@ class Level
 		moves = Mathf.Clamp(moves -= 1, 0, int.MaxValue);
 	}
 
-	private void LoadLevel (JSONObject data, int id) {
-		JSONObject json = data;
-
+	private void LoadLevel (JSONObject json, int id) {
 		LevelInfo l = LevelsData.getLevel (id);
 		current = l;
 		l.id = id;
