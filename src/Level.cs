@@ -160,7 +160,7 @@ class Level
 			GBB.COLORS [0] = tmp;
 		}
 
-		int i8 = 1;
+		int slot = 1;
 		colorLevel = new List<int> ();
 		// colorLevel collects each colour placed, with no duplicates; GetColorInLevel relies on it
 		// for shot colours.
@@ -261,7 +261,7 @@ class Level
 					colorLevel.Add (bubble.color);
 				break;
 			}
-			l.bubbleInfo [i8++] = bubble;
+			l.bubbleInfo [slot++] = bubble;
 		}
 			
 		// The shot stash is set up before play is allowed and before the area is built from
