@@ -13,8 +13,8 @@ class LevelsData{
 		levelsData = new Dictionary<int, JSONObject> ();
 		levelsInfo = new List<LevelInfo> ();
 
-		TextAsset aleve = (TextAsset) Resources.Load ("JsonInfo/Levels/levels");
-		JSONObject json = new JSONObject (aleve.ToString (), -2, false, false);
+		TextAsset levelsAsset = (TextAsset) Resources.Load ("JsonInfo/Levels/levels");
+		JSONObject json = new JSONObject (levelsAsset.ToString (), -2, false, false);
 
 		for (var i = 1; i <= GBB.LEVEL_COUNT; i++) {
 			try {
