@@ -227,10 +227,10 @@ public class LevelStart : Dialog
 				
             }
 
-            List<Booster> boosters2 = Booster.GetUnlockedBubble(false);
+            List<Booster> bubbleBoosters = Booster.GetUnlockedBubble(false);
 
             // Nulls sort first, then the rest by levelNeed from highest to lowest.
-            boosters2.Sort((Booster x, Booster y) => {
+            bubbleBoosters.Sort((Booster x, Booster y) => {
                 if (x == null && y == null)
                     return 0;
                 if (x == null)
@@ -243,7 +243,7 @@ public class LevelStart : Dialog
             foreach (Transform child in boosterBubble.transform)
                 child.GetComponent<BoosterIcon>().DestroyObject();
 
-            for (int i = 0; i < boosters2.Count; i++)
+            for (int i = 0; i < bubbleBoosters.Count; i++)
             {
                 GameObject go = Instantiate(boosterPrefab);
                 go.transform.SetParent(boosterBubble.transform);
@@ -256,11 +256,11 @@ public class LevelStart : Dialog
                 newPos.x *= -1;
                 dialogRect.anchoredPosition = newPos;
                 dialogRect.localScale = new Vector3(1, 1, 1);
-                item.booster = boosters2[i];
+                item.booster = bubbleBoosters[i];
                 item.name = "Booster";
-                boosters2[i].item = item;
+                bubbleBoosters[i].item = item;
                 item.Initialize(true);
-                if (boosters2[i].levelNeed > Main.user.levelsHistory.Count)
+                if (bubbleBoosters[i].levelNeed > Main.user.levelsHistory.Count)
                     item._Lock();
             }
 
