@@ -207,14 +207,14 @@ public class LevelStart : Dialog
             {
                 GameObject go = Instantiate(boosterPrefab);
                 go.transform.SetParent(boosters.transform);
-                RectTransform dialogRect = go.GetComponent<RectTransform>();
+                RectTransform iconRect = go.GetComponent<RectTransform>();
 				LevelStartBoosterIcon item = go.GetComponent<LevelStartBoosterIcon>();
                 Vector3 newPos = new Vector3();
 				// Icons step 90 units apart, starting 135 left of the container centre: -135, -45,
 				// 45, 135...
 				newPos.x = -3 * 45f + i * 90;
-                dialogRect.anchoredPosition = newPos;
-                dialogRect.localScale = new Vector3(1, 1, 1);
+                iconRect.anchoredPosition = newPos;
+                iconRect.localScale = new Vector3(1, 1, 1);
                 item.booster = startBoosters[i];
                 item.name = "Booster";
                 startBoosters[i].item = item;
@@ -247,15 +247,15 @@ public class LevelStart : Dialog
             {
                 GameObject go = Instantiate(boosterPrefab);
                 go.transform.SetParent(boosterBubble.transform);
-                RectTransform dialogRect = go.GetComponent<RectTransform>();
+                RectTransform iconRect = go.GetComponent<RectTransform>();
 				LevelStartBoosterIcon item = go.GetComponent<LevelStartBoosterIcon>();
                 Vector3 newPos = new Vector3();
                 newPos.x = -2f * 50f + i * 100;
                 // The offset is mirrored, so bubble icons run right to left from x = 100: 100, 0,
                 // -100...
                 newPos.x *= -1;
-                dialogRect.anchoredPosition = newPos;
-                dialogRect.localScale = new Vector3(1, 1, 1);
+                iconRect.anchoredPosition = newPos;
+                iconRect.localScale = new Vector3(1, 1, 1);
                 item.booster = bubbleBoosters[i];
                 item.name = "Booster";
                 bubbleBoosters[i].item = item;
