@@ -18,11 +18,10 @@ public class Loader : MonoBehaviour
     private int screen;
     void Awake()
     {
-        // This flag is true in portrait. The popupBG layout is used in landscape and the vertical
-        // one in portrait.
-        bool isHorizontal = (Screen.width <= Screen.height) ? true : false;
-        popupBG.gameObject.SetActive(!isHorizontal);
-        vertical.gameObject.SetActive(isHorizontal);
+        // The popupBG layout is used in landscape and the vertical one in portrait.
+        bool isVertical = (Screen.width <= Screen.height) ? true : false;
+        popupBG.gameObject.SetActive(!isVertical);
+        vertical.gameObject.SetActive(isVertical);
         setScale();
         Globals.start_load = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         // The key only marks that first launch is over; the notice shows only while the key is
@@ -93,9 +92,9 @@ public class Loader : MonoBehaviour
     {
         // Only a change in screen width triggers the layout and scale update.
         if(screen != Screen.width) { 
-            bool isHorizontal = (Screen.width <= Screen.height) ? true : false;
-            popupBG.gameObject.SetActive(!isHorizontal);
-            vertical.gameObject.SetActive(isHorizontal);
+            bool isVertical = (Screen.width <= Screen.height) ? true : false;
+            popupBG.gameObject.SetActive(!isVertical);
+            vertical.gameObject.SetActive(isVertical);
 
             setScale();
         }
