@@ -63,11 +63,11 @@ public class LevelManager: MonoBehaviour {
 				Physics2D.IgnoreLayerCollision(14, 26, true);
 				Physics2D.IgnoreLayerCollision(10, 10, true);
 				Physics2D.IgnoreLayerCollision(10, 15, true);
-				Physics2D.IgnoreLayerCollision(10, 23, true);
+				Physics2D.IgnoreLayerCollision(10, GBB.IgnoreLayerBubble, true);
 				Physics2D.IgnoreLayerCollision(0, 10, true);
 				Physics2D.IgnoreLayerCollision(14, 29, true);
-				Physics2D.IgnoreLayerCollision(15, 23, true);
-				Physics2D.IgnoreLayerCollision(14, 23, true);
+				Physics2D.IgnoreLayerCollision(15, GBB.IgnoreLayerBubble, true);
+				Physics2D.IgnoreLayerCollision(14, GBB.IgnoreLayerBubble, true);
 				Physics2D.IgnoreLayerCollision(14, 0, true);
 				Physics2D.IgnoreLayerCollision(14, 15, true);
 				Physics2D.IgnoreLayerCollision(14, 10, true);
