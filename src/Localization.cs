@@ -79,20 +79,20 @@ public class Localization : MonoBehaviour
 		
 		JSONObject json = new JSONObject(data);
 
-		Dictionary<string, string> tempEN = new Dictionary<string, string>();
+		Dictionary<string, string> translations = new Dictionary<string, string>();
 		
 		for(int i = 0, l = json.Count; i < l; i++){
 			// For a repeated key, the first value is kept and the repeat is logged.
-			if (tempEN.ContainsKey(json.keys[i])) {
+			if (translations.ContainsKey(json.keys[i])) {
 				WDebug.Log(json.keys[i]);
 			} else{
-				tempEN.Add(json.keys[i], json[json.keys[i]].str);
+				translations.Add(json.keys[i], json[json.keys[i]].str);
 			}
 		}
 		
 		// Dictionary.Add throws if this language is already loaded, so call only for a language
 		// not yet in i18.
-		i18.Add(currentLang, tempEN);
+		i18.Add(currentLang, translations);
 	}
 
 	//eg: t("MENUTITLE") //returns the MENUTITLE translation in the current language
