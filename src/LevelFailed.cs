@@ -93,8 +93,8 @@ public class LevelFailed : Dialog {
     }
 	
 	protected override void setScale () {
-		Transform Main = gameObject.transform.FindChild("Main/popupBG");
-		Image _popupBG = Main.gameObject.GetComponent<Image>();		
+		Transform bg = gameObject.transform.FindChild("Main/popupBG");
+		Image _popupBG = bg.gameObject.GetComponent<Image>();		
 		
 		int w, h;
         // In landscape the high-score panel sits beside the popup, so its width is added before
@@ -124,8 +124,8 @@ public class LevelFailed : Dialog {
 		float scaleX=_r.localScale.x;
 		float scaleY=_r.localScale.y;
 		
-		Transform Main = gameObject.transform.FindChild("Main/popupBG");
-		Image _popupBG = Main.gameObject.GetComponent<Image>();
+		Transform bg = gameObject.transform.FindChild("Main/popupBG");
+		Image _popupBG = bg.gameObject.GetComponent<Image>();
 		
 		int x, y;
 		bool high=Screen.width>Screen.height;

@@ -120,11 +120,11 @@ public class LevelFailedIngame : Dialog {
 		_r.position = new Vector3(0f, 0f, 0f);
 		float scaleX=_r.localScale.x;
 		float scaleY=_r.localScale.y;
-		Transform Main = gameObject.transform.FindChild("Main/popupBG");
-		if (Main == null)
-			Main = gameObject.transform.FindChild("popupBG");
+		Transform bg = gameObject.transform.FindChild("Main/popupBG");
+		if (bg == null)
+			bg = gameObject.transform.FindChild("popupBG");
 		
-		RectTransform _popupBG = Main.gameObject.GetComponent<RectTransform>();
+		RectTransform _popupBG = bg.gameObject.GetComponent<RectTransform>();
 	
 		int x, y;
 		x = (int)(_popupBG.sizeDelta.x/2f * scaleX );
@@ -135,10 +135,10 @@ public class LevelFailedIngame : Dialog {
 	}
 	
 	protected override void setScale () {
-		Transform Main = gameObject.transform.FindChild("Main/popupBG");
-		if (Main == null)
-			Main = gameObject.transform.FindChild("popupBG");
-		RectTransform _popupBG = Main.gameObject.GetComponent<RectTransform>();
+		Transform bg = gameObject.transform.FindChild("Main/popupBG");
+		if (bg == null)
+			bg = gameObject.transform.FindChild("popupBG");
+		RectTransform _popupBG = bg.gameObject.GetComponent<RectTransform>();
 		float w = _popupBG.sizeDelta.x;
 		float h = _popupBG.sizeDelta.y;
 		float scaleX = Screen.width / w;
