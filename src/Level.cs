@@ -136,7 +136,7 @@ class Level
 		if (json.HasField ("ps1")) 
 			l.probabilityShot = new int[] {(int)json ["ps1"].n, (int)(json ["ps1"].n + json ["ps2"].n), (int)(json ["ps1"].n + json ["ps2"].n + json ["ps3"].n), 100};
 		if (json.HasField ("ss"))
-			l.scaleScore = (float)json ["ss"].n;
+			l.scaleScore = json ["ss"].n;
 		Score = 0;
 
 		// Episode is the first one whose end level is >= id; ids past the last end level stay -1.
