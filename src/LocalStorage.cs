@@ -36,40 +36,40 @@ internal class LocalStorage
 		jSONObject.AddField("lastLoginTime", user.lastLoginTime.ToString());
 		jSONObject.AddField("firstConnect", user.firstConnect);
 		jSONObject.AddField("lastLoginId", user.lastLoginId);
-		JSONObject jSONObject2 = new JSONObject(JSONObject.Type.ARRAY);
+		JSONObject levelsHistory = new JSONObject(JSONObject.Type.ARRAY);
 		for (int i = 0; i < user.levelsHistory.Count; i++)
 		{
 			// Stored through a float cast. To round-trip exactly, a value must stay at or below
 			// 16,777,216 (2^24).
-			jSONObject2.Add((float)user.levelsHistory[i]);
+			levelsHistory.Add((float)user.levelsHistory[i]);
 		}
-		jSONObject.AddField("levelsHistory", jSONObject2);
-		JSONObject jSONObject3 = new JSONObject(JSONObject.Type.ARRAY);
+		jSONObject.AddField("levelsHistory", levelsHistory);
+		JSONObject tutorial = new JSONObject(JSONObject.Type.ARRAY);
 		for (int j = 0; j < user.tutorial.Count; j++)
 		{
-			jSONObject3.Add(user.tutorial[j]);
+			tutorial.Add(user.tutorial[j]);
 		}
-		jSONObject.AddField("tutorial", jSONObject3);
-		JSONObject jSONObject4 = new JSONObject(JSONObject.Type.ARRAY);
+		jSONObject.AddField("tutorial", tutorial);
+		JSONObject unlockedEpisodes = new JSONObject(JSONObject.Type.ARRAY);
 		for (int k = 0; k < user.unlockedEpisodes.Count; k++)
 		{
-			jSONObject4.Add(user.unlockedEpisodes[k]);
+			unlockedEpisodes.Add(user.unlockedEpisodes[k]);
 		}
-		jSONObject.AddField("unlockedEpisodes", jSONObject4);
-		JSONObject jSONObject5 = new JSONObject(JSONObject.Type.ARRAY);
+		jSONObject.AddField("unlockedEpisodes", unlockedEpisodes);
+		JSONObject unlockedBoosters = new JSONObject(JSONObject.Type.ARRAY);
 		for (int l = 0; l < user.unlockedBoosters.Count; l++)
 		{
-			jSONObject5.Add(user.unlockedBoosters[l]);
+			unlockedBoosters.Add(user.unlockedBoosters[l]);
 		}
-		jSONObject.AddField("unlockedBoosters", jSONObject5);
-		JSONObject jSONObject6 = new JSONObject(JSONObject.Type.ARRAY);
+		jSONObject.AddField("unlockedBoosters", unlockedBoosters);
+		JSONObject boostersData = new JSONObject(JSONObject.Type.ARRAY);
 		// Writes one count per Booster.list entry in array order. Load assigns the counts back by
 		// index, so reordering Booster.list moves saved counts onto other boosters.
 		for (int m = 0; m < Booster.list.Length; m++)
 		{
-			jSONObject6.Add(Booster.list[m].count);
+			boostersData.Add(Booster.list[m].count);
 		}
-		jSONObject.AddField("boostersData", jSONObject6);
+		jSONObject.AddField("boostersData", boostersData);
 		// Both branches write the same key, so a save in either mode replaces the previous one.
 		if (!crypto)
 		{
