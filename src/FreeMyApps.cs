@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 using System.Net;
 using System.Net.Sockets;
 
